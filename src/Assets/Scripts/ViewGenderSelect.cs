@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class ViewGenderSelect : MonoBehaviour {
+	public UIRadioBtn g_Button_GenderSelect_Girl;
+	public UIRadioBtn g_Button_GenderSelect_Boy;
+
+	// Use this for initialization
+	void Start () {
+		((AutoSpriteControlBase)g_Button_GenderSelect_Boy).SetValueChangedDelegate(ButtonGenderSelect);
+		((AutoSpriteControlBase)g_Button_GenderSelect_Girl).SetValueChangedDelegate(ButtonGenderSelect);
+		g_Button_GenderSelect_Girl.Value = true;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	void OnEnable(){
+	
+	}
+
+	public void ButtonGenderSelect(IUIObject obj) {
+	}
+
+}
