@@ -1,0 +1,119 @@
+// Stands in for the Unity engine: the host's side (the built player): scene and prefab tables, the frame loop.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public class SceneObject
+	{
+		public string Path;
+		public Type[] Scripts;
+		public Dictionary<string, int> Arrays = new Dictionary<string, int>();
+		public string Tag;
+		public SceneObject(string path, params Type[] scripts) { Path = path; Scripts = scripts; }
+	}
+
+	public static class SceneTable
+	{
+		public static readonly Dictionary<string, SceneObject[]> Scenes = new Dictionary<string, SceneObject[]>();
+		public static readonly Dictionary<string, SceneObject[]> Prefabs = new Dictionary<string, SceneObject[]>();
+		public static string FirstScene;
+
+		internal static void Build(string scene, bool additive)
+		{
+			if (!Scenes.TryGetValue(scene, out SceneObject[] objects))
+			{
+				Debug.LogError("Level '" + scene + "' couldn't be loaded because it is not in the scene table.");
+				return;
+			}
+			if (!additive) Application.loadedLevelName = scene;
+			List<GameObject> roots = Make(null, objects);
+			foreach (GameObject root in roots) root.Wake();
+		}
+
+		// Makes the objects of a scene or prefab (under root when given) with their scripts, inspector fields filled.
+		internal static List<GameObject> Make(GameObject root, SceneObject[] objects)
+		{
+			var made = new Dictionary<string, GameObject>();
+			var scripts = new List<KeyValuePair<MonoBehaviour, SceneObject>>();
+			var roots = new List<GameObject>();
+			foreach (SceneObject so in objects)
+			{
+				GameObject go = root;
+				string path = "";
+				foreach (string part in so.Path.Split('/', StringSplitOptions.RemoveEmptyEntries))
+				{
+					path += "/" + part;
+					if (!made.TryGetValue(path, out GameObject next))
+					{
+						next = new GameObject(part) { m_bSceneMade = true };
+						if (go != null) next.transform.SetParentQuiet(go.transform); else roots.Add(next);
+						made[path] = next;
+					}
+					go = next;
+				}
+				if (so.Tag != null) go.tag = so.Tag;
+				foreach (Type t in so.Scripts)
+					if (go.AddQuiet(t) is MonoBehaviour mb) scripts.Add(new KeyValuePair<MonoBehaviour, SceneObject>(mb, so));
+			}
+			foreach (var pair in scripts) Fill(pair.Key, pair.Value.Arrays, 0);
+			return roots;
+		}
+
+		static bool Fillable(Type t) { return t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract); }
+
+		static Object MakeField(Transform parent, string name, Type t, int depth)
+		{
+			GameObject child = GameObject.MakePath(parent, name);
+			if (t == typeof(GameObject)) return child;
+			if (t == typeof(Transform)) return child.transform;
+			Component c = child.GetComponent(t) ?? child.AddQuiet(t);
+			if (c is MonoBehaviour mb && !Loop.IsStandIn(t) && depth < 1) Fill(mb, null, depth + 1);
+			return c;
+		}
+
+		static void Fill(MonoBehaviour script, Dictionary<string, int> arrays, int depth)
+		{
+			if (Loop.IsStandIn(script.GetType())) return;
+			foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+			{
+				if (f.DeclaringType.Assembly == typeof(SceneTable).Assembly || f.IsDefined(typeof(HideInInspector), true)) continue;
+				Type t = f.FieldType;
+				if (Fillable(t))
+				{
+					if (f.GetValue(script) as Object == null) f.SetValue(script, MakeField(script.transform, f.Name, t, depth));
+				}
+				else if (t.IsArray && Fillable(t.GetElementType()) && arrays != null && arrays.TryGetValue(f.Name, out int n))
+				{
+					Array a = Array.CreateInstance(t.GetElementType(), n);
+					for (int i = 0; i < n; i++) a.SetValue(MakeField(script.transform, f.Name + "[" + i + "]", t.GetElementType(), depth), i);
+					f.SetValue(script, a);
+				}
+			}
+		}
+
+		internal static SceneObject[] PrefabFor(string name)
+		{
+			if (Prefabs.TryGetValue(name, out SceneObject[] p)) return p;
+			string last = name.Substring(name.LastIndexOf('/') + 1);
+			return Prefabs.TryGetValue(last, out p) ? p : null;
+		}
+	}
+
+	public static class PlayerLoop
+	{
+		// Exceptions the game's code threw inside the loop: reported and passed over, as the engine does.
+		public static readonly List<Exception> Exceptions = new List<Exception>();
+
+		public static void Start()
+		{
+			SceneTable.Build(SceneTable.FirstScene, false);
+		}
+
+		public static void Frame() { Loop.Frame(); }
+		public static void Frames(int n) { for (int i = 0; i < n; i++) Loop.Frame(); }
+		public static void Reset() { Loop.Reset(); }
+	}
+}

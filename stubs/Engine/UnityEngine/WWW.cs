@@ -1,0 +1,65 @@
+// Stands in for the Unity engine: WWW and WWWForm, real HTTP; the game's server names reach the host the setting TOPTALENT_SERVER gives.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public sealed class WWWForm
+	{
+		internal readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
+		public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
+	}
+
+	public sealed class WWW : IDisposable
+	{
+		static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		readonly Task m_Task;
+		byte[] m_Bytes;
+		AssetBundle m_Bundle;
+
+		public string url { get; private set; }
+		public string error { get; private set; }
+		public bool isDone { get { return m_Task.IsCompleted; } }
+		public float progress { get { return isDone ? 1f : 0f; } }
+		public byte[] bytes { get { return m_Bytes; } }
+		public string text { get { return m_Bytes == null ? "" : System.Text.Encoding.UTF8.GetString(m_Bytes); } }
+		public AssetBundle assetBundle { get { if (m_Bundle == null && isDone && error == null) m_Bundle = new AssetBundle { name = url }; return m_Bundle; } }
+
+		public WWW(string url) : this(url, null) { }
+		public WWW(string url, WWWForm form)
+		{
+			this.url = url;
+			m_Task = Fetch(url, form);
+		}
+
+		// As a hosts-file entry would: the game's host names lead to the address of the setting; without it there is no network.
+		static Uri Map(string url)
+		{
+			string server = Environment.GetEnvironmentVariable("TOPTALENT_SERVER");
+			if (string.IsNullOrEmpty(server)) return null;
+			Uri uri = new Uri(url);
+			return new Uri("http://" + server + uri.PathAndQuery);
+		}
+
+		async Task Fetch(string url, WWWForm form)
+		{
+			try
+			{
+				Uri target = Map(url);
+				if (target == null) throw new HttpRequestException("Could not resolve host: " + new Uri(url).Host);
+				HttpResponseMessage response = form == null ? await s_Client.GetAsync(target)
+					: await s_Client.PostAsync(target, new FormUrlEncodedContent(form.m_Fields));
+				m_Bytes = await response.Content.ReadAsByteArrayAsync();
+				if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
+			}
+			catch (Exception e)
+			{
+				error = e.Message;
+			}
+		}
+
+		public void Dispose() { }
+	}
+}
