@@ -27,6 +27,11 @@ namespace UnityEngine
 			Loop.m_All.Add(this);
 		}
 
+		public GameObject(string name, params Type[] components) : this(name)
+		{
+			foreach (Type t in components) AddComponent(t);
+		}
+
 		public Transform transform { get { return m_Transform; } }
 		public GameObject gameObject { get { return this; } }
 
