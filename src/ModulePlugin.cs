@@ -1531,6 +1531,8 @@ public class ModulePlugin : MonoBehaviour
     public static bool m_bISTestMode = false;
     public static bool m_bISDRM_OK = false;
     public static int m_nMopubSize = 0; //320x50 .. 728x90
+    public enum ADBANNER_SIZE { MEDIUM_RECTANGLE } // g_Mopub.getScreenSize
+    public enum VISIBLE_COMMAND { VISIBLE_ON = 0, VISIBLE_OFF } // g_Mopub.setVisible
 
     private static bool m_bIsTapjoyRewardCheck = false;
     private int m_nTapjoyPoints = 0;

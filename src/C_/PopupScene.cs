@@ -714,7 +714,7 @@ public class PopupScene : UnityEngine.MonoBehaviour
 			}
 			ModulePlugin.ShowProgressIndicator(true);
 			ModulePlugin.g_nHubDataNetState = ModulePlugin.HubDataNetState.SAVE_RQUEST;
-			C2SHubAndroid.C2SHub.GameDataCheck(ModulePlugin.g_GameObject, "OnGameDataCheck");
+			DRATADEXHubAndroid.DRATADEXHub.GameDataCheck(ModulePlugin.g_GameObject, "OnGameDataCheck");
 		}
 		else if (PopupTask.curTask.strIndex== "POPUP_STR_HUBLOAD_YESNO")
 		{
@@ -725,7 +725,7 @@ public class PopupScene : UnityEngine.MonoBehaviour
 			}
 			ModulePlugin.ShowProgressIndicator(true);
 			ModulePlugin.g_nHubDataNetState = ModulePlugin.HubDataNetState.LOAD_REQUEST;
-			C2SHubAndroid.C2SHub.GameDataCheck(ModulePlugin.g_GameObject, "OnGameDataCheck");
+			DRATADEXHubAndroid.DRATADEXHub.GameDataCheck(ModulePlugin.g_GameObject, "OnGameDataCheck");
 		}
 		// Hub 로그인
 		else if (PopupTask.curTask.strIndex == "POPUP_STR_HUBLOGIN_YESNO")
@@ -734,7 +734,7 @@ public class PopupScene : UnityEngine.MonoBehaviour
 		}
 		else if (PopupTask.curTask.strIndex == "POPUP_STR_CHOICELOGIN_YESNO")
 		{
-			C2SHubAndroid.C2SHub.DashboardOpen();
+			DRATADEXHubAndroid.DRATADEXHub.DashboardOpen();
 			StatusBarPanel.SendFlurryEvent_SelectMemu(EnumList.MenuDepth.GalrarexHub);
 		}
 	}

@@ -2043,7 +2043,7 @@ public class SaveData
     }
 
     //주인공 탈의
-    public int GetMyItemGroupCountFromStyleType(EnumList.ItemGroup itemGroup, EnumList.StyleType styleType, int grade)
+    public int GetMyItemGroupCountFromStyleType(EnumList.ItemGroup itemGroup, EnumList.StyleType styleType = EnumList.StyleType.Max, int grade = -1)
     {
         int nRet = 0;
         ItemData item = new ItemData();

@@ -58,7 +58,7 @@ public class CustomizeMain : CharacterView
 		Init(null);
 		
 		//	Room Assetbundle
-		AssetBundle RoomBundle = BaseAssetBundleManager.m_wwwLoaders[(int)EnumList.AssetBundle.Room].assetBundle;
+		AssetBundle RoomBundle = BaseAssetBundleManager.m_wwwLoaders[(int)EnumList.LoaderKind.Object].assetBundle;
 		GameObject prefab	= (GameObject)RoomBundle.Load("obj_Room_FloorCostume", typeof(GameObject));
 		GameObject.Instantiate(prefab);
 		

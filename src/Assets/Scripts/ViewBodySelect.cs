@@ -331,7 +331,7 @@ public class ViewBodySelect : MonoBehaviour
 			return;
 		}
 		
-		AudioManager.Play(EffectIndex.ListItemSelect);
+		AudioManager.Play(EffectIndex.Index.ListItemSelect);
 		
 		//  눈동자 색을 골랐으면 변경
 		if(m_CurGroupTab == BodySelectGroup.HairColor)

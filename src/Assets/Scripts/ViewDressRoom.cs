@@ -108,7 +108,7 @@ public partial class ViewDressRoom : MonoBehaviour
 
     public static int g_ShopGrade = 0;
 
-    private EnumList.Gender m_Gender = EnumList.Gender.Female;
+    private EnumList.Gender m_Gender = EnumList.Gender.Girl;
     private EnumList.MenuDepth m_OldLoadedScrollMenu = EnumList.MenuDepth.Null;
     private int m_nOldLoadedShopGrade = -1;
 	
@@ -1012,7 +1012,7 @@ public partial class ViewDressRoom : MonoBehaviour
 	{
 		if(ptr.evt == POINTER_INFO.INPUT_EVENT.TAP)
 		{			
-			AudioManager.Play(EffectIndex.ListItemSelect);
+			AudioManager.Play(EffectIndex.Index.ListItemSelect);
 
 			int nTabIndex = GetTabIndex(g_CurDressGroupTab);
             if(-1 == nTabIndex)
@@ -1108,7 +1108,7 @@ public partial class ViewDressRoom : MonoBehaviour
 		
         if (Main.MySaveData.BuyItem(s_BuyTargetItem.ID))
         {
-            AudioManager.Play(EffectIndex.BuyCoinItem);
+            AudioManager.Play(EffectIndex.Index.BuyCoinItem);
 			StartCoroutine(DoCharacterBuyItemAnimation(false));
             SendFlurryEvent_BuyShopItem(s_BuyTargetItem.ID, ViewDressRoom.g_ShopGrade);
             RefreshSlotState();

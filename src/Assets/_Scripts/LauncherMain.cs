@@ -262,11 +262,11 @@ public class LauncherMain : MonoBehaviour {
 				ModulePlugin.s_bAutoLogin = true;
 				if (Main.MySaveData.IsGuestID == false)
 				{
-					C2SHubAndroid.C2SHub.AutoLogin(ModulePlugin.g_GameObject, "OnHubLoginCB");
+					DRATADEXHubAndroid.DRATADEXHub.AutoLogin(ModulePlugin.g_GameObject, "OnHubLoginCB");
 				}
 				else
 				{
-					C2SHubAndroid.C2SHub.GuestLogin(ModulePlugin.g_GameObject, "OnHubGuestLoginCB");
+					DRATADEXHubAndroid.DRATADEXHub.GuestLogin(ModulePlugin.g_GameObject, "OnHubGuestLoginCB");
 				}
 			}
 
@@ -614,7 +614,7 @@ public class LauncherMain : MonoBehaviour {
 	public static void DoGuestLogin()
 	{
 		ModulePlugin.s_bAutoLogin = false;
-		C2SHubAndroid.C2SHub.GuestLogin(ModulePlugin.g_GameObject, "OnHubGuestLoginCB");
+		DRATADEXHubAndroid.DRATADEXHub.GuestLogin(ModulePlugin.g_GameObject, "OnHubGuestLoginCB");
 	}
 
 	public static void RunGameStart()
@@ -634,7 +634,7 @@ public class LauncherMain : MonoBehaviour {
 				g_RunStep = 6;
 			}else if(Main.MySaveData.m_DailySaveServerSyncTime == DateTime.MinValue && Main.MySaveData.IsGuestID == false && ModulePlugin.IsHubLogin() == true){
 				ModulePlugin.g_nHubDataNetState = ModulePlugin.HubDataNetState.LOAD_REQUEST;
-				C2SHubAndroid.C2SHub.GameDataCheck (ModulePlugin.g_GameObject, "OnGameDataCheck");
+				DRATADEXHubAndroid.DRATADEXHub.GameDataCheck (ModulePlugin.g_GameObject, "OnGameDataCheck");
 				++g_RunStep;
 			}else{
 				g_RunStep += 2;
@@ -806,7 +806,7 @@ public class LauncherMain : MonoBehaviour {
 			return;
 		}
 		
-		C2SHubAndroid.C2SHub.DashboardOpen();
+		DRATADEXHubAndroid.DRATADEXHub.DashboardOpen();
 		StatusBarPanel.SendFlurryEvent_SelectMemu(EnumList.MenuDepth.GalrarexHub);
 	}
 	
@@ -828,7 +828,7 @@ public class LauncherMain : MonoBehaviour {
 			return;
 		}
 		
-		C2SHubAndroid.C2SHub.Logout(ModulePlugin.g_GameObject, "OnHubLogoutCB");
+		DRATADEXHubAndroid.DRATADEXHub.Logout(ModulePlugin.g_GameObject, "OnHubLogoutCB");
 	}
 
 	void PressOptionButton()

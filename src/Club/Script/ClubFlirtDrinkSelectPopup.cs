@@ -43,7 +43,7 @@ public class ClubFlirtDrinkSelectPopup : MonoBehaviour
 		PopupTask.g_IsPopupOpened = true;
 
 		// KR이 아닐 때는 KR 전용 메뉴를 숨긴다.
-		if (Language.KR != Main.MySaveData.m_LangCode)
+		if (EnumList.LangCode.KOREAN != Main.MySaveData.m_LangCode)
 		{
 			ObjTeenAgeKRMenu.SetActiveRecursively(false);
 		}

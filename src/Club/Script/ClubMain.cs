@@ -60,7 +60,7 @@ public class ClubMain : MonoBehaviour
             Main.PlayBGM(BGMName);
         }
 		
-		AssetBundle bundle = BaseAssetBundleManager.m_wwwLoaders[RequireWWWLoader.CLUB].assetBundle;
+		AssetBundle bundle = BaseAssetBundleManager.m_wwwLoaders[(int)EnumList.LoaderKind.Club].assetBundle;
 	
 		if (Application.loadedLevelName == "TOPTALENT_Scene5_Club1")
 		{

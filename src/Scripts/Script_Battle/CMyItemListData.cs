@@ -30,7 +30,7 @@ public class CMyItemListData
         CashItemData data = null;
         foreach (int index in dic_ExpireCashItemsDate.Keys)
         {
-            Main.g_CashItemTable.LookupData(index, out data);
+            Main.g_CashItemTable.LookupData(index, ref data);
             if (0 < data.m_nDurationTimeDay && nType == data.m_nType)
                 return true;
         }
@@ -65,7 +65,7 @@ public class CMyItemListData
         CashItemData data = null;
         foreach (int index in dic_ExpireCashItemsDate.Keys)
         {
-            Main.g_CashItemTable.LookupData(index, out data);
+            Main.g_CashItemTable.LookupData(index, ref data);
             if (nType == data.m_nType)
             {
                 sumValue += (int)data.Value;
@@ -84,7 +84,7 @@ public class CMyItemListData
         int maxKeyIndex = 0;
         foreach (int index in dic_ExpireCashItemsDate.Keys)
         {
-            Main.g_CashItemTable.LookupData(index, out data);
+            Main.g_CashItemTable.LookupData(index, ref data);
             if (maxTime < data.m_nDurationTimeDay && nType == data.m_nType)
             {
                 maxTime = data.m_nDurationTimeDay;
@@ -120,7 +120,7 @@ public class CMyItemListData
             dic_NewItems[itemIndex] = true;
         }
         ItemData data = new ItemData();
-        Main.g_ItemDataTable.LookupData(itemIndex, out data);
+        Main.g_ItemDataTable.LookupData(itemIndex, ref data);
 
         if (data.DurationDay > 0)
             InsertDate(itemIndex, data);
@@ -266,7 +266,7 @@ public class CMyItemListData
         foreach (int index in dic_ExpireCashItemsDate.Keys)
         {
             CashItemData data = null;
-            Main.g_CashItemTable.LookupData(index, out data);
+            Main.g_CashItemTable.LookupData(index, ref data);
             int nRemainTime = Main.MySaveData.m_ItemList.GetUnStackCashItemRemainTime(data.m_nIndex);
             if ((data.m_nDurationTimeDay != 0) && (0 >= nRemainTime))
             {

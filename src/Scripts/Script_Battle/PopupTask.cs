@@ -244,7 +244,7 @@ public class PopupTask
 		int pushId = GetPopupIDfromPushID(strIndex, strParam1, strParam2);
 		string strContent = null; 
 		PopupData data = null;
-		Main.g_PopupDataTable.LookupData(strIndex, out data);
+		Main.g_PopupDataTable.LookupData(strIndex, ref data);
 		strContent = string.Format(data.m_strContent, strParam1);
 		ModulePlugin.g_script.RegisterLocalPush(pushId, Main.g_StringDataTable.GetStringData(55), strContent, strContent, "bar", string.Empty, string.Empty, "app", lDelayTime);
 	}

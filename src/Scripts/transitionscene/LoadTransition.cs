@@ -118,7 +118,7 @@ public class LoadTransition : MonoBehaviour {
 		return loadtrans;
 	}
 
-	public static void Load(string levelName, float secondsFade, Texture image, Color color, bool IsLoadStatusbar)
+	public static void Load(string levelName, float secondsFade = 0.5f, Texture image = null, Color color = default(Color), bool IsLoadStatusbar = true)
 	{
 		if (IsLoad)
 			return;

@@ -41,10 +41,26 @@ namespace UnityEngine
 			}
 		}
 
-
+		// The scene is built from the scene table at the end of the frame; without Additive the objects not kept go first.
 		public static void LoadLevel(string name) { Loop.m_PendingLevels.Add(new System.Collections.Generic.KeyValuePair<string, bool>(name, false)); }
 		public static void LoadLevelAdditive(string name) { Loop.m_PendingLevels.Add(new System.Collections.Generic.KeyValuePair<string, bool>(name, true)); }
-		public static void Quit() { Debug.Log("Application.Quit"); }
+		// By build index: the order of the scene table.
+		public static void LoadLevel(int index)
+		{
+			string name = System.Linq.Enumerable.ElementAtOrDefault(SceneTable.Scenes.Keys, index);
+			if (name == null) { Debug.LogError("Level " + index + " couldn't be loaded because it is not in the scene table."); return; }
+			LoadLevel(name);
+		}
+
+		// The scripts hear OnApplicationQuit; the host ends the program when it sees PlayerLoop.QuitRequested.
+		public static void Quit()
+		{
+			if (PlayerLoop.QuitRequested) return;
+			PlayerLoop.QuitRequested = true;
+			foreach (GameObject go in System.Linq.Enumerable.ToArray(Loop.m_All))
+				foreach (Component c in go.m_Components.ToArray())
+					if (c is MonoBehaviour mb && mb.m_bAwoken && !mb.m_bDestroyed) Loop.Call(mb, "OnApplicationQuit");
+		}
 	}
 
 	public static class Time
@@ -63,30 +79,38 @@ namespace UnityEngine
 	public static class SystemInfo
 	{
 		public static string deviceModel { get { return "Stand-in " + Environment.MachineName; } }
-		public static string operatingSystem { get { return "Android OS 4.4.2 / API-19 (" + Environment.OSVersion.VersionString + ")"; } }
+		public static string operatingSystem { get { return "Android OS 4.4.2 / API-19"; } }
 	}
 
 	public static class Input
 	{
 		static KeyCode s_KeyUp;
 		static int s_nKeyFrame = -1;
+		static Vector3 s_MousePosition;
+		static int s_nDownFrame = -1, s_nUpFrame = -1;
 
 		public static bool multiTouchEnabled { get; set; }
-		// No pointer over the screen: the host presses controls by name instead.
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static bool GetButtonDown(string buttonName) { return false; }
-		public static bool GetButtonUp(string buttonName) { return false; }
+		// Where the finger is (or was last), in screen pixels from the bottom left.
+		public static Vector3 mousePosition { get { return s_MousePosition; } }
+		// "Fire1" is the touch: down in the frame it lands, up in the frame it lifts.
+		public static bool GetButtonDown(string buttonName) { return buttonName == "Fire1" && s_nDownFrame == Loop.m_nFrame; }
+		public static bool GetButtonUp(string buttonName) { return buttonName == "Fire1" && s_nUpFrame == Loop.m_nFrame; }
 		public static bool GetKeyUp(KeyCode key) { return s_nKeyFrame == Loop.m_nFrame && s_KeyUp == key; }
 
 		// The host releases a key (the Android back key is Escape); the game sees it during the next frame.
 		public static void ReleaseKey(KeyCode key) { s_KeyUp = key; s_nKeyFrame = Loop.m_nFrame + 1; }
+		// The host puts a finger on the screen at that point, or lifts it there; the game sees it during the next frame.
+		public static void PressPointer(Vector3 screenPosition) { s_MousePosition = screenPosition; s_nDownFrame = Loop.m_nFrame + 1; }
+		public static void ReleasePointer(Vector3 screenPosition) { s_MousePosition = screenPosition; s_nUpFrame = Loop.m_nFrame + 1; }
+
+		internal static void Reset() { s_nKeyFrame = s_nDownFrame = s_nUpFrame = -1; s_MousePosition = Vector3.zero; }
 	}
 
 	public static class Debug
 	{
-		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
+		public static void Log(object message) { Console.WriteLine(message ?? "Null"); }
+		public static void LogWarning(object message) { Console.WriteLine("Warning: " + (message ?? "Null")); }
+		public static void LogError(object message) { Console.WriteLine("Error: " + (message ?? "Null")); }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

@@ -13,6 +13,7 @@ namespace UnityEngine
 		public Transform transform { get { return m_GameObject.transform; } }
 		public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
 		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
+		public bool active { get { return m_GameObject.active; } set { m_GameObject.active = value; } }
 
 		public T GetComponent<T>() where T : class { return m_GameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
@@ -24,13 +25,8 @@ namespace UnityEngine
 		public Renderer renderer { get { return m_GameObject.renderer; } }
 		public Collider collider { get { return m_GameObject.collider; } }
 		public Animation animation { get { return m_GameObject.animation; } }
-		public AudioSource audio { get { return m_GameObject.audio; } }
-		public Camera camera { get { return m_GameObject.camera; } }
 
 		public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
-		public bool CompareTag(string value) { return m_GameObject.tag == value; }
 
 		internal virtual Component CloneFor(GameObject owner)
 		{
@@ -42,14 +38,15 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		bool m_bEnabled = true;
+		// Kept as "disabled" so that a script made without its constructor starts enabled, as in the engine.
+		bool m_bDisabled;
 		public bool enabled
 		{
-			get { return m_bEnabled; }
+			get { return !m_bDisabled; }
 			set
 			{
-				if (m_bEnabled == value) return;
-				m_bEnabled = value;
+				if (m_bDisabled != value) return;
+				m_bDisabled = !value;
 				if (this is MonoBehaviour mb)
 				{
 					if (value) gameObject.Wake();
@@ -73,15 +70,10 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) { return Loop.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine(string methodName) { return Loop.StartCoroutine(this, (IEnumerator)Loop.Invoke(this, methodName, null)); }
 		public void StopCoroutine(string methodName) { Loop.StopCoroutines(this, methodName); }
-		public void StopAllCoroutines() { Loop.StopCoroutines(this); }
 
-		public void Invoke(string methodName, float time) { Loop.m_Invokes.Add(new Loop.Invocation { Owner = this, Method = methodName, Due = Time.time + time, Repeat = -1 }); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Loop.m_Invokes.Add(new Loop.Invocation { Owner = this, Method = methodName, Due = Time.time + time, Repeat = repeatRate }); }
-		public void CancelInvoke() { Loop.m_Invokes.RemoveAll(i => i.Owner == this); }
+		// The method (no parameter) runs once that many seconds have passed.
+		public void Invoke(string methodName, float time) { Loop.m_Invokes.Add(new Loop.Invocation { Owner = this, Method = methodName, Due = Time.time + time }); }
 		public void CancelInvoke(string methodName) { Loop.m_Invokes.RemoveAll(i => i.Owner == this && i.Method == methodName); }
-		public bool IsInvoking(string methodName) { return Loop.m_Invokes.Exists(i => i.Owner == this && i.Method == methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }

@@ -12,6 +12,7 @@ namespace UnityEngine
 		internal bool m_bActiveSelf = true;
 		internal bool m_bKeep;
 		internal bool m_bSceneMade;
+		internal bool m_bAsset;
 		Transform m_Transform;
 
 		public string tag = "Untagged";
@@ -65,7 +66,7 @@ namespace UnityEngine
 		// Awake (first time) and OnEnable for the scripts of an object that has become active.
 		internal void Wake()
 		{
-			if (!activeInHierarchy || m_bDestroyed) return;
+			if (!activeInHierarchy || m_bDestroyed || m_Transform.root.gameObject.m_bAsset) return;
 			foreach (Component c in m_Components.ToArray())
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
@@ -86,9 +87,12 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type) { Component c = AddQuiet(type); Wake(); return c; }
 
+		// The engine makes a script without arguments; a script with no such constructor comes with its fields unset.
 		internal Component AddQuiet(Type type)
 		{
-			Component c = (Component)Activator.CreateInstance(type, true);
+			Component c = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? (Component)Activator.CreateInstance(type, true)
+				: (Component)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 			c.m_GameObject = this;
 			m_Components.Add(c);
 			return c;
@@ -130,22 +134,21 @@ namespace UnityEngine
 				foreach (GameObject g in child.gameObject.Tree(includeInactive)) yield return g;
 		}
 
+		// Puts the object in the pose the clip gives at that time.
+		public void SampleAnimation(AnimationClip clip, float time) { if (clip != null) clip.Sample(this, time); }
+
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		// Every script of the object that has the method (public or not, with no parameter or one) runs it.
+		public void SendMessage(string methodName) { SendMessage(methodName, null); }
+		public void SendMessage(string methodName, object value)
 		{
 			bool received = false;
 			foreach (Component c in m_Components.ToArray())
 				if (c is MonoBehaviour mb && Loop.Call(mb, methodName, value, true)) received = true;
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
+			if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
 		}
 
 		public static GameObject Find(string name)
@@ -194,13 +197,10 @@ namespace UnityEngine
 			made.tag = tag;
 			return made;
 		}
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return Loop.Roots().SelectMany(r => r.Tree(false)).Where(g => g.tag == tag).ToArray();
 		}
-
-		public bool CompareTag(string value) { return tag == value; }
 
 		internal GameObject CloneTree(Transform parent, Dictionary<object, object> map)
 		{
@@ -220,6 +220,4 @@ namespace UnityEngine
 			return copy;
 		}
 	}
-
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

@@ -54,42 +54,58 @@ namespace UnityEngine
 					}
 					go = next;
 				}
+				if (go == null) continue;
 				if (so.Tag != null) go.tag = so.Tag;
 				foreach (Type t in so.Scripts)
 					if (go.AddQuiet(t) is MonoBehaviour mb) scripts.Add(new KeyValuePair<MonoBehaviour, SceneObject>(mb, so));
 			}
-			foreach (var pair in scripts) Fill(pair.Key, pair.Value.Arrays, 0);
+			foreach (var pair in scripts) Fill(pair.Key, pair.Value.Arrays, null);
 			return roots;
 		}
 
 		static bool Fillable(Type t) { return t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract); }
 
-		static Object MakeField(Transform parent, string name, Type t, int depth)
+		// A child named after the field, carrying the field's type; its own game script gets its fields too, unless
+		// the script's type is already on the way down (a chain of fields would never end).
+		static Object MakeField(Transform parent, string name, Type t, List<Type> chain)
 		{
 			GameObject child = GameObject.MakePath(parent, name);
 			if (t == typeof(GameObject)) return child;
 			if (t == typeof(Transform)) return child.transform;
-			Component c = child.GetComponent(t) ?? child.AddQuiet(t);
-			if (c is MonoBehaviour mb && !Loop.IsStandIn(t) && depth < 1) Fill(mb, null, depth + 1);
+			Component c = child.m_Components.FirstOrDefault(t.IsInstanceOfType) ?? child.AddQuiet(t);
+			if (c is MonoBehaviour mb && !Loop.IsStandIn(t)) Fill(mb, null, chain);
 			return c;
 		}
 
-		static void Fill(MonoBehaviour script, Dictionary<string, int> arrays, int depth)
+		static void Fill(MonoBehaviour script, Dictionary<string, int> arrays, List<Type> chain)
 		{
-			if (Loop.IsStandIn(script.GetType())) return;
+			if (Loop.IsStandIn(script.GetType()) || (chain != null && (chain.Contains(script.GetType()) || chain.Count >= 3))) return;
+			chain = new List<Type>(chain ?? new List<Type>()) { script.GetType() };
 			foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			{
 				if (f.DeclaringType.Assembly == typeof(SceneTable).Assembly || f.IsDefined(typeof(HideInInspector), true)) continue;
 				Type t = f.FieldType;
-				if (Fillable(t))
+				if (t == typeof(string) && f.GetValue(script) == null) f.SetValue(script, "");
+				else if (Fillable(t))
 				{
-					if (f.GetValue(script) as Object == null) f.SetValue(script, MakeField(script.transform, f.Name, t, depth));
+					if (f.GetValue(script) as Object == null && !chain.Contains(t)) f.SetValue(script, MakeField(script.transform, f.Name, t, chain));
 				}
-				else if (t.IsArray && Fillable(t.GetElementType()) && arrays != null && arrays.TryGetValue(f.Name, out int n))
+				else if (t.IsArray && Fillable(t.GetElementType()))
 				{
-					Array a = Array.CreateInstance(t.GetElementType(), n);
-					for (int i = 0; i < n; i++) a.SetValue(MakeField(script.transform, f.Name + "[" + i + "]", t.GetElementType(), depth), i);
-					f.SetValue(script, a);
+					// An inspector array: as long as the table says, else (when the script has none) empty, as the
+					// engine gives a list nobody filled.
+					Array current = f.GetValue(script) as Array;
+					if (arrays != null && arrays.TryGetValue(f.Name, out int n))
+					{
+						Array a = Array.CreateInstance(t.GetElementType(), n);
+						for (int i = 0; i < n; i++)
+						{
+							object held = current != null && i < current.Length ? current.GetValue(i) : null;
+							a.SetValue(held as Object != null ? held : MakeField(script.transform, f.Name + "[" + i + "]", t.GetElementType(), chain), i);
+						}
+						f.SetValue(script, a);
+					}
+					else if (current == null) f.SetValue(script, Array.CreateInstance(t.GetElementType(), 0));
 				}
 			}
 		}
@@ -106,6 +122,8 @@ namespace UnityEngine
 	{
 		// Exceptions the game's code threw inside the loop: reported and passed over, as the engine does.
 		public static readonly List<Exception> Exceptions = new List<Exception>();
+		// Set when the game calls Application.Quit: the host stops running frames and ends.
+		public static bool QuitRequested { get; internal set; }
 
 		public static void Start()
 		{

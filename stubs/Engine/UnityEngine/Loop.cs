@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	internal static class Loop
 	{
-		internal class Invocation { public MonoBehaviour Owner; public string Method; public float Due; public float Repeat; }
+		internal class Invocation { public MonoBehaviour Owner; public string Method; public float Due; }
 
 		internal static readonly List<GameObject> m_All = new List<GameObject>();
 		internal static readonly List<Object> m_DestroyQueue = new List<Object>();
@@ -22,31 +22,42 @@ namespace UnityEngine
 
 		internal static IEnumerable<GameObject> Roots() { return m_All.Where(g => g.transform.parent == null).ToArray(); }
 
-		internal static bool IsStandIn(Type t) { return t.Assembly == typeof(Loop).Assembly && !t.IsAbstract && !t.IsInterface && typeof(Component).IsAssignableFrom(t); }
-
-		static MethodInfo FindMethod(Type type, string name, bool withArg)
+		internal static bool IsStandIn(Type t)
 		{
-			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (m.Name == name && m.GetParameters().Length <= 1 && (withArg || m.GetParameters().Length == 0)) return m;
-			return null;
+			return t.Assembly == typeof(Loop).Assembly && !t.IsAbstract && !t.IsInterface && typeof(Component).IsAssignableFrom(t)
+				&& t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(Transform);
 		}
 
-		internal static object Invoke(MonoBehaviour mb, string name, object arg)
+		static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+
+		// The script's own method of that name (public or not, its classes down to MonoBehaviour), as the engine finds messages.
+		static MethodInfo FindMethod(Type type, string name, bool withArg)
 		{
-			MethodInfo m = FindMethod(mb.GetType(), name, true);
+			string key = type.AssemblyQualifiedName + "|" + name + "|" + withArg;
+			if (s_Methods.TryGetValue(key, out MethodInfo found)) return found;
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (m.Name == name && m.GetParameters().Length <= 1 && (withArg || m.GetParameters().Length == 0)) { found = m; break; }
+			s_Methods[key] = found;
+			return found;
+		}
+
+		internal static object Invoke(MonoBehaviour mb, string name, object arg, bool withArg = true)
+		{
+			MethodInfo m = FindMethod(mb.GetType(), name, withArg);
 			if (m == null) return null;
 			ParameterInfo[] ps = m.GetParameters();
 			object[] args = ps.Length == 0 ? null : new[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
 			try { return m.Invoke(mb, args); }
 			catch (TargetInvocationException e) { Report(e.InnerException); return null; }
+			catch (ArgumentException e) { Report(e); return null; }
 		}
 
 		// Calls a message on a script; a coroutine-returning message (Start, ...) runs as a coroutine.
 		internal static bool Call(MonoBehaviour mb, string name, object arg = null, bool message = false)
 		{
 			if (FindMethod(mb.GetType(), name, message) == null) return false;
-			object ret = Invoke(mb, name, arg);
+			object ret = Invoke(mb, name, arg, message);
 			if (ret is IEnumerator e) StartCoroutine(mb, e);
 			return true;
 		}
@@ -95,7 +106,7 @@ namespace UnityEngine
 			c.m_bDone = true;
 		}
 
-		static bool Runs(MonoBehaviour mb) { return mb == (Object)mb && mb.enabled && mb.gameObject.activeInHierarchy; }
+		static bool Runs(MonoBehaviour mb) { return mb != null && mb.enabled && mb.gameObject.activeInHierarchy; }
 
 		internal static void Frame()
 		{
@@ -105,26 +116,30 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in scripts)
 				if (!mb.m_bStarted && Runs(mb)) { mb.m_bStarted = true; Call(mb, "Start"); }
 			foreach (MonoBehaviour mb in scripts)
+				if (mb.m_bStarted && Runs(mb)) Call(mb, "FixedUpdate");
+			foreach (MonoBehaviour mb in scripts)
 				if (mb.m_bStarted && Runs(mb)) Call(mb, "Update");
 			foreach (Invocation inv in m_Invokes.ToArray())
 			{
 				if (inv.Due > Time.time || !m_Invokes.Contains(inv)) continue;
-				if (inv.Repeat < 0) m_Invokes.Remove(inv); else inv.Due += Math.Max(inv.Repeat, Time.deltaTime);
-				if (inv.Owner == (Object)inv.Owner) Call(inv.Owner, inv.Method);
-				else m_Invokes.Remove(inv);
+				m_Invokes.Remove(inv);
+				if (inv.Owner != null) Call(inv.Owner, inv.Method);
 			}
 			foreach (Coroutine c in m_Coroutines.ToArray())
 			{
 				if (c.m_bDone || c.m_nFrame == m_nFrame) continue;
-				if (c.m_Owner != (Object)c.m_Owner || !c.m_Owner.gameObject.activeInHierarchy) { c.m_bDone = true; continue; }
+				if (c.m_Owner == null || !c.m_Owner.gameObject.activeInHierarchy) { c.m_bDone = true; continue; }
 				if (Time.time < c.m_fWaitUntil) continue;
 				if (c.m_Wait is WWW www && !www.isDone) continue;
 				if (c.m_Wait is Coroutine other && !other.m_bDone) continue;
 				Step(c);
 			}
 			m_Coroutines.RemoveAll(c => c.m_bDone);
+			foreach (Animation a in Roots().SelectMany(r => r.Tree(false)).SelectMany(g => g.m_Components).OfType<Animation>().ToArray()) a.Tick();
 			foreach (MonoBehaviour mb in scripts)
 				if (mb.m_bStarted && Runs(mb)) Call(mb, "LateUpdate");
+			foreach (MonoBehaviour mb in scripts)
+				if (mb.m_bStarted && Runs(mb)) Call(mb, "OnGUI");
 			foreach (var d in m_Delayed.Where(d => d.Key <= Time.time).ToArray()) { m_Delayed.Remove(d); m_DestroyQueue.Add(d.Value); }
 			DestroyQueued();
 			while (m_PendingLevels.Count > 0)
@@ -181,6 +196,8 @@ namespace UnityEngine
 			Application.loadedLevelName = "";
 			Time.time = 0;
 			PlayerLoop.Exceptions.Clear();
+			PlayerLoop.QuitRequested = false;
+			Input.Reset();
 		}
 	}
 }

@@ -14,6 +14,9 @@ namespace UnityEngine
 
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
+		// The copy Instantiate makes of an object that is not in a scene (a material, a texture, ...).
+		internal virtual Object CloneAsset() { return (Object)MemberwiseClone(); }
+
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_bDestroyed; }
 		public static bool operator ==(Object a, Object b) { if (IsNull(a)) return IsNull(b); if (IsNull(b)) return false; return ReferenceEquals(a, b); }
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
@@ -23,32 +26,34 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { if (!IsNull(obj)) Loop.m_DestroyQueue.Add(obj); }
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Loop.m_Delayed.Add(new KeyValuePair<float, Object>(Time.time + t, obj)); }
+		public static void DestroyObject(Object obj) { Destroy(obj); }
+		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Loop.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
 			if (go != null) go.transform.root.gameObject.m_bKeep = true;
 		}
 
-		public static Object Instantiate(Object original) { return Instantiate(original, null); }
+		public static Object Instantiate(Object original) { return Instantiate(original, null, Quaternion.identity); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			return Instantiate(original, (Vector3?)position);
+			return Instantiate(original, (Vector3?)position, rotation);
 		}
 
-		static Object Instantiate(Object original, Vector3? position)
+		static Object Instantiate(Object original, Vector3? position, Quaternion rotation)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
 			if (src == null)
 			{
-				Object copy = (Object)original.MemberwiseClone();
+				Object copy = original.CloneAsset();
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}
 			var map = new Dictionary<object, object>();
 			GameObject clone = src.CloneTree(null, map);
 			clone.name = src.name + "(Clone)";
-			if (position.HasValue) clone.transform.position = position.Value;
+			if (position.HasValue) { clone.transform.position = position.Value; clone.transform.rotation = rotation; }
 			foreach (var pair in map)
 				if (pair.Value is Component c) Remap(c, map);
 			clone.Wake();

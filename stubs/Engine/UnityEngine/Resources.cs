@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public class TextAsset : Object
 	{
-		public byte[] bytes { get; internal set; }
+		internal byte[] bytes;
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 	}
 
@@ -43,7 +43,7 @@ namespace UnityEngine
 		internal static Object Placeholder(string path, Type type)
 		{
 			if (type != typeof(GameObject)) return (Object)Activator.CreateInstance(type, true);
-			GameObject prefab = new GameObject(path.Substring(path.LastIndexOf('/') + 1)) { m_bSceneMade = true };
+			GameObject prefab = new GameObject(path.Substring(path.LastIndexOf('/') + 1)) { m_bSceneMade = true, m_bAsset = true };
 			Loop.m_All.Remove(prefab);
 			SceneObject[] parts = SceneTable.PrefabFor(path);
 			if (parts != null) SceneTable.Make(prefab, parts);
@@ -61,7 +61,6 @@ namespace UnityEngine
 			asset.name = name;
 			return asset;
 		}
-		public Object Load(string name) { return Load(name, typeof(GameObject)); }
 		public void Unload(bool unloadAllLoadedObjects) { m_bDestroyed = true; }
 	}
 }

@@ -5,15 +5,13 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public sealed class Transform : Component, IEnumerable
 	{
 		internal readonly List<Transform> m_Children = new List<Transform>();
 		Transform m_Parent;
 
 		public Vector3 localPosition;
-		public Quaternion localRotation = Quaternion.identity;
+		internal Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
 
 		public Transform parent
@@ -22,8 +20,10 @@ namespace UnityEngine
 			set
 			{
 				Vector3 world = position;
+				Quaternion worldRotation = rotation;
 				SetParentQuiet(value);
 				position = world;
+				rotation = worldRotation;
 			}
 		}
 
@@ -39,31 +39,32 @@ namespace UnityEngine
 
 		internal void CopyFrom(Transform t) { localPosition = t.localPosition; localRotation = t.localRotation; localScale = t.localScale; }
 
-		public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
-		public int childCount { get { return m_Children.Count; } }
-		public Transform GetChild(int index) { return m_Children[index]; }
+		internal Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
 		public Vector3 position
 		{
-			get { return m_Parent == null ? localPosition : m_Parent.position + m_Parent.rotation * localPosition; }
-			set { localPosition = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * (value - m_Parent.position); }
+			get { return m_Parent == null ? localPosition : m_Parent.TransformPoint(localPosition); }
+			set { localPosition = m_Parent == null ? value : m_Parent.InverseTransformPoint(value); }
+		}
+
+		internal Vector3 lossyScale { get { return m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale); } }
+
+		internal Vector3 TransformPoint(Vector3 local) { return position + rotation * Vector3.Scale(lossyScale, local); }
+		internal Vector3 InverseTransformPoint(Vector3 world)
+		{
+			Vector3 v = Quaternion.Inverse(rotation) * (world - position);
+			Vector3 s = lossyScale;
+			return new Vector3(s.x != 0 ? v.x / s.x : 0, s.y != 0 ? v.y / s.y : 0, s.z != 0 ? v.z / s.z : 0);
 		}
 		public Quaternion rotation
 		{
 			get { return m_Parent == null ? localRotation : m_Parent.rotation * localRotation; }
 			set { localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-		public void Translate(Vector3 translation, Space relativeTo) { position += relativeTo == Space.Self ? rotation * translation : translation; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-		public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
+		// Moves along the object's own axes; turns about them by Euler angles in degrees.
+		public void Translate(Vector3 translation) { position += rotation * translation; }
+		public void Rotate(float x, float y, float z) { localRotation = localRotation * Quaternion.Euler(new Vector3(x, y, z)); }
 
 		public Transform Find(string path)
 		{
@@ -78,6 +79,5 @@ namespace UnityEngine
 		}
 		public Transform FindChild(string path) { return Find(path); }
 
-		public bool IsChildOf(Transform other) { for (Transform t = this; t != null; t = t.m_Parent) if (t == other) return true; return false; }
 	}
 }

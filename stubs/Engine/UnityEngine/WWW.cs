@@ -15,22 +15,27 @@ namespace UnityEngine
 	public sealed class WWW : IDisposable
 	{
 		static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+		readonly System.Threading.CancellationTokenSource m_Cancel = new System.Threading.CancellationTokenSource();
 		readonly Task m_Task;
 		byte[] m_Bytes;
 		AssetBundle m_Bundle;
+		bool m_bDisposed;
 
 		public string url { get; private set; }
 		public string error { get; private set; }
-		public bool isDone { get { return m_Task.IsCompleted; } }
+		readonly int m_nStartFrame;
+
+		// The answer is seen from the frame after the request at the earliest.
+		public bool isDone { get { return m_Task.IsCompleted && Loop.m_nFrame > m_nStartFrame; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public byte[] bytes { get { return m_Bytes; } }
 		public string text { get { return m_Bytes == null ? "" : System.Text.Encoding.UTF8.GetString(m_Bytes); } }
-		public AssetBundle assetBundle { get { if (m_Bundle == null && isDone && error == null) m_Bundle = new AssetBundle { name = url }; return m_Bundle; } }
+		public AssetBundle assetBundle { get { if (m_Bundle == null && !m_bDisposed && isDone && error == null) m_Bundle = new AssetBundle { name = url }; return m_Bundle; } }
 
 		public WWW(string url) : this(url, null) { }
 		public WWW(string url, WWWForm form)
 		{
 			this.url = url;
+			m_nStartFrame = Loop.m_nFrame;
 			m_Task = Fetch(url, form);
 		}
 
@@ -49,9 +54,9 @@ namespace UnityEngine
 			{
 				Uri target = Map(url);
 				if (target == null) throw new HttpRequestException("Could not resolve host: " + new Uri(url).Host);
-				HttpResponseMessage response = form == null ? await s_Client.GetAsync(target)
-					: await s_Client.PostAsync(target, new FormUrlEncodedContent(form.m_Fields));
-				m_Bytes = await response.Content.ReadAsByteArrayAsync();
+				HttpResponseMessage response = form == null ? await s_Client.GetAsync(target, m_Cancel.Token)
+					: await s_Client.PostAsync(target, new FormUrlEncodedContent(form.m_Fields), m_Cancel.Token);
+				m_Bytes = await response.Content.ReadAsByteArrayAsync(m_Cancel.Token);
 				if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
 			}
 			catch (Exception e)
@@ -60,6 +65,13 @@ namespace UnityEngine
 			}
 		}
 
-		public void Dispose() { }
+		// Stops a request still on its way and lets go of what came.
+		public void Dispose()
+		{
+			m_bDisposed = true;
+			m_Cancel.Cancel();
+			m_Bytes = null;
+			m_Bundle = null;
+		}
 	}
 }

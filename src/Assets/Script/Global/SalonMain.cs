@@ -544,7 +544,7 @@ public class SalonMain : CharacterView
 			// m_CurGroupTab이 HairColor라면 UIRadioBtn 이라고 생각해도 좋다.
 			UIRadioBtn itemSlotUIBtn = (UIRadioBtn)ptr.targetObj;
 
-			AudioManager.Play( EffectIndex.ListItemSelect );
+			AudioManager.Play( EffectIndex.Index.ListItemSelect );
 			ptr.evt = POINTER_INFO.INPUT_EVENT.TAP_NO_MORE;
 
 

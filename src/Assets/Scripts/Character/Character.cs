@@ -100,7 +100,7 @@ public class Character
 		{
 			m_nCurItemIndex[i] = -1;
 			
-			if (i == (int)EnumList.ItemGroup.BaseFace)
+			if (i == (int)EnumList.ItemGroup.Face)
 			{
 				if (m_Gender == EnumList.Gender.Boy)
 				{
@@ -113,7 +113,7 @@ public class Character
 				
 				continue;
 			}
-			else if (i == (int)EnumList.ItemGroup.BaseHair)
+			else if (i == (int)EnumList.ItemGroup.Hair)
 			{
 				if (m_Gender == EnumList.Gender.Boy)
 				{
@@ -147,9 +147,9 @@ public class Character
 		SkinnedMeshRenderer[] itemList = m_ObjCharacter.GetComponentsInChildren<SkinnedMeshRenderer>();
 		for(int i = 0; i < m_MeshInfo.m_nItemLength; i++)
 		{			
-			if (m_MeshInfo.m_nItemGroup[i] == (int)EnumList.ItemGroup.BaseBody0 || 
-			    m_MeshInfo.m_nItemGroup[i] == (int)EnumList.ItemGroup.BaseBody1 || 
-			    m_MeshInfo.m_nItemGroup[i] == (int)EnumList.ItemGroup.BaseBody2)
+			if (m_MeshInfo.m_nItemGroup[i] == (int)EnumList.ItemGroup.Body || 
+			    m_MeshInfo.m_nItemGroup[i] == (int)EnumList.ItemGroup.HideBody || 
+			    m_MeshInfo.m_nItemGroup[i] == (int)EnumList.ItemGroup.HideBody2)
 			{
 				itemList[i].enabled = true;
 				itemList[i].material = (Material)Object.Instantiate(
@@ -167,25 +167,25 @@ public class Character
 			{
 				SetInnerDownItem();
 			}
-			else if(	m_MeshInfo.m_nItemGroup[i] == (int)EnumList.ItemGroup.BaseHair && 
-			        m_nCurItemIndex[(int)EnumList.ItemGroup.BaseHair] == m_MeshInfo.m_nItemNo[i])
+			else if(	m_MeshInfo.m_nItemGroup[i] == (int)EnumList.ItemGroup.Hair && 
+			        m_nCurItemIndex[(int)EnumList.ItemGroup.Hair] == m_MeshInfo.m_nItemNo[i])
 			{
 				itemList[i].enabled = true;
 				itemList[i].material = (Material)Object.Instantiate(
 				    Resources.Load(	MeshFileName.strResourceMaterialPath[(int)m_Gender] + "/" + 
 					               MeshFileName.strResourceMaterialNamePrefix[(int)m_Gender] + 
-					               "hair_" + m_nCurItemIndex[(int)EnumList.ItemGroup.BaseHair] + MeshFileName.strResourceMaterialNameSuffix));
+					               "hair_" + m_nCurItemIndex[(int)EnumList.ItemGroup.Hair] + MeshFileName.strResourceMaterialNameSuffix));
 				
 				ChangeMaterialShader(itemList[i].material);
 			}
-			else if(	m_MeshInfo.m_nItemGroup[i] == (int)EnumList.ItemGroup.BaseFace && 
-			        m_nCurItemIndex[(int)EnumList.ItemGroup.BaseFace] == m_MeshInfo.m_nItemNo[i])
+			else if(	m_MeshInfo.m_nItemGroup[i] == (int)EnumList.ItemGroup.Face && 
+			        m_nCurItemIndex[(int)EnumList.ItemGroup.Face] == m_MeshInfo.m_nItemNo[i])
 			{
 				itemList[i].enabled = true;
 				itemList[i].material = (Material)Object.Instantiate(
 				    Resources.Load(	MeshFileName.strResourceMaterialPath[(int)m_Gender] + "/" + 
 					               MeshFileName.strResourceMaterialNamePrefix[(int)m_Gender] + 
-					               "face_" + m_nCurItemIndex[(int)EnumList.ItemGroup.BaseFace] + MeshFileName.strResourceMaterialNameSuffix));
+					               "face_" + m_nCurItemIndex[(int)EnumList.ItemGroup.Face] + MeshFileName.strResourceMaterialNameSuffix));
 				
 				ChangeMaterialShader(itemList[i].material);
 			}
@@ -234,7 +234,7 @@ public class Character
 	}
 
 
-	public void UndressItem(EnumList.ItemGroup itemGroup, bool blnOnlyHide, int nItemID = -1)
+	public void UndressItem(EnumList.ItemGroup itemGroup, bool blnOnlyHide = false, int nItemID = -1)
 	{
 		if (m_nCurItemIndex[(int)itemGroup] == -1 ||
 		    itemGroup == EnumList.ItemGroup.BodyColor || 
@@ -247,7 +247,7 @@ public class Character
 		
 		EnumList.ItemGroup uniGroup = itemGroup;
 			
-		if((int)EnumList.ItemGroup.Cap <= (int)itemGroup && (int)itemGroup <= (int)EnumList.ItemGroup.LeftHandA)
+		if((int)EnumList.ItemGroup.Accessory <= (int)itemGroup && (int)itemGroup <= (int)EnumList.ItemGroup.LeftHandA)
 		{
 			uniGroup = EnumList.ItemGroup.Accessory;
 		}
@@ -620,7 +620,7 @@ public class Character
 		return blnApplied;
 	}
 	
-	public void SetItemList(int[] indexes, int innerUpIndex, int innerDownIndex)
+	public void SetItemList(int[] indexes, int innerUpIndex = -1, int innerDownIndex = -1)
 	{		
 		m_nCurItemInnerUpIndex = innerUpIndex;
 		m_nCurItemInnerDownIndex = innerDownIndex;
@@ -657,7 +657,7 @@ public class Character
 		
 		for(int i = 0; i < m_MeshInfo.m_nItemLength; i++)
 		{
-			if(m_MeshInfo.m_nItemGroup[i] == (int)EnumList.ItemGroup.BaseHair)
+			if(m_MeshInfo.m_nItemGroup[i] == (int)EnumList.ItemGroup.Hair)
 			{
 				itemList[i].material.color = new Color(data.GetColor(0), data.GetColor(1), data.GetColor(2));
 				
@@ -684,9 +684,9 @@ public class Character
 		
 		for(int i = 0; i < m_MeshInfo.m_nItemLength; i++)
 		{
-			if(m_MeshInfo.m_nItemGroup[i] == (int)EnumList.ItemGroup.BaseBody0 || 
-			   m_MeshInfo.m_nItemGroup[i] == (int)EnumList.ItemGroup.BaseBody1 || 
-			   m_MeshInfo.m_nItemGroup[i] == (int)EnumList.ItemGroup.BaseBody2)
+			if(m_MeshInfo.m_nItemGroup[i] == (int)EnumList.ItemGroup.Body || 
+			   m_MeshInfo.m_nItemGroup[i] == (int)EnumList.ItemGroup.HideBody || 
+			   m_MeshInfo.m_nItemGroup[i] == (int)EnumList.ItemGroup.HideBody2)
 			{
 				itemList[i].material.color = new Color(data.GetColor(0), data.GetColor(1), data.GetColor(2));
 				
@@ -703,7 +703,7 @@ public class Character
 	{
 		if(	m_nCurItemIndex[(int)EnumList.ItemGroup.InnerUp] == -1 &&
 		   	m_nCurItemIndex[(int)EnumList.ItemGroup.InnerDown] == -1 &&
-		   	m_nCurItemIndex[(int)EnumList.ItemGroup.Eyes] != -1)
+		   	m_nCurItemIndex[(int)EnumList.ItemGroup.Shoes] != -1)
 		{
 			return true;
 		}

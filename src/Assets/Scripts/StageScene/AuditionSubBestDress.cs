@@ -236,7 +236,7 @@ public class AuditionSubBestDress
 			
 			slotSyleObj.transform.parent = buttonObj.transform;
 
-			if(i < (int)EnumList.ItemGroup.Max_DC_Item)
+			if(i < (int)EnumList.ItemGroup.Accessory)
 			{
 				if(Main.g_CollectionDataTable.IsCollectionRewardItem((uint)itemUid) == false)
 				{
@@ -275,7 +275,7 @@ public class AuditionSubBestDress
 
 				m_ObjItemName.Text = Main.g_StringDataTable.GetItemName(itemData.ID);
 
-				if(Main.MySaveData.m_ItemList.IsExist(itemData.ID) == false && (int)itemData.Group < (int)EnumList.ItemGroup.Max_DC_Item &&  Main.g_CollectionDataTable.IsCollectionRewardItem((uint)itemUid) == false)
+				if(Main.MySaveData.m_ItemList.IsExist(itemData.ID) == false && (int)itemData.Group < (int)EnumList.ItemGroup.Accessory &&  Main.g_CollectionDataTable.IsCollectionRewardItem((uint)itemUid) == false)
 				{
 					GameObject banishBuyObj = (GameObject)UnityEngine.Object.Instantiate(g_ItemSlotPrefabBuy);
 					banishBuyObj.transform.parent = buttonObj.transform;
@@ -373,13 +373,13 @@ public class AuditionSubBestDress
 		
 		ItemData itemData = null;
 		Main.g_ItemDataTable.LookupData((int)m_btnTemp.data, ref itemData);
-		AudioManager.Play(EffectIndex.ListItemSelect);
+		AudioManager.Play(EffectIndex.Index.ListItemSelect);
 		
 		if(m_nSelectedIndex == (int)m_btnTemp.Data)
 		{
 			if(Main.MySaveData.m_ItemList.IsExist(itemData.ID) == false)
 			{
-				if(itemData.Group >= EnumList.ItemGroup.Max_DC_Item)
+				if(itemData.Group >= EnumList.ItemGroup.Accessory)
 				{
 					PopupTask.LoadPopup( "POPUP_STR_WARNINGACCESSORY_OK" );
 				}

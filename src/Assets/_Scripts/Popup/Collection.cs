@@ -161,7 +161,7 @@ public class Collection : MonoBehaviour {
 
 			if (0 < (int)nState) {
 				// canshow
-				if (nState == EnumList.CollectionState.New) {
+				if (nState == EnumList.CollectionState.NEW) {
 					objGiftMark = (GameObject)GameObject.Instantiate(g_ItemSlotPrefabGiftBtn) ; // instantiate
 					Vector3 localposBack = objGiftMark.transform.localPosition;
 					objGiftMark.transform.parent = objGiftSlot.transform;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-using EnumList;
+using static EnumList;
 
 //***********************************************************************
 //*** CashShopMain
@@ -36,7 +36,7 @@ public class CashShopMain : MonoBehaviour {
     {
         Main.AutoSetBloomEffect();
 
-		AssetBundle	loadedAssetBundle2	= BaseAssetBundleManager.m_wwwLoaders[(int)AssetID.BUNDLE_EVENT].assetBundle;
+		AssetBundle	loadedAssetBundle2	= BaseAssetBundleManager.m_wwwLoaders[(int)EnumList.LoaderKind.Event].assetBundle;
 		GameObject	fbxRoom	= (GameObject)loadedAssetBundle2.Load( "obj_Room_FloorCashShop", typeof(GameObject) );
 		Object.Instantiate( fbxRoom );
 
@@ -668,7 +668,7 @@ public class CashShopMain : MonoBehaviour {
         {
             if (nItemIndex != 21)
             {
-                if ((int)Main.MySaveData.m_LangCode == (int)EnumList.UnifiedLANGUAGE_TYPE.KOREAN)
+                if ((int)Main.MySaveData.m_LangCode == (int)EnumList.LangCode.KOREAN)
                 {
                     PopupTask.LoadPopup("POPUP_STR_BUYINAPP_YESNO", strSelectItem, SetItemCostString(data.CostValue));
                 }
@@ -715,7 +715,7 @@ public class CashShopMain : MonoBehaviour {
         case CashItemType.EXTENDACCESSORY:
             {
                 PopupTask.LoadPopup("POPUP_STR_WARNINGACCESSORYMANIA_OK");
-                for (EnumList.ItemGroup i = EnumList.ItemGroup.Accessory; i <= EnumList.ItemGroup.DevAccDouble; ++i)
+                for (EnumList.ItemGroup i = EnumList.ItemGroup.Accessory; i <= EnumList.ItemGroup.Accessory_Necklace; ++i)
                 {
                     Main.g_MyCharacter.UndressItem(i);
                 }

@@ -196,7 +196,7 @@ public class StatusBarPanel : MonoBehaviour {
  
 		while(true)
 		{
-			if(PopupTask.g_IsPopupOpened || NetworkMain.g_nNetState != NetworkMain.NETWORKSTATE.NONE || LoadTransition.IsLoad ||
+			if(PopupTask.g_IsPopupOpened || NetworkMain.g_nNetState != NetworkMain.NetState.NULL || LoadTransition.IsLoad ||
 				(Application.loadedLevelName != "TOPTALENT_Scene3" && Application.loadedLevelName != "TOPTALENT_Scene6"))
 			{
 				yield return new WaitForSeconds(0.1f);
@@ -835,7 +835,7 @@ public class StatusBarPanel : MonoBehaviour {
 		case EnumList.MenuDepth.Setting:
 			strFlurryMenuName = "Setting";
 			break;
-		case EnumList.MenuDepth.Com2usHub:
+		case EnumList.MenuDepth.GalrarexHub:
 			strFlurryMenuName = "Com2usHub";
 			break;
 		case EnumList.MenuDepth.MoreGame:

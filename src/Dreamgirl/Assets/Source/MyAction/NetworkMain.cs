@@ -225,7 +225,7 @@ public class NetworkMain : MonoBehaviour
 				jsonReq.AddField("hubUid", Main.MySaveData.m_strHubUID);
 				jsonReq.AddField("hubDid", Main.MySaveData.m_strHubDID);
 				jsonReq.AddField("hubSessionKey", Main.MySaveData.m_strHubSessionKey);
-				jsonReq.AddField("gameIndex", ModulePlugin.m_strC2SAppIndex);
+				jsonReq.AddField("gameIndex", ModulePlugin.m_strDRATADEXAppIndex);
 				jsonReq.AddField("appId", ModulePlugin.m_strAppID);
 				jsonReq.AddField("appVersion", Main.APP_VERSION);
 				jsonReq.AddField("osVersion", Main.g_OSVersion);
@@ -695,7 +695,7 @@ public class NetworkMain : MonoBehaviour
                 SaveData.g_strSavePath = m_DelSaveFileInfo.m_strHubTargetUID;
                 SaveData.saveFileKey(SaveData.g_strSavePath);
                 EncryptDecrypt.SetPassword(SaveData.g_strSavePath);
-                C2SHubAndroid.C2SHub.Logout(gameObject, "OnHubLogoutCB");
+                DRATADEXHubAndroid.DRATADEXHub.Logout(gameObject, "OnHubLogoutCB");
                 break;
 			case NetState.CashShop_Event:
 				if(nError == 700 || nError == 600)

@@ -195,7 +195,7 @@ public class ViewCustomItemSelect : MonoBehaviour
     {
         if (POINTER_INFO.INPUT_EVENT.TAP == ptr.evt)
         {
-            AudioManager.Play(EffectIndex.ListItemSelect);
+            AudioManager.Play(EffectIndex.Index.ListItemSelect);
             int nLastDressIndex = 0;
             UIRadioBtn radioBtn = ptr.targetObj as UIRadioBtn;
             ItemData itemData = new ItemData();
