@@ -12,6 +12,12 @@ namespace UnityEngine
 		public Type[] Scripts;
 		public Dictionary<string, int> Arrays = new Dictionary<string, int>();
 		public string Tag;
+		// Saved inactive in the scene: it wakes when the code activates it.
+		public bool Active = true;
+		// Its scripts saved switched off: they wake (Awake) but wait for the code to enable them.
+		public bool Enabled = true;
+		// A prefab the scene's scripts hold in a field: kept out of the scene, copied in by Instantiate.
+		public bool Prefab;
 		public SceneObject(string path, params Type[] scripts) { Path = path; Scripts = scripts; }
 	}
 
@@ -39,6 +45,7 @@ namespace UnityEngine
 			var made = new Dictionary<string, GameObject>();
 			var scripts = new List<KeyValuePair<MonoBehaviour, SceneObject>>();
 			var roots = new List<GameObject>();
+			var prefabs = new List<GameObject>();
 			foreach (SceneObject so in objects)
 			{
 				GameObject go = root;
@@ -56,10 +63,22 @@ namespace UnityEngine
 				}
 				if (go == null) continue;
 				if (so.Tag != null) go.tag = so.Tag;
+				go.m_bActiveSelf = so.Active;
+				if (so.Prefab) prefabs.Add(go);
 				foreach (Type t in so.Scripts)
-					if (go.AddQuiet(t) is MonoBehaviour mb) scripts.Add(new KeyValuePair<MonoBehaviour, SceneObject>(mb, so));
+					if (go.AddQuiet(t) is MonoBehaviour mb)
+					{
+						mb.enabled = so.Enabled;
+						scripts.Add(new KeyValuePair<MonoBehaviour, SceneObject>(mb, so));
+					}
 			}
 			foreach (var pair in scripts) Fill(pair.Key, pair.Value.Arrays, null);
+			foreach (GameObject prefab in prefabs)
+			{
+				prefab.transform.SetParentQuiet(null);
+				foreach (GameObject g in prefab.Tree(true).ToArray()) Loop.m_All.Remove(g);
+				roots.Remove(prefab);
+			}
 			return roots;
 		}
 
@@ -85,10 +104,17 @@ namespace UnityEngine
 			{
 				if (f.DeclaringType.Assembly == typeof(SceneTable).Assembly || f.IsDefined(typeof(HideInInspector), true)) continue;
 				Type t = f.FieldType;
+				// The scene keeps what the inspector shows: a string is at least empty, a list of values as long as the table says.
 				if (t == typeof(string) && f.GetValue(script) == null) f.SetValue(script, "");
 				else if (Fillable(t))
 				{
 					if (f.GetValue(script) as Object == null && !chain.Contains(t)) f.SetValue(script, MakeField(script.transform, f.Name, t, chain));
+				}
+				else if (t.IsArray && !Fillable(t.GetElementType()) && f.GetValue(script) == null && arrays != null && arrays.TryGetValue(f.Name, out int length))
+				{
+					Array values = Array.CreateInstance(t.GetElementType(), length);
+					if (t.GetElementType() == typeof(string)) for (int i = 0; i < length; i++) values.SetValue("", i);
+					f.SetValue(script, values);
 				}
 				else if (t.IsArray && Fillable(t.GetElementType()))
 				{
@@ -133,5 +159,7 @@ namespace UnityEngine
 		public static void Frame() { Loop.Frame(); }
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Loop.Frame(); }
 		public static void Reset() { Loop.Reset(); }
+		// The objects at the top of the scene, as the player's own view of the hierarchy shows them.
+		public static IEnumerable<GameObject> Roots() { return Loop.Roots(); }
 	}
 }
