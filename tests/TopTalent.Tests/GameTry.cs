@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using System.Threading;
+using TopTalentPlayer;
+using UnityEngine;
+using Xunit;
+
+// Runs the game as the Player does, with a fresh data folder, and drives it with the Player's typed commands.
+// Tries begin behind the licence check: the DRM flag stays false, so they call the code that follows it.
+public static class GameTry
+{
+	static int s_nPort;
+
+	// The game-server stand-in, started once in this process on a free port of this machine.
+	public static void StartServer()
+	{
+		if (s_nPort != 0) return;
+		var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		s_nPort = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		Environment.SetEnvironmentVariable("TOPTALENT_SERVER_DATA", NewFolder("server"));
+		new Thread(() => GameServer.Program.Main(new[] { s_nPort.ToString() })) { IsBackground = true }.Start();
+		Thread.Sleep(500);
+	}
+
+	public static string NewFolder(string kind)
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "toptalent-test-" + kind + "-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	// A new start of the Player: the first scene, then the launcher waiting at the licence check.
+	public static void Boot(bool withServer, string dataDir = null)
+	{
+		if (withServer) StartServer();
+		Environment.SetEnvironmentVariable("TOPTALENT_SERVER", withServer ? "127.0.0.1:" + s_nPort : null);
+		Environment.SetEnvironmentVariable("TOPTALENT_DATA", dataDir ?? NewFolder("data"));
+		PlayerLoop.Reset();
+		LauncherMain.g_LaunchStep = 0;
+		LauncherMain.g_RunStep = 0;
+		LauncherMain.g_LaunchState = 0;
+		GameScenes.Install();
+		PlayerLoop.Start();
+		Commands.RunFrames(Program.FramesAtStart);
+	}
+
+	// The launcher's steps behind the check, up to the title screen with Game Start.
+	public static void Launch()
+	{
+		Run("send ScriptObject_Scene1 DoLaunchStep 0", "send ScriptObject_Scene1 DoLaunchStep 1",
+			"send ScriptObject_Scene1 DoLaunchStep 2", "send ScriptObject_Scene1 DoLaunchStep 3",
+			"send ScriptObject_Scene1 DoLaunchStep 4");
+		for (int i = 0; i < 100 && LauncherMain.g_LaunchStep < 6; i++) Commands.RunFrames(5);
+		Assert.Equal(6, LauncherMain.g_LaunchStep);
+		Run("send ScriptObject_Scene1 DoLaunchStep 6", "send ScriptObject_Scene1 DoLaunchStep 7",
+			"send ScriptObject_Scene1 DoLaunchStep 11");
+	}
+
+	// Runs Player commands; returns what they printed.
+	public static string Run(params string[] lines)
+	{
+		StringWriter output = new StringWriter();
+		foreach (string line in lines) Commands.Run(line, output);
+		return output.ToString();
+	}
+}
