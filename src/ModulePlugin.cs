@@ -956,8 +956,6 @@ public class ModulePlugin : MonoBehaviour
                 }
                 else if (g_nHubDataNetState == HubDataNetState.LOAD_COMPLETE_CHECK)
                 {
-                    SaveData.DeleteSaveFile();
-
                     SaveData.UncompressSaveFiles();   // original save file overwrite
 
                     string hubID = Main.MySaveData.m_strHubID;
@@ -1373,7 +1371,7 @@ public class ModulePlugin : MonoBehaviour
         {
             return 26;
         }
-        else if (strPID == m_productIdList[5])
+        else if (m_productIdList.ContainsKey(5) && strPID == m_productIdList[5])
         {
             return 27;
         }
@@ -1397,7 +1395,7 @@ public class ModulePlugin : MonoBehaviour
         {
             return 32;
         }
-        else if (strPID == m_productIdList[11])
+        else if (m_productIdList.ContainsKey(11) && strPID == m_productIdList[11])
         {
             return 49;
         }

@@ -464,6 +464,9 @@ namespace TopTalentPlayer
 					if (v is bool || v is float || v is int || v is string)
 						states.Add(state.ToLowerInvariant() + "=" + System.Convert.ToString(v, CultureInfo.InvariantCulture));
 				}
+				// where a renderer shows its texture (a face sheet: open or closed eyes, win or lose face)
+				if (c is Renderer r && (r.material.mainTextureOffset.x != 0 || r.material.mainTextureOffset.y != 0))
+					states.Add("offset=" + r.material.mainTextureOffset);
 			}
 			if (kinds.Count > 0)
 				line.Append(" (" + string.Join(", ", kinds) + ")");

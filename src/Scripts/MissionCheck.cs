@@ -629,6 +629,10 @@ public class MissionCheck
 							Main.MySaveData.SaveItemList();
 						}
 						break;
+					case EnumList.RewardType.ENERGY:
+						Main.MySaveData.IncreaseEnergyWithoutLimit(m_Table[key].m_nRewardValue);
+						Main.MySaveData.SaveNormal();
+						break;
 					}
 					
 					check = true;

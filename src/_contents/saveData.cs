@@ -1054,7 +1054,7 @@ public class SaveData
         {
             int nItemIndex = tempItemTable.GetItemIndexFromOrderIndex(i, EnumList.Gender.Girl, EnumList.ItemGroup.New_or_Hot, EnumList.StyleType.Max, 0);
             ItemData tmp = null;
-            Main.g_ItemDataTable.LookupData(nItemIndex, ref tmp);
+            tempItemTable.LookupData(nItemIndex, ref tmp);
 
             if (0 <= (int)tmp.Group &&
                 (int)tmp.Group <= 11)
@@ -1199,6 +1199,7 @@ public class SaveData
             if (false == bDecrypt)
             {
                 ms.Close();
+                InitNormal();
                 return;
             }
 

@@ -41,6 +41,8 @@ public static class GameTry
 		LauncherMain.g_LaunchStep = 0;
 		LauncherMain.g_RunStep = 0;
 		LauncherMain.g_LaunchState = 0;
+		// a new process: the plug-ins start again (the hub's event callback, the news banner, ...)
+		ModulePlugin.m_bDoneInit = false;
 		GameScenes.Install();
 		PlayerLoop.Start();
 		Commands.RunFrames(Program.FramesAtStart);

@@ -383,6 +383,7 @@ public partial class ViewDressRoom : MonoBehaviour
 			
 			LoadItemData();
 	        m_bUseCoprocess = true;
+			g_CurDressGroupTabWillGo = g_CurDressGroupTab;
 			m_bReservedOnUpdate = true;
 			
 			m_bSaleMode = Main.IsSaleTime();
@@ -1073,7 +1074,7 @@ public partial class ViewDressRoom : MonoBehaviour
                         PopupTask.LoadPopup(
                             (ClickedItemData.PayType == EnumList.PayType.Cash ? "POPUP_STR_BUYCASHITEM_YESNO" : "POPUP_STR_BUYCOINITEM_YESNO"),
                             Main.g_StringDataTable.GetItemName(s_BuyTargetItem.ID),
-                            s_BuyTargetItem.PayValue.ToString());
+                            (s_BuyTargetItem.m_bChangeCostEnable ? s_BuyTargetItem.m_nPayValueChaged : s_BuyTargetItem.PayValue).ToString());
 						
                     }
                     else

@@ -235,7 +235,7 @@ public class ClubMain : MonoBehaviour
 			}
 		}
 
-		if (FlirtTimeSecCount >= FlirtingTimeSec)
+		if (IsFlirtEvent && FlirtTimeSecCount >= FlirtingTimeSec)
 		{
 			EventFlirtResult();
 		}

@@ -48,7 +48,7 @@ public class CMyItemListData
         if(0 < data.m_nDurationTimeDay)
         {
             TimeSpan tempT = expDate - Main.GlobalTime;
-            PopupTask.RegistLocalPush("PUSH_ITEMDURATION", Main.g_StringDataTable.GetItemName(data.m_nIndex), data.m_nIndex.ToString(), (long)tempT.TotalSeconds);
+            PopupTask.RegistLocalPush("PUSH_ITEMDURATION", Main.g_StringDataTable.GetStringData(data.m_nNameIndex), data.m_nIndex.ToString(), (long)tempT.TotalSeconds);
         }
     }
 

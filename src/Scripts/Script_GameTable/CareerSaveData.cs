@@ -181,6 +181,10 @@ public class CareerSaveData {
 		} else {
 			passes.AddField(key, strExpire);
 		}
+
+		// the pass is a cash item with a duration too: the status bar shows it, the item list ends it and pushes its end.
+		Main.MySaveData.m_ItemList.AddUnStackCashItem(item);
+		Main.MySaveData.SaveItemList();
 	}
 
 	public bool HasAuditionPass(int passIndex)

@@ -24,7 +24,8 @@ public class StreetMain : MonoBehaviour
 	public const string FRIEND_NOTHAVE_POPUP = "POPUP_STR_NOTHAVEFRIEND_GOSTAY";
 	public const string COLLECTION_PANEL = "Prefabs/Collection/CollectionPanel";
 
-	// the friend's anchor, the scene object CharacterMyBoyPoint
+	// the friend's anchor, the scene object CharacterMyBoyPoint (found in Awake)
+	[HideInInspector]
 	public GameObject characterMyBoyPointObj;
 	public string strFriendAnimation = "NPC_Street01";
 
@@ -248,6 +249,18 @@ public class StreetMain : MonoBehaviour
 			ScriptAudition.s_selfPanel.Hide();
 		}
 		menuState = StreetMenuState.Normal;
+	}
+
+	// Best dress board: the outfits of last week's winners, on the audition stage (TOPTALENT_Scene9)
+	void PressBestDress()
+	{
+		if (StreetMenuState.Normal != menuState)
+		{
+			return;
+		}
+
+		AudioManager.Play(EffectIndex.Index.BTN_Common);
+		StatusBarPanel.GoQuickMenu(EnumList.MenuDepth.Audition_BestDress);
 	}
 
 	// Mission button: the list of open missions, each slot opens its info in MissionMenu

@@ -102,6 +102,8 @@ namespace UnityEngine
 		// The host puts a finger on the screen at that point, or lifts it there; the game sees it during the next frame.
 		public static void PressPointer(Vector3 screenPosition) { s_MousePosition = screenPosition; s_nDownFrame = Loop.m_nFrame + 1; }
 		public static void ReleasePointer(Vector3 screenPosition) { s_MousePosition = screenPosition; s_nUpFrame = Loop.m_nFrame + 1; }
+		// The host moves the finger that is on the screen; the game reads the new point from the next frame.
+		public static void MovePointer(Vector3 screenPosition) { s_MousePosition = screenPosition; }
 
 		internal static void Reset() { s_nKeyFrame = s_nDownFrame = s_nUpFrame = -1; s_MousePosition = Vector3.zero; }
 	}

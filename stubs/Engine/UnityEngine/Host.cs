@@ -11,6 +11,12 @@ namespace UnityEngine
 		public string Path;
 		public Type[] Scripts;
 		public Dictionary<string, int> Arrays = new Dictionary<string, int>();
+		// The name the object an inspector field holds has in the scene, where it is not the field's name (for an
+		// inspector array, the name its objects share, followed by their index).
+		public Dictionary<string, string> Names = new Dictionary<string, string>();
+		// Values set in the inspector on the object's scripts and controls: a text field's text, or, for a field that
+		// holds an object or a script, the path of that object in the scene ("" is the prefab's root).
+		public Dictionary<string, string> Values = new Dictionary<string, string>();
 		public string Tag;
 		// Saved inactive in the scene: it wakes when the code activates it.
 		public bool Active = true;
@@ -18,6 +24,8 @@ namespace UnityEngine
 		public bool Enabled = true;
 		// A prefab the scene's scripts hold in a field: kept out of the scene, copied in by Instantiate.
 		public bool Prefab;
+		// Where the object stands under its parent, as the scene saved it.
+		public Vector3 Position;
 		public SceneObject(string path, params Type[] scripts) { Path = path; Scripts = scripts; }
 	}
 
@@ -64,6 +72,7 @@ namespace UnityEngine
 				if (go == null) continue;
 				if (so.Tag != null) go.tag = so.Tag;
 				go.m_bActiveSelf = so.Active;
+				if (so.Position != Vector3.zero) go.transform.localPosition = so.Position;
 				if (so.Prefab) prefabs.Add(go);
 				foreach (Type t in so.Scripts)
 					if (go.AddQuiet(t) is MonoBehaviour mb)
@@ -72,7 +81,16 @@ namespace UnityEngine
 						scripts.Add(new KeyValuePair<MonoBehaviour, SceneObject>(mb, so));
 					}
 			}
-			foreach (var pair in scripts) Fill(pair.Key, pair.Value.Arrays, null);
+			foreach (var pair in scripts)
+				foreach (var value in pair.Value.Values)
+				{
+					FieldInfo f = pair.Key.GetType().GetField(value.Key, BindingFlags.Instance | BindingFlags.Public);
+					if (f == null) continue;
+					GameObject held = value.Value == "" ? root : made.GetValueOrDefault("/" + value.Value);
+					f.SetValue(pair.Key, f.FieldType == typeof(string) ? value.Value : f.FieldType == typeof(GameObject) ? held
+						: (object)held?.m_Components.FirstOrDefault(f.FieldType.IsInstanceOfType));
+				}
+			foreach (var pair in scripts) Fill(pair.Key, pair.Value.Arrays, null, pair.Value.Names);
 			foreach (GameObject prefab in prefabs)
 			{
 				prefab.transform.SetParentQuiet(null);
@@ -96,7 +114,7 @@ namespace UnityEngine
 			return c;
 		}
 
-		static void Fill(MonoBehaviour script, Dictionary<string, int> arrays, List<Type> chain)
+		static void Fill(MonoBehaviour script, Dictionary<string, int> arrays, List<Type> chain, Dictionary<string, string> names = null)
 		{
 			if (Loop.IsStandIn(script.GetType()) || (chain != null && (chain.Contains(script.GetType()) || chain.Count >= 3))) return;
 			chain = new List<Type>(chain ?? new List<Type>()) { script.GetType() };
@@ -104,11 +122,16 @@ namespace UnityEngine
 			{
 				if (f.DeclaringType.Assembly == typeof(SceneTable).Assembly || f.IsDefined(typeof(HideInInspector), true)) continue;
 				Type t = f.FieldType;
-				// The scene keeps what the inspector shows: a string is at least empty, a list of values as long as the table says.
+				// The scene keeps what the inspector shows: a string (each of a list too) is at least empty, a list of values as long as the table says.
 				if (t == typeof(string) && f.GetValue(script) == null) f.SetValue(script, "");
+				else if (t == typeof(string[]) && f.GetValue(script) is string[] texts)
+				{
+					for (int i = 0; i < texts.Length; i++) if (texts[i] == null) texts[i] = "";
+				}
 				else if (Fillable(t))
 				{
-					if (f.GetValue(script) as Object == null && !chain.Contains(t)) f.SetValue(script, MakeField(script.transform, f.Name, t, chain));
+					if (f.GetValue(script) as Object == null && !chain.Contains(t))
+						f.SetValue(script, MakeField(script.transform, names != null && names.TryGetValue(f.Name, out string named) ? named : f.Name, t, chain));
 				}
 				else if (t.IsArray && !Fillable(t.GetElementType()) && f.GetValue(script) == null && arrays != null && arrays.TryGetValue(f.Name, out int length))
 				{
@@ -127,7 +150,7 @@ namespace UnityEngine
 						for (int i = 0; i < n; i++)
 						{
 							object held = current != null && i < current.Length ? current.GetValue(i) : null;
-							a.SetValue(held as Object != null ? held : MakeField(script.transform, f.Name + "[" + i + "]", t.GetElementType(), chain), i);
+							a.SetValue(held as Object != null ? held : MakeField(script.transform, names != null && names.TryGetValue(f.Name, out string prefix) ? prefix + i : f.Name + "[" + i + "]", t.GetElementType(), chain), i);
 						}
 						f.SetValue(script, a);
 					}

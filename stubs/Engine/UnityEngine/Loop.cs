@@ -108,8 +108,15 @@ namespace UnityEngine
 
 		static bool Runs(MonoBehaviour mb) { return mb != null && mb.enabled && mb.gameObject.activeInHierarchy; }
 
+		static DateTime s_LastFrame;
+
 		internal static void Frame()
 		{
+			// While a request is on its way a frame takes its time on the clock, as on the device, so that
+			// the game's own time-outs mean what they say; otherwise frames run as fast as the host asks.
+			TimeSpan wait = s_LastFrame.AddSeconds(Time.deltaTime) - DateTime.UtcNow;
+			if (WWW.s_nPending > 0 && wait > TimeSpan.Zero) System.Threading.Thread.Sleep(wait);
+			s_LastFrame = DateTime.UtcNow;
 			m_nFrame++;
 			Time.time += Time.deltaTime;
 			MonoBehaviour[] scripts = Roots().SelectMany(r => r.Tree(false)).SelectMany(g => g.m_Components).OfType<MonoBehaviour>().ToArray();

@@ -48,8 +48,12 @@ namespace UnityEngine
 			return new Uri("http://" + server + uri.PathAndQuery);
 		}
 
+		// Requests on their way: while any is, the player loop keeps game time to the clock.
+		internal static int s_nPending;
+
 		async Task Fetch(string url, WWWForm form)
 		{
+			System.Threading.Interlocked.Increment(ref s_nPending);
 			try
 			{
 				Uri target = Map(url);
@@ -62,6 +66,10 @@ namespace UnityEngine
 			catch (Exception e)
 			{
 				error = e.Message;
+			}
+			finally
+			{
+				System.Threading.Interlocked.Decrement(ref s_nPending);
 			}
 		}
 

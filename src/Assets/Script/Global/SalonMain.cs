@@ -740,6 +740,7 @@ public class SalonMain : CharacterView
 					break;
 				}
 				Main.MySaveData.m_nWearItemIndex[(int)nScrollListGroupOrder[i]] = buyList[i];
+				Main.MySaveData.SaveNormal();
 
 
 				if (nScrollListGroupOrder[i] == EnumList.ItemGroup.HairColor)

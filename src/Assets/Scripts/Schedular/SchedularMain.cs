@@ -939,12 +939,12 @@ public class SchedularMain : MonoBehaviour
 		{
 			NonSelectMainSlotButton();
 			Main.MySaveData.m_MissionData.m_bAbilityJobInstanceComplete = true;
-			SaveJobSlot(slotIndex);
 			
 			CloseShopWindow();
 
 			ApplyMainSlotMark(ObjJobSlots[slotIndex], slotIndex, AbilityEnum.JobSlotStatus.Complete);
 			JobSlotDatas[slotIndex].m_Status = AbilityEnum.JobSlotStatus.Complete;
+			SaveJobSlot(slotIndex);
 
 			SendFlurryEvent_CompleteJob(dataJob, true);
 			

@@ -70,9 +70,11 @@ public class AbilityJobSlot : AbilityJobSlotData {
 		DateTime	completeDateTime = Main.GlobalTime.AddMinutes( data.m_nTaskTimeMin + 1 );
 
 		TimeSpan    remain = completeDateTime - Main.GlobalTime;
+		PopupTask.RegistLocalPush("PUSH_COMSELFDEV", Main.g_StringDataTable.GetStringData(data.m_nStringIndex), ((int)data.m_nType).ToString(), (long)remain.TotalSeconds);
 	}
 
 	private void UnSetPush_Slot(AbilityJobListData data) {
+		PopupTask.UnRegistLocalPush("PUSH_COMSELFDEV", string.Empty, ((int)data.m_nType).ToString());
 	}	
 
 	
@@ -91,6 +93,7 @@ public class AbilityJobSlot : AbilityJobSlotData {
 				// 보상 지급
 				AbilityJobListData	data = new AbilityJobListData();
 				Main.g_AbilityJobListTable.LookupData(m_nDoingJobNo, ref data);
+				UnSetPush_Slot(data);
 				
 				Main.MySaveData.IncomeCoin(data.m_nRewardCoin, true);
 				Main.MySaveData.IncreaseExp(data.m_nExp);

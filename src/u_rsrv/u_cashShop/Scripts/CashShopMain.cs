@@ -557,6 +557,11 @@ public class CashShopMain : MonoBehaviour {
             btn.controlIsEnabled = false;
             btn.Value = true;
             break;
+        case EnumList.CashItemShopType.TICKET:
+            btn = GameObject.Find("BTN_Ticket").GetComponent<UIRadioBtn>();
+            btn.controlIsEnabled = false;
+            btn.Value = true;
+            break;
         default:
             break;
         }

@@ -15,6 +15,7 @@ public class CareerRoomStudio : CharacterView
 	
 	ArrayList jobDatas = new ArrayList();
 	Dictionary<uint, JSONObject> jobActiveStates = new Dictionary<uint, JSONObject>();
+	Dictionary<uint, JobData> jobPointDatas = new Dictionary<uint, JobData>();
 
 	void Start ()
 	{
@@ -81,6 +82,7 @@ public class CareerRoomStudio : CharacterView
 		}
 		
 		jobActiveStates.Clear();
+		jobPointDatas.Clear();
 		
 		jobDatas.Clear();
 		
@@ -104,6 +106,7 @@ public class CareerRoomStudio : CharacterView
 				ObjJobs[nActPoint-1].collider.enabled = true;
 				
 				jobActiveStates.Add( nActPoint-1, dataAct );
+				jobPointDatas.Add( nActPoint-1, data );
 			}
 		}
 	}
@@ -419,7 +422,7 @@ public class CareerRoomStudio : CharacterView
     	// 업해야할 슬라이더
     	GameObject objJob = ObjJobs[0].transform.FindChild("BTN_JobName1").gameObject; 
     	
-    	openJobGauge( objJob, (JobData)jobDatas[0], (JSONObject)jobActiveStates[0] );
+    	openJobGauge( objJob, jobPointDatas[0], (JSONObject)jobActiveStates[0] );
     	
     	ObjJobs[0].renderer.enabled = false;
     	ObjJobs[0].collider.enabled = false;
@@ -432,7 +435,7 @@ public class CareerRoomStudio : CharacterView
     	// 업해야할 슬라이더
     	GameObject objJob = ObjJobs[1].transform.FindChild("BTN_JobName2").gameObject; 
     	
-    	openJobGauge( objJob, (JobData)jobDatas[1], (JSONObject)jobActiveStates[1] );
+    	openJobGauge( objJob, jobPointDatas[1], (JSONObject)jobActiveStates[1] );
     	
     	ObjJobs[1].renderer.enabled = false;
     	ObjJobs[1].collider.enabled = false;
@@ -445,7 +448,7 @@ public class CareerRoomStudio : CharacterView
     	// 업해야할 슬라이더
     	GameObject objJob = ObjJobs[2].transform.FindChild("BTN_JobName3").gameObject;
     	
-    	openJobGauge( objJob, (JobData)jobDatas[2], (JSONObject)jobActiveStates[2] );
+    	openJobGauge( objJob, jobPointDatas[2], (JSONObject)jobActiveStates[2] );
     	
     	ObjJobs[2].renderer.enabled = false;
     	ObjJobs[2].collider.enabled = false;
@@ -458,7 +461,7 @@ public class CareerRoomStudio : CharacterView
     	// 업해야할 슬라이더
     	GameObject objJob = ObjJobs[3].transform.FindChild("BTN_JobName4").gameObject;
     	
-    	openJobGauge( objJob, (JobData)jobDatas[3], (JSONObject)jobActiveStates[3] );
+    	openJobGauge( objJob, jobPointDatas[3], (JSONObject)jobActiveStates[3] );
     	
     	ObjJobs[3].renderer.enabled = false;
     	ObjJobs[3].collider.enabled = false;
@@ -471,7 +474,7 @@ public class CareerRoomStudio : CharacterView
     	// 업해야할 슬라이더
     	GameObject objJob = ObjJobs[4].transform.FindChild("BTN_JobName5").gameObject;
     	
-    	openJobGauge( objJob, (JobData)jobDatas[4], (JSONObject)jobActiveStates[4] );
+    	openJobGauge( objJob, jobPointDatas[4], (JSONObject)jobActiveStates[4] );
     	
     	ObjJobs[4].renderer.enabled = false;
     	ObjJobs[4].collider.enabled = false;
@@ -482,7 +485,7 @@ public class CareerRoomStudio : CharacterView
 		// 업해야할 슬라이더
 		GameObject objJob = ObjJobs[0].transform.FindChild("BTN_JobName1").gameObject;
 		
-		doJobGauge( objJob, (JobData)jobDatas[0], (JSONObject)jobActiveStates[0] );
+		doJobGauge( objJob, jobPointDatas[0], (JSONObject)jobActiveStates[0] );
     }
     
     private void OnActJobDo_2()
@@ -490,7 +493,7 @@ public class CareerRoomStudio : CharacterView
 		// 업해야할 슬라이더
 		GameObject objJob = ObjJobs[1].transform.FindChild("BTN_JobName2").gameObject;
 		
-		doJobGauge( objJob, (JobData)jobDatas[1], (JSONObject)jobActiveStates[1] );
+		doJobGauge( objJob, jobPointDatas[1], (JSONObject)jobActiveStates[1] );
     }
     
     private void OnActJobDo_3()
@@ -498,7 +501,7 @@ public class CareerRoomStudio : CharacterView
 		// 업해야할 슬라이더
 		GameObject objJob = ObjJobs[2].transform.FindChild("BTN_JobName3").gameObject;
 		
-		doJobGauge( objJob, (JobData)jobDatas[2], (JSONObject)jobActiveStates[2] );
+		doJobGauge( objJob, jobPointDatas[2], (JSONObject)jobActiveStates[2] );
     }
     
     private void OnActJobDo_4()
@@ -506,7 +509,7 @@ public class CareerRoomStudio : CharacterView
 		// 업해야할 슬라이더
 		GameObject objJob = ObjJobs[3].transform.FindChild("BTN_JobName4").gameObject;
 		
-		doJobGauge( objJob, (JobData)jobDatas[3], (JSONObject)jobActiveStates[3] );
+		doJobGauge( objJob, jobPointDatas[3], (JSONObject)jobActiveStates[3] );
     }
     
     private void OnActJobDo_5()
@@ -514,7 +517,7 @@ public class CareerRoomStudio : CharacterView
 		// 업해야할 슬라이더
 		GameObject objJob = ObjJobs[4].transform.FindChild("BTN_JobName5").gameObject;
 		
-		doJobGauge( objJob, (JobData)jobDatas[4], (JSONObject)jobActiveStates[4] );
+		doJobGauge( objJob, jobPointDatas[4], (JSONObject)jobActiveStates[4] );
     }
     
     private void OnGetMarkTransCompleteDelegate(UIPanelBase panel, EZTransition transition)

@@ -221,12 +221,12 @@ public class StatusBarPanel : MonoBehaviour {
 							{
 								Main.MySaveData.m_nShopWeekCount = 1;
 							}
-							Main.MySaveData.m_dateLastShopWeekCheck = Main.GlobalTime.Date;
 							break;
 						}
 						
 						dateCheck = dateCheck.AddDays(-1);
 					}
+					Main.MySaveData.m_dateLastShopWeekCheck = Main.GlobalTime.Date;
 					
 					int nCnt = 1;
 					while(Main.GlobalTime.Date.AddDays(nCnt).DayOfWeek != DayOfWeek.Monday)
