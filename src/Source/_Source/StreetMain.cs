@@ -102,14 +102,15 @@ public class StreetMain : MonoBehaviour
 			return;
 		}
 
-		// first street visit of this game start: connect again, which runs the version check and the gift chain
+		// first street visit of this game start: connect again, which runs the version check and the gift chain;
+		// it goes on behind the street (its connecting board would take the place of the street's own popups), errors show
 		if (m_IsFirstRun)
 		{
 			m_IsFirstRun = false;
 
 			if (ModulePlugin.IsHubLogin())
 			{
-				NetworkMain.g_script.ReqeustData(NetworkMain.NetState.Connecting, null, NetworkMain.PopupVisible.All);
+				NetworkMain.g_script.ReqeustData(NetworkMain.NetState.Connecting, null, NetworkMain.PopupVisible.Error);
 			}
 		}
 
