@@ -48,17 +48,6 @@ public class CareerTests
 
 	static Vector3 Position(string path) { return GameObject.Find(path).transform.position; }
 
-	// What the game logs (plug-ins, pushes) while the commands run.
-	static string Logged(params string[] lines)
-	{
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try { GameTry.Run(lines); }
-		finally { Console.SetOut(console); }
-		return log.ToString();
-	}
-
 	// Job 1: each career shows its level, work-style and ability requirements, a lock with the audition it asks
 	// for; a refused choice opens its popup, an allowed one opens the map.
 	[Fact]
@@ -288,7 +277,7 @@ public class CareerTests
 		GameTry.Run("send ScriptObject_Schedular SchedularButtonPress", "frames 30");
 		Assert.Contains("\"Push-ups\"", GameTry.Run("show ShopScrollList/ItemSlot1"));
 		uint coin = Save.Coin, exp = Save.Exp;
-		string log = Logged("tap ShopScrollList/ItemSlot1/PrefabShopSlot(Clone)", "frames 30");
+		string log = GameTry.Logged("tap ShopScrollList/ItemSlot1/PrefabShopSlot(Clone)", "frames 30");
 		Assert.Contains("local push 11000 set", log);
 		Assert.Equal(coin - 50, Save.Coin);
 		Assert.Equal(AbilityEnum.JobSlotStatus.Doing, SchedularMain.JobSlotDatas[0].m_Status);
@@ -297,7 +286,7 @@ public class CareerTests
 		Main.GlobalTime = Main.GlobalTime.AddMinutes(5);
 		GameTry.Run("frames 2");
 		Assert.Equal(AbilityEnum.JobSlotStatus.Complete, SchedularMain.JobSlotDatas[0].m_Status);
-		log = Logged("tap ObjJobSlots[0]", "frames 30");
+		log = GameTry.Logged("tap ObjJobSlots[0]", "frames 30");
 		Assert.Contains("local push 11000 cancelled", log);
 		Assert.Equal(AbilityEnum.JobSlotStatus.Wait, SchedularMain.JobSlotDatas[0].m_Status);
 		Assert.Equal(new uint[] { coin - 30, exp + 5, 10 }, new uint[] { Save.Coin, Save.Exp, Save.m_nAbilityExp[0] });

@@ -87,17 +87,6 @@ public class CashShopTests
 			GameTry.Run("tap UI_POPUP_Normal_Panel/Button_Yes", "frames 2");
 	}
 
-	// What the game logs (the billing plug-in, pushes) while the commands run.
-	static string Logged(params string[] lines)
-	{
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try { GameTry.Run(lines); }
-		finally { Console.SetOut(console); }
-		return log.ToString();
-	}
-
 	// Job 1: each tab lists its rows of Cashitem_table with name, amount, price, description, icon and marks;
 	// the radio button of the open tab is selected.
 	[Fact]
@@ -198,7 +187,7 @@ public class CashShopTests
 		GameTry.Run("tap BTN_Ticket", "frames 1");
 		Buy(52);
 		Buy(53);
-		Assert.Contains("Top Talent / Newbie Pass has run out.", Logged("tap 101/BTN_Buy", "frames 2", "tap UI_POPUP_Normal_Panel/Button_Yes", "frames 2"));
+		Assert.Contains("Top Talent / Newbie Pass has run out.", GameTry.Logged("tap 101/BTN_Buy", "frames 2", "tap UI_POPUP_Normal_Panel/Button_Yes", "frames 2"));
 
 		Assert.Equal(500u - 20 - 20 - 5 - 25 - 50 - 10 - 10 - 30, Save.Cash);
 		Assert.Equal(coin + 25000, Save.Coin);
@@ -324,12 +313,12 @@ public class CashShopTests
 	public void UnpaidPurchaseShowsPaymentFailedAndGrantsNothing()
 	{
 		StartOnStreet();
-		string log = Logged("send \"UI_Main Panel\" ButtonCash", "frames 20");
+		string log = GameTry.Logged("send \"UI_Main Panel\" ButtonCash", "frames 20");
 		Assert.Equal(1, ModulePlugin.g_InAppType);
 		Assert.NotNull(ModulePlugin.g_InApp);
 		Assert.Contains("NO_ITEM_TO_RESTORE", log);
 		uint cash = Save.Cash;
-		log = Logged("tap 28/BTN_Buy", "frames 3");
+		log = GameTry.Logged("tap 28/BTN_Buy", "frames 3");
 		Assert.Contains("PAYMENT_NOT_COMPLETED|com.galrarex.dreamgirl.normal.freefull.google.global.android.common.cash1", log);
 		Assert.Equal("POPUP_STR_PAYMENTFAIL_OK", Popup());
 		Assert.Equal(cash, Save.Cash);
@@ -339,7 +328,7 @@ public class CashShopTests
 		Save.m_LangCode = EnumList.LangCode.KOREAN;
 		GameTry.Run("tap 22/BTN_Buy", "frames 1");
 		Assert.Equal("POPUP_STR_BUYINAPP_YESNO", Popup());
-		log = Logged("tap Button_InappYes", "frames 3");
+		log = GameTry.Logged("tap Button_InappYes", "frames 3");
 		Assert.Contains("PAYMENT_NOT_COMPLETED", log);
 		Assert.Equal("POPUP_STR_PAYMENTFAIL_OK", Popup());
 		Assert.Equal(cash, Save.Cash);
@@ -359,7 +348,7 @@ public class CashShopTests
 		Assert.Null(Popup());
 		GameTry.Run("tap BTN_Close");
 		BackOnStreet();
-		string log = Logged("send \"UI_Main Panel\" ButtonCash", "frames 20");
+		string log = GameTry.Logged("send \"UI_Main Panel\" ButtonCash", "frames 20");
 		Assert.Contains("NO_ITEM_TO_RESTORE", log);
 		Assert.Equal(cash + 160, Save.Cash);
 		GameTry.Run("tap 28/BTN_Buy", "frames 3");

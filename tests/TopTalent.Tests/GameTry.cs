@@ -60,6 +60,17 @@ public static class GameTry
 			"send ScriptObject_Scene1 DoLaunchStep 11");
 	}
 
+	// What the game logs (plug-ins, pushes) while the commands run.
+	public static string Logged(params string[] lines)
+	{
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try { Run(lines); }
+		finally { Console.SetOut(console); }
+		return log.ToString();
+	}
+
 	// Runs Player commands; returns what they printed.
 	public static string Run(params string[] lines)
 	{

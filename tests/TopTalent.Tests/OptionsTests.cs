@@ -69,16 +69,6 @@ public class OptionsTests
 
 	static GameObject Root(string name) { return PlayerLoop.Roots().FirstOrDefault(g => g.name == name); }
 
-	static string Logged(params string[] lines)
-	{
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try { GameTry.Run(lines); }
-		finally { Console.SetOut(console); }
-		return log.ToString();
-	}
-
 	// Job 6: the launcher's Option button opens the panel over the title; the sliders set the music and effect
 	// volumes, the radio turns the pushes off, a new language reloads the strings and starts the launcher again at
 	// its tables; the save keeps all of it for the next start.
@@ -104,7 +94,7 @@ public class OptionsTests
 		Assert.Equal(EnumList.LangCode.JAPANESE, Save.m_LangCode);
 		Assert.Equal("ヘルプ", Main.g_StringDataTable.GetStringData(1022));
 		Assert.Equal(6, LauncherMain.g_LaunchStep);
-		Assert.DoesNotContain("local push", Logged("send ScriptObject_Scene1 DoLaunchStep 6", "send ScriptObject_Scene1 DoLaunchStep 7"));
+		Assert.DoesNotContain("local push", GameTry.Logged("send ScriptObject_Scene1 DoLaunchStep 6", "send ScriptObject_Scene1 DoLaunchStep 7"));
 		Steps();
 		Assert.Equal(0f, GameObject.Find("Title_Japan").transform.position.z);
 		Assert.Equal(5.5f, GameObject.Find("Title_English").transform.position.z);
