@@ -285,7 +285,7 @@ namespace TopTalentPlayer
 
 		static void Add(string objectName, string typeName, TextWriter output)
 		{
-			Type type = AllTypes().FirstOrDefault(t => (t.Name == typeName || t.FullName == typeName) && typeof(Component).IsAssignableFrom(t));
+			Type type = s_Game.GetTypes().Concat(s_Engine.GetTypes()).FirstOrDefault(t => (t.Name == typeName || t.FullName == typeName) && typeof(Component).IsAssignableFrom(t));
 			if (type == null)
 				throw new CommandError("no component type '" + typeName + "'");
 			GameObject go = GameObject.Find(objectName);
@@ -297,9 +297,10 @@ namespace TopTalentPlayer
 
 		// ---------------------------------------------------------------- call
 
+		// The game's types, and the engine's own (UnityEngine): not the plug-in stand-ins, whose hooks are for tests.
 		static IEnumerable<Type> AllTypes()
 		{
-			return s_Game.GetTypes().Concat(s_Engine.GetTypes()).Where(t => !t.IsGenericTypeDefinition);
+			return s_Game.GetTypes().Concat(s_Engine.GetTypes().Where(t => t.Namespace == "UnityEngine")).Where(t => !t.IsGenericTypeDefinition);
 		}
 
 		const BindingFlags Static = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
