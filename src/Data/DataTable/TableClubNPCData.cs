@@ -28,27 +28,39 @@ public class ClubNPCNameData
 	public string m_strName;
 }
 
-// Picks count distinct rows at random, repeating only when there are fewer rows than asked for.
+// Fills every entry of datas with a different row of the grade (any row when the grade has none), repeating
+// only when there are fewer rows than asked for.
 public class ClubRandomPicker
 {
 	private static System.Random s_Random = new System.Random();
 
-	public static List<T> Pick<T>(List<T> candidates, int count)
+	public static void PickFromGrade<T>(IEnumerable<T> rows, Func<T, ushort> gradeOf, Func<T, uint> indexOf, ushort grade, UInt32[] indexes, T[] datas)
 	{
-		List<T> pool = new List<T>(candidates);
-		List<T> picked = new List<T>();
+		List<T> candidates = new List<T>();
+		foreach (T data in rows)
+		{
+			if (gradeOf(data) == grade)
+				candidates.Add(data);
+		}
+		if (0 == candidates.Count)
+			candidates.AddRange(rows);
 
-		while (picked.Count < count && 0 < candidates.Count)
+		Pick(candidates, indexOf, indexes, datas);
+	}
+
+	public static void Pick<T>(List<T> candidates, Func<T, uint> indexOf, UInt32[] indexes, T[] datas)
+	{
+		List<T> pool = new List<T>();
+		for (int i = 0; i < datas.Length && i < indexes.Length && 0 < candidates.Count; i++)
 		{
 			if (0 == pool.Count)
 				pool.AddRange(candidates);
 
 			int nRand = s_Random.Next(0, pool.Count);
-			picked.Add(pool[nRand]);
+			datas[i] = pool[nRand];
+			indexes[i] = indexOf(pool[nRand]);
 			pool.RemoveAt(nRand);
 		}
-
-		return picked;
 	}
 }
 
@@ -139,21 +151,7 @@ public class ClubNPCDataTable
 	// fills every entry of datas with a different NPC of the grade (any NPC when the grade has none).
 	public void GetRandomNPCDatasFromGrade(UInt16 grade, ref UInt32[] indexes, ref ClubNPCData[] datas)
 	{
-		List<ClubNPCData> candidates = new List<ClubNPCData>();
-		foreach (ClubNPCData data in m_NPCData.Values)
-		{
-			if (data.m_nGrade == grade)
-				candidates.Add(data);
-		}
-		if (0 == candidates.Count)
-			candidates.AddRange(m_NPCData.Values);
-
-		List<ClubNPCData> picked = ClubRandomPicker.Pick(candidates, datas.Length);
-		for (int i = 0; i < picked.Count && i < indexes.Length; i++)
-		{
-			datas[i] = picked[i];
-			indexes[i] = picked[i].m_nIndex;
-		}
+		ClubRandomPicker.PickFromGrade(m_NPCData.Values, data => data.m_nGrade, data => data.m_nIndex, grade, indexes, datas);
 	}
 }
 
@@ -224,21 +222,7 @@ public class ClubNPCLookTable
 
 	public void GetRandomNPCDatasFromGrade(UInt16 grade, ref UInt32[] indexes, ref ClubNPCLook[] datas)
 	{
-		List<ClubNPCLook> candidates = new List<ClubNPCLook>();
-		foreach (ClubNPCLook data in m_LookData.Values)
-		{
-			if (data.m_nGrade == grade)
-				candidates.Add(data);
-		}
-		if (0 == candidates.Count)
-			candidates.AddRange(m_LookData.Values);
-
-		List<ClubNPCLook> picked = ClubRandomPicker.Pick(candidates, datas.Length);
-		for (int i = 0; i < picked.Count && i < indexes.Length; i++)
-		{
-			datas[i] = picked[i];
-			indexes[i] = picked[i].m_nIndex;
-		}
+		ClubRandomPicker.PickFromGrade(m_LookData.Values, data => data.m_nGrade, data => data.m_nIndex, grade, indexes, datas);
 	}
 }
 
@@ -306,13 +290,6 @@ public class ClubNPCNameTable
 
 	public void GetRandomNPCNames(ref UInt32[] indexes, ref ClubNPCNameData[] names)
 	{
-		List<ClubNPCNameData> candidates = new List<ClubNPCNameData>(m_NameData.Values);
-
-		List<ClubNPCNameData> picked = ClubRandomPicker.Pick(candidates, names.Length);
-		for (int i = 0; i < picked.Count && i < indexes.Length; i++)
-		{
-			names[i] = picked[i];
-			indexes[i] = (UInt32)picked[i].m_nIndex;
-		}
+		ClubRandomPicker.Pick(new List<ClubNPCNameData>(m_NameData.Values), name => (uint)name.m_nIndex, indexes, names);
 	}
 }

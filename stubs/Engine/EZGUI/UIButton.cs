@@ -16,13 +16,6 @@ public class UIButton : AutoSpriteControlBase
 	public POINTER_INFO.INPUT_EVENT whenToInvoke = POINTER_INFO.INPUT_EVENT.TAP;
 	public float delay;
 
-	protected CONTROL_STATE m_ctrlState;
-
-	public CONTROL_STATE controlState
-	{
-		get { return m_ctrlState; }
-	}
-
 	public override bool controlIsEnabled
 	{
 		get { return m_controlIsEnabled; }
@@ -35,7 +28,6 @@ public class UIButton : AutoSpriteControlBase
 
 	public void SetControlState(CONTROL_STATE s)
 	{
-		m_ctrlState = s;
 		SetState((int)s);
 	}
 

@@ -6,7 +6,6 @@ public abstract class UIPanelBase : MonoBehaviour, IUIObject
 	public delegate void TransitionCompleteDelegate(UIPanelBase panel, EZTransition transition);
 
 	protected const int BRING_IN_FORWARD = 0;
-	protected const int BRING_IN_BACK = 1;
 	protected const int DISMISS_FORWARD = 2;
 	protected const int DISMISS_BACK = 3;
 

@@ -276,8 +276,6 @@ namespace UnityEngine
 		public void Rewind() { m_fStarted = Time.time; }
 		public void Stop() { m_strPlaying = null; m_Queue.Clear(); }
 
-		internal bool IsPlaying(string name) { return name != null && name == m_strPlaying; }
-
 		// Once a frame: the playing clip moves what its curves drive; at its end the next queued clip starts.
 		internal void Tick()
 		{
