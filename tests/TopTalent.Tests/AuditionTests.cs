@@ -1,6 +1,5 @@
 using System;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using TopTalentPlayer;
@@ -20,17 +19,9 @@ public class AuditionTests
 	static int Server(string dataDir, int weeksBack)
 	{
 		GameTry.StartServer();
-		var probe = new TcpListener(System.Net.IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		DateTime now = DateTime.UtcNow, monday = new DateTime(1970, 1, 5, 0, 0, 0, DateTimeKind.Utc);
-		DateTime wednesdayNoon = monday.AddDays(7 * (Math.Floor((now - monday).TotalDays / 7) - weeksBack) + 2.5);
-		Environment.SetEnvironmentVariable("TOPTALENT_SERVER_DATA", dataDir);
-		Environment.SetEnvironmentVariable("TOPTALENT_SERVER_CLOCK_SHIFT", ((long)(wednesdayNoon - now).TotalSeconds).ToString());
-		new Thread(() => GameServer.Program.Main(new[] { port.ToString() })) { IsBackground = true }.Start();
+		DateTime monday = new DateTime(1970, 1, 5, 0, 0, 0, DateTimeKind.Utc);
+		int port = GameTry.NewServer(dataDir, monday.AddDays(7 * (Math.Floor((GameTry.ServerTime - monday).TotalDays / 7) - weeksBack) + 2.5));
 		for (int i = 0; i < 100 && Post(port, "audition_enter.php", "{\"hubUid\":\"probe\"}") == null; i++) Thread.Sleep(50);
-		Environment.SetEnvironmentVariable("TOPTALENT_SERVER_CLOCK_SHIFT", null);
 		return port;
 	}
 

@@ -394,16 +394,8 @@ public class CashShopTests
 	{
 		if (s_nSalePort != 0) return s_nSalePort;
 		GameTry.StartServer();
-		var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-		probe.Start();
-		s_nSalePort = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		DateTime now = DateTime.UtcNow, saturdayNoon = now.Date.AddDays(((int)DayOfWeek.Saturday - (int)now.DayOfWeek + 7) % 7).AddHours(12);
-		Environment.SetEnvironmentVariable("TOPTALENT_SERVER_DATA", GameTry.NewFolder("sale-server"));
-		Environment.SetEnvironmentVariable("TOPTALENT_SERVER_CLOCK_SHIFT", ((long)(saturdayNoon - now).TotalSeconds).ToString());
-		new Thread(() => GameServer.Program.Main(new[] { s_nSalePort.ToString() })) { IsBackground = true }.Start();
-		Thread.Sleep(500);
-		Environment.SetEnvironmentVariable("TOPTALENT_SERVER_CLOCK_SHIFT", null);
+		DateTime saturdayNoon = GameTry.ServerTime.Date.AddDays(((int)DayOfWeek.Saturday - (int)GameTry.ServerTime.DayOfWeek + 7) % 7).AddHours(12);
+		s_nSalePort = GameTry.NewServer(GameTry.NewFolder("sale-server"), saturdayNoon);
 		return s_nSalePort;
 	}
 

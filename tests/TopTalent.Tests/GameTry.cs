@@ -11,17 +11,34 @@ public static class GameTry
 {
 	static int s_nPort;
 
+	// The server time every test starts from: a Wednesday at 10:00 on this machine's clock, away from the weekend
+	// sale (Friday to Sunday, UTC) and the shop's sale hours (0, 4, 8, ... o'clock). A test that needs another day,
+	// hour or week starts a server of its own shifted from here.
+	public static readonly DateTime ServerTime = new DateTime(2026, 12, 9, 10, 0, 0, DateTimeKind.Local).ToUniversalTime();
+
 	// The game-server stand-in, started once in this process on a free port of this machine.
 	public static void StartServer()
 	{
 		if (s_nPort != 0) return;
+		s_nPort = NewServer(NewFolder("server"), ServerTime);
+	}
+
+	// A game-server stand-in of its own on a free port, its clock standing at the given time (UTC) through the
+	// stand-in's TOPTALENT_SERVER_CLOCK_SHIFT; returns its port once it listens.
+	public static int NewServer(string dataDir, DateTime at)
+	{
 		var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
 		probe.Start();
-		s_nPort = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+		int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
-		Environment.SetEnvironmentVariable("TOPTALENT_SERVER_DATA", NewFolder("server"));
-		new Thread(() => GameServer.Program.Main(new[] { s_nPort.ToString() })) { IsBackground = true }.Start();
-		Thread.Sleep(500);
+		Environment.SetEnvironmentVariable("TOPTALENT_SERVER_DATA", dataDir);
+		Environment.SetEnvironmentVariable("TOPTALENT_SERVER_CLOCK_SHIFT", ((long)(at - DateTime.UtcNow).TotalSeconds).ToString());
+		new Thread(() => GameServer.Program.Main(new[] { port.ToString() })) { IsBackground = true }.Start();
+		// watched without connecting: a connection that comes while HttpListener starts can bring the process down
+		var tcp = System.Net.NetworkInformation.IPGlobalProperties.GetIPGlobalProperties();
+		for (int i = 0; i < 200 && !Array.Exists(tcp.GetActiveTcpListeners(), e => e.Port == port); i++) Thread.Sleep(25);
+		Thread.Sleep(100);
+		return port;
 	}
 
 	public static string NewFolder(string kind)

@@ -2,8 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
-using System.Threading;
 using TopTalentPlayer;
 using UnityEngine;
 using Xunit;
@@ -20,21 +18,8 @@ public class LaunchTests
 
 	static void NewServer()
 	{
-		TcpListener probe = new TcpListener(System.Net.IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
 		GameTry.StartServer();
-		Environment.SetEnvironmentVariable("TOPTALENT_SERVER_DATA", GameTry.NewFolder("server"));
-		new Thread(() => GameServer.Program.Main(new[] { port.ToString() })) { IsBackground = true }.Start();
-		for (int i = 0; i < 50 && !Listening(port); i++) Thread.Sleep(50);
-		s_strOwnServer = "127.0.0.1:" + port;
-	}
-
-	static bool Listening(int port)
-	{
-		try { using (new TcpClient("127.0.0.1", port)) return true; }
-		catch (SocketException) { return false; }
+		s_strOwnServer = "127.0.0.1:" + GameTry.NewServer(GameTry.NewFolder("server"), GameTry.ServerTime);
 	}
 
 	// A start of the Player on the data folder (a restart when it is the folder of an earlier start).

@@ -410,7 +410,9 @@ public class UiTests
 		Assert.Contains("local push 14000 set", Logged(StartOnStreet));
 		Save.Energy = Save.MaxEnergy;
 		string log = Logged(() => Save.DecreaseEnergy(1));
-		Assert.Contains("local push 10001 set for " + DateTime.Now.AddSeconds(Save.MyEnergyRefillTimeSec).ToString("yyyy-MM-dd HH:mm") + ": Top Talent / Your energy is full!", log);
+		// due on the phone's clock when the energy is full again
+		System.Text.RegularExpressions.Match push = System.Text.RegularExpressions.Regex.Match(log, "local push 10001 set for (.+): Top Talent / Your energy is full!");
+		Assert.InRange((DateTime.Parse(push.Groups[1].Value) - DateTime.Now).TotalSeconds, Save.MyEnergyRefillTimeSec - 120, Save.MyEnergyRefillTimeSec + 60);
 		Assert.Contains("local push 10001 cancelled", Logged(() => Save.IncreaseEnergy(1)));
 
 		Assert.Contains("local push 12002 set", Logged(() => Save.m_MyFriendData.m_nMoodValue = 50));
