@@ -9,7 +9,8 @@
 //   load SCENE                      Application.LoadLevel, as the editor plays a scene
 //   call Type.Member.Method [ARG..] call the game's code: a static method, or a static field/property chain
 //                                   then a method; args are converted to the parameter types. When the last
-//                                   name is a field or property, its value is printed.
+//                                   name is a field or property, its value is printed; with a value after it,
+//                                   it is set first (call Main.IsGameStart true).
 //   add OBJECT Type                 add a component, as the editor does
 //   show [OBJECT]                   print the active objects with their texts and states
 //   quit
@@ -343,8 +344,10 @@ namespace TopTalentPlayer
 			MethodInfo[] methods = type.GetMethods(flags).Where(m => m.Name == last && !m.IsGenericMethodDefinition).ToArray();
 			if (methods.Length == 0)
 			{
-				if (args.Length > 0)
+				if (args.Length > 1)
 					throw new CommandError("no method " + type.Name + "." + last);
+				if (args.Length == 1)
+					WriteMember(type, target, last, args[0]);
 				output.WriteLine(dotted + " = " + Describe(ReadMember(type, target, last)));
 				return;
 			}
@@ -371,6 +374,26 @@ namespace TopTalentPlayer
 			if (p != null && p.GetIndexParameters().Length == 0)
 				return p.GetValue(target);
 			throw new CommandError("no " + (target == null ? "static " : "") + "field or property " + type.Name + "." + name);
+		}
+
+		// Set by the licence check and the store alone: the market's DRM flag comes from the Android side, a purchase
+		// from the billing plug-in.
+		static readonly string[] s_Guarded = { "ModulePlugin.m_bISDRM_OK", "Main.g_CheatInapp" };
+
+		// A field or property set to a typed word, as a try sets what the game's own code would have set.
+		static void WriteMember(Type type, object target, string name, string word)
+		{
+			if (Array.IndexOf(s_Guarded, type.Name + "." + name) >= 0)
+				throw new CommandError(type.Name + "." + name + " is not the player's to set");
+			BindingFlags flags = target == null ? Static : Instance;
+			FieldInfo f = type.GetField(name, flags);
+			PropertyInfo p = type.GetProperty(name, flags);
+			if (f != null && !f.IsLiteral && !f.IsInitOnly)
+				f.SetValue(target, ConvertTo(word, f.FieldType));
+			else if (p != null && p.CanWrite && p.GetIndexParameters().Length == 0)
+				p.SetValue(target, ConvertTo(word, p.PropertyType));
+			else
+				throw new CommandError("no settable " + (target == null ? "static " : "") + "field or property " + type.Name + "." + name);
 		}
 
 		static bool TryArguments(ParameterInfo[] ps, string[] args, out object[] values)

@@ -188,6 +188,7 @@ namespace TopTalentPlayer
 				// Audition sign-up: the week's tip over the room and the join button's label.
 				new SceneObject("UI_DressRoom Panel/g_ButtonAuditionTopMassage/TEXT_Tip", typeof(SpriteText)),
 				new SceneObject("UI_DressRoom Panel/Button_Joining/TEXT_Name", typeof(SpriteText)),
+				Press("UI_DressRoom Panel/Button_Dress_Undress", "UI_DressRoom Panel", "UndressButton"),
 			},
 
 			// Club list: one slot prefab per club (clubs 1..6) with its required level and style, and the lock mark.

@@ -118,6 +118,14 @@ public class DressTests
 		Assert.Equal(new[] { -1, 2001, -1, 4001, 5001 }, Worn[0..5]);
 		Assert.Equal(-1, Worn[(int)EnumList.ItemGroup.InnerUp]);
 
+		// the shoes tab lists the bags after the shoes: a bag is worn and taken off there
+		GameTry.Run("tap BTN_Shoes", "frames 10");
+		Assert.Contains("6001 (UIRadioBtn", Show("UI_DressRoom Panel/m_ScrollList"));
+		GameTry.Run("tap 6001");
+		Assert.Equal(6001, Worn[(int)EnumList.ItemGroup.Bag]);
+		GameTry.Run("tap 6001");
+		Assert.Equal(-1, Worn[(int)EnumList.ItemGroup.Bag]);
+
 		// the accessory tab: its first tap tells of Accessory Mania; a second accessory takes the first off
 		GameTry.Run("tap BTN_Acc", "frames 10");
 		Assert.Equal("POPUP_STR_ACCESSORYMANIA_GOSTAY", Popup());
@@ -136,7 +144,7 @@ public class DressTests
 	public void UndressLeavesTheInnerWearAndKeepsThePlayerIn()
 	{
 		StartOnStreet();
-		GameTry.Run("tap g_ButtonMenu_Dress", "frames 30", "send \"UI_DressRoom Panel\" UndressButton", "frames 2");
+		GameTry.Run("tap g_ButtonMenu_Dress", "frames 30", "tap Button_Dress_Undress", "frames 2");
 		Assert.Equal(new[] { -1, -1, -1, -1, -1, -1, -1, -1, -1, -1, -1, -1, 301, 302 }, Worn[0..14]);
 		Assert.False(Main.g_MyCharacter.CheckStreetOut());
 		GameTry.Run("tap g_ButtonMenu_Salon");

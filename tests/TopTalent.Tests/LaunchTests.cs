@@ -225,6 +225,7 @@ public class LaunchTests
 		Save.m_nWearItemIndex[(int)EnumList.ItemGroup.Top] = 2001;
 		Save.m_nWearItemIndex[(int)EnumList.ItemGroup.Bottoms] = 4001;
 		Save.m_nWearItemIndex[(int)EnumList.ItemGroup.Shoes] = 5001;
+		Save.m_nWearItemIndex[(int)EnumList.ItemGroup.HairColor] = 3;
 		Save.m_nWearItemIndex[(int)EnumList.ItemGroup.InnerUp] = Save.m_nWearItemIndex[(int)EnumList.ItemGroup.InnerDown] = -1;
 		Save.IncomeCoin(700, false);
 		Save.IncreaseExp(300);
@@ -250,6 +251,21 @@ public class LaunchTests
 		Assert.True(Save.m_blnCreatedCharacter);
 		Assert.Equal(new[] { -1, -1 }, new[] { Save.m_nWearItemIndex[12], Save.m_nWearItemIndex[13] });
 		Assert.NotEqual(-1, Save.m_nWearItemIndex[4]);
+
+		// the body of the game start behind the check, typed as a try types it: the street, in the saved outfit
+		GameTry.Run("call ModulePlugin.InitPluginOnGameStart", "call Main.MySaveData.LoadUserXMLData",
+			"call StatusBarPanel.g_CurMenuScene Street", "call LoadTransition.Load TOPTALENT_Scene3 0.5 null 1,1,1 true",
+			"call Main.IsGameStart true", "call LauncherMain.IsPressGameStartButton true", "frames 30");
+		Assert.Equal("TOPTALENT_Scene3", Application.loadedLevelName);
+		Assert.True(Main.IsGameStart);
+		int[] outfit = { -1, 2001, -1, 4001, 5001 };
+		Assert.Equal(outfit, Main.g_MyCharacter.m_nCurItemIndex[0..5]);
+		Assert.Equal(3, Main.g_MyCharacter.m_nCurItemIndex[(int)EnumList.ItemGroup.HairColor]);
+		for (int i = 0; i < 10 && PopupTask.g_IsPopupOpened; i++) GameTry.Run("tap UI_POPUP_Reward_Panel/Button_OK", "frames 5");
+		GameTry.Run("tap g_ButtonMenu_Dress", "frames 30");
+		Assert.Equal("TOPTALENT_Scene4", Application.loadedLevelName);
+		Assert.Equal(outfit, Save.m_nWearItemIndex[0..5]);
+		Assert.Equal(3, Save.m_nWearItemIndex[(int)EnumList.ItemGroup.HairColor]);
 	}
 
 	// Job 3: a damaged item file gives back the starter items while the launcher signs in (before the tables are

@@ -20,14 +20,24 @@ public partial class ViewDressRoom
 					itemGroup = EnumList.ItemGroup.New_or_Hot;
 				}
 
+				//? 신발 탭은 신발 다음에 가방 (캐릭터 생성의 신발 탭처럼)
+				EnumList.ItemGroup[] groups = (EnumList.ItemGroup.Shoes == itemGroup)
+					? new EnumList.ItemGroup[] { EnumList.ItemGroup.Shoes, EnumList.ItemGroup.Bag }
+					: new EnumList.ItemGroup[] { itemGroup };
+
 				ArrayList items = new ArrayList();
-				if (bShop)
+				foreach (EnumList.ItemGroup group in groups)
 				{
-					Main.g_ItemDataTable.GetShopItems(itemGroup, styleType, g_ShopGrade, Main.MySaveData.m_nShopWeekCount, m_Gender, ref items);
-				}
-				else
-				{
-					Main.MySaveData.GetMyItems(itemGroup, styleType, ref items);
+					ArrayList groupItems = new ArrayList();
+					if (bShop)
+					{
+						Main.g_ItemDataTable.GetShopItems(group, styleType, g_ShopGrade, Main.MySaveData.m_nShopWeekCount, m_Gender, ref groupItems);
+					}
+					else
+					{
+						Main.MySaveData.GetMyItems(group, styleType, ref groupItems);
+					}
+					items.AddRange(groupItems);
 				}
 
 				m_ItemLists[nRow, (int)styleType] = new ArrayList();

@@ -65,6 +65,12 @@ public class StreetMain : MonoBehaviour
 			ScriptMissionMenu.gameObject.SetActiveRecursively(false);
 		}
 
+		// the first street of a game start: the scene change made her model bare, she goes out in her saved outfit
+		if (m_IsFirstRun && null != Main.g_MyCharacter)
+		{
+			Main.g_MyCharacter.SetItemList(Main.MySaveData.m_nWearItemIndex, Main.MySaveData.m_nItemInnerUpIndex, Main.MySaveData.m_nItemInnerDownIndex);
+		}
+
 		SetStreetPosition();
 		CreateMyFriend();
 
