@@ -289,10 +289,8 @@ namespace TopTalentPlayer
 			Type type = s_Game.GetTypes().Concat(s_Engine.GetTypes()).FirstOrDefault(t => (t.Name == typeName || t.FullName == typeName) && typeof(Component).IsAssignableFrom(t));
 			if (type == null)
 				throw new CommandError("no component type '" + typeName + "'");
-			GameObject go = GameObject.Find(objectName);
-			if (go == null)
-				throw new CommandError("'" + objectName + "' is not active");
-			go.AddComponent(type);
+			GameObject go = FindActive(objectName);
+			SceneTable.AddFilled(go, type);
 			output.WriteLine("added " + type.Name + " to " + objectName);
 		}
 

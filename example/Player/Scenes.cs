@@ -105,11 +105,19 @@ namespace TopTalentPlayer
 				new SceneObject("ScriptObject_Street/ScriptAudition/m_ObjRanking/TEXT_Massage", typeof(SpriteText)),
 				new SceneObject("ScriptObject_Street/ScriptAudition/m_ObjRanking/TEXT_Name", typeof(SpriteText)),
 				new SceneObject("ScriptObject_Street/ScriptAudition/m_ObjRanking/Lock"),
+				// Its boards are buttons (Join opens the dress room in sign-up mode, Vote and Ranking the stage); Close shuts it.
+				Press("ScriptObject_Street/ScriptAudition/m_ObjJoining", "ScriptObject_Street/ScriptAudition", "OnPressJoining"),
+				Press("ScriptObject_Street/ScriptAudition/m_ObjVote", "ScriptObject_Street/ScriptAudition", "OnPressVote"),
+				Press("ScriptObject_Street/ScriptAudition/m_ObjRanking", "ScriptObject_Street/ScriptAudition", "OnPressRanking"),
+				Press("ScriptObject_Street/ScriptAudition/BTN_Close", "ScriptObject_Street", "PressCloseAudition"),
 				new SceneObject("ScriptObject_Street/ScriptMissionMenu", typeof(MissionMenu)),
 				// The street's buttons at the bottom left (hidden while the status bar menu is open): the mission list and the
 				// collection board, with its NEW mark. A mission slot is a button with its title and new mark.
 				Press("ScriptObject_Street/ObjLeftBottomButtons/BTN_Mission", "ScriptObject_Street", "PressMission"),
 				Press("ScriptObject_Street/ObjLeftBottomButtons/BTN_Collection", "ScriptObject_Street", "PressCollection"),
+				Press("ScriptObject_Street/ObjLeftBottomButtons/BTN_Friend", "ScriptObject_Street", "PressFriend"),
+				Press("ScriptObject_Street/ObjLeftBottomButtons/BTN_Audition", "ScriptObject_Street", "PressAudition"),
+				Press("ScriptObject_Street/ObjLeftBottomButtons/BTN_BestDress", "ScriptObject_Street", "PressBestDress"),
 				new SceneObject("ScriptObject_Street/ObjLeftBottomButtons/BTN_Collection/icon_New"),
 				Press("ScriptObject_Street/ScriptMissionMenu/BTN_Close", "ScriptObject_Street", "PressCloseMission"),
 				new SceneObject("ScriptObject_Street/PrefabMissionSlot", typeof(UIButton)) { Prefab = true },
@@ -121,6 +129,10 @@ namespace TopTalentPlayer
 					Names = { ["PrefabMainSlotDoing"] = "Schedular_Status_Doing", ["PrefabMainComplete"] = "Schedular_Complete" },
 				},
 				// Its slots show the time left and the ability exp; the shop slot prefab shows the running job's time and cost.
+				// Its button on the street (its label: jobs running/slots in use) and the Close buttons of its main panel and its shop.
+				Press("ScriptObject_Schedular/ButtonSchedular", "ScriptObject_Schedular", "SchedularButtonPress"),
+				Press("ScriptObject_Schedular/PanelSchedularMain/BTN_Close", "ScriptObject_Schedular", "SchedularMainClosePress"),
+				Press("ScriptObject_Schedular/PanelSchedularShop/BTN_Close", "ScriptObject_Schedular", "SchedularShopClosePress"),
 				new SceneObject("ScriptObject_Schedular/ObjJobSlots[0]/Complete_TimeValue", typeof(SpriteText)),
 				new SceneObject("ScriptObject_Schedular/ObjJobSlots[0]/TEXT_EXPValue", typeof(SpriteText)),
 				new SceneObject("ScriptObject_Schedular/ObjJobSlots[1]/Complete_TimeValue", typeof(SpriteText)),
@@ -166,6 +178,9 @@ namespace TopTalentPlayer
 						["g_ButtonHot"] = "BTN_Hot", ["g_ButtonNew"] = "BTN_New", ["g_ButtonDress"] = "BTN_Dress", ["g_ButtonTop"] = "BTN_Top",
 						["g_ButtonJacket"] = "BTN_Outer", ["g_ButtonBottom"] = "BTN_Bottom", ["g_ButtonShoes"] = "BTN_Shoes",
 						["g_ButtonAccessory"] = "BTN_Acc",
+						// the style tabs, a radio group of their own
+						["g_ButtonStyleWork"] = "StyleTabs/BTN_Work", ["g_ButtonStyleClub"] = "StyleTabs/BTN_Club",
+						["Button_Joining"] = "g_ButtonAuditionJoin/Button_Joining",
 					},
 					Arrays =
 					{
@@ -185,9 +200,12 @@ namespace TopTalentPlayer
 				new SceneObject("UI_ShopList Panel/m_ObjShopSlots[0]/Sale_Time/TEXT_Sale_TimeValue", typeof(SpriteText)),
 				new SceneObject("UI_ShopList Panel/m_ObjShopSlots[1]/Shop_Req_Size", typeof(SpriteText)),
 				new SceneObject("UI_ShopList Panel/m_ObjShopSlots[1]/Sale_Time/TEXT_Sale_TimeValue", typeof(SpriteText)),
-				// Audition sign-up: the week's tip over the room and the join button's label.
+				// The sale mark over a shop in its sale hour: the time left.
+				new SceneObject("UI_DressRoom Panel/g_ObjSaleMark/TEXT_TimeValue", typeof(SpriteText)),
+				// Audition sign-up: the week's tip over the room and the join button (shown in sign-up mode only) with its label.
 				new SceneObject("UI_DressRoom Panel/g_ButtonAuditionTopMassage/TEXT_Tip", typeof(SpriteText)),
-				new SceneObject("UI_DressRoom Panel/Button_Joining/TEXT_Name", typeof(SpriteText)),
+				Press("UI_DressRoom Panel/g_ButtonAuditionJoin/Button_Joining", "UI_DressRoom Panel", "PressAuditionJoining"),
+				new SceneObject("UI_DressRoom Panel/g_ButtonAuditionJoin/Button_Joining/TEXT_Name", typeof(SpriteText)),
 				Press("UI_DressRoom Panel/Button_Dress_Undress", "UI_DressRoom Panel", "UndressButton"),
 			},
 
@@ -246,6 +264,9 @@ namespace TopTalentPlayer
 				new SceneObject("ScriptObject_Scene7/CareerMap/ObjPaths[4]") { Position = new Vector3(0, -2, 0) },
 				new SceneObject("ScriptObject_Scene7/CareerMap/ObjPaths[5]") { Position = new Vector3(-2, -2, 0) },
 				new SceneObject("ScriptObject_Scene7/CareerMap/ObjPaths[6]") { Position = new Vector3(2, -2, 0) },
+				// The studio icons on the map: icon k is set k+1, whose road GoPath_N drives (its collider is off while the set is
+				// locked or done).
+				MapStudio(0, 1), MapStudio(1, 5), MapStudio(2, 0), MapStudio(3, 3), MapStudio(4, 4), MapStudio(5, 2), MapStudio(6, 6),
 				new SceneObject("ScriptObject_Scene7/CareerSlot") { Prefab = true },
 				new SceneObject("ScriptObject_Scene7/CareerSlot/Slider_Complete", typeof(UISlider)),
 				new SceneObject("ScriptObject_Scene7/CareerSlot/BTN_Career", typeof(UIButton)),
@@ -286,6 +307,9 @@ namespace TopTalentPlayer
 					},
 				},
 				new SceneObject("UI_Salon Panel/CharacterCamera") { Tag = "MainCamera" },
+				// Undo the changes; pay for them all.
+				Press("UI_Salon Panel/BTN_Undo", "UI_Salon Panel", "UndoButton"),
+				Press("UI_Salon Panel/BTN_AllBuy", "UI_Salon Panel", "AllBuyButton"),
 			},
 
 			// Audition stage: vote, ranking or best dress, by the menu.
@@ -395,26 +419,34 @@ namespace TopTalentPlayer
 			// Daily bonus board, shown by the status bar.
 			["Prefabs/DeilyBonus/DeilyBonusPanel"] = new[] { new SceneObject("", typeof(DailyReward)) },
 
-			// Club: flirt panel (the NPC's skills shown by the same object) and the drink menu (3 drinks).
-			["Prefabs/Club/Mate_FlirtPanel"] = new[] { new SceneObject("", typeof(ClubFlirtPopup), typeof(FriendSkillInfo)) },
+			// Club: flirt panel (the NPC's skills shown by the same object) with Flirt and Close, and the drink menu
+			// (3 drinks, drink n calls Selectn) with Close.
+			["Prefabs/Club/Mate_FlirtPanel"] = new[]
+			{
+				new SceneObject("", typeof(ClubFlirtPopup), typeof(FriendSkillInfo)),
+				Press("ButtonFlirt", "", "Flirt"), Press("ButtonClose", "", "Close"),
+			},
 			["Prefabs/Club/Mate_FlirtMenuPanel"] = new[]
 			{
 				new SceneObject("", typeof(ClubFlirtDrinkSelectPopup)) { Arrays = { ["ButtonSelect"] = 3, ["TextValue"] = 3 } },
+				Press("ButtonSelect[0]", "", "Select0"), Press("ButtonSelect[1]", "", "Select1"), Press("ButtonSelect[2]", "", "Select2"),
+				Press("ButtonClose", "", "Close"),
 			},
 
 			// Boyfriend: info panel (opened by the street), gift shop (6 gifts), date list (3 dates), break-up and
 			// no-friend boards, and the reward box board (8 boxes, also the audition vote gift).
 			[StreetMain.FRIEND_INFO_PANEL] = FriendInfoPanel(),
-			["Prefabs/Club/Friend_GiftShopPanel"] = new[]
+			["Prefabs/Club/Friend_GiftShopPanel"] = Join(
+				new[] { new SceneObject("", typeof(FriendGiftPopup)) { Arrays = { ["TextCashValue"] = 6, ["TextHeartValue"] = 6 } } },
+				Choices("BTN_Gift", "PressGift", 6), new[] { Press("ButtonClose", "", "PressButtonClose") }),
+			["Prefabs/Club/Friend_DateListPanel"] = Join(
+				new[] { new SceneObject("", typeof(FriendDatePopup)) { Arrays = { ["TextNeedStyle"] = 3, ["TextCostValue"] = 3 } } },
+				Choices("BTN_Date", "PressDate", 3), new[] { Press("ButtonClose", "", "PressButtonClose") }),
+			["Prefabs/Club/Friend_BreakUpPanel"] = new[]
 			{
-				new SceneObject("", typeof(FriendGiftPopup)) { Arrays = { ["TextCashValue"] = 6, ["TextHeartValue"] = 6 } },
+				new SceneObject("", typeof(FriendPopup)) { Names = { ["ButtonYesOrGo"] = "BTN_YES" } }, Press("ButtonClose", "", "PressClose"),
 			},
-			["Prefabs/Club/Friend_DateListPanel"] = new[]
-			{
-				new SceneObject("", typeof(FriendDatePopup)) { Arrays = { ["TextNeedStyle"] = 3, ["TextCostValue"] = 3 } },
-			},
-			["Prefabs/Club/Friend_BreakUpPanel"] = new[] { new SceneObject("", typeof(FriendPopup)) { Names = { ["ButtonYesOrGo"] = "BTN_YES" } } },
-			["Prefabs/Club/Friend_NotHavePanel"] = new[] { new SceneObject("", typeof(FriendPopup)) },
+			["Prefabs/Club/Friend_NotHavePanel"] = new[] { new SceneObject("", typeof(FriendPopup)), Press("ButtonClose", "", "PressClose") },
 			["Prefabs/Club/Friend_RewardPanel"] = new[]
 			{
 				new SceneObject("", typeof(SelectRandomGiftPopup))
@@ -453,7 +485,8 @@ namespace TopTalentPlayer
 				new SceneObject("g_ItemSlotPrefabGiftBtn", typeof(UIButton)) { Prefab = true },
 				new SceneObject("g_ItemSlotPrefabGiftBtn/TEXT_Name", typeof(SpriteText)),
 				new SceneObject("g_ItemSlotPrefabGiftOpened", typeof(UIRadioBtn)) { Prefab = true },
-				new SceneObject("eff_Collection_Gift", typeof(PackedSprite)) { Prefab = true },
+				new SceneObject("eff_Collection_Gift", typeof(PackedSprite)) { Prefab = true, Arrays = { ["textureAnimations"] = 1 } },
+				Press("BTN_Close", "", "OnPressClose"),
 				new SceneObject("g_ItemSlotPrefabRewardNoItems[" + (int)EnumList.RewardType.CASH + "]") { Prefab = true },
 				new SceneObject("g_ItemSlotPrefabRewardNoItems[" + (int)EnumList.RewardType.CASH + "]/Value", typeof(SpriteText)),
 				new SceneObject("g_ItemSlotPrefabRewardNoItems[" + (int)EnumList.RewardType.COIN + "]") { Prefab = true },
@@ -505,6 +538,9 @@ namespace TopTalentPlayer
 			{
 				new SceneObject("", typeof(FriendInfoPopup)) { Arrays = { ["ObjRewardCount"] = 3 } },
 				new SceneObject("ObjMainPanel", typeof(FriendSkillInfo)),
+				// its buttons: kiss, chat, the gift shop, the date list, break up, Close
+				Press("BTN_Kiss", "", "PressButtonKiss"), Press("BTN_Chat", "", "PressButtonChat"), Press("BTN_Gift", "", "PressButtonGift"),
+				Press("BTN_Date", "", "PressButtonDate"), Press("BTN_BreakUp", "", "PressButtonBreakup"), Press("ButtonClose", "", "PressButtonClose"),
 			};
 			for (int i = 0; i < 3; i++)
 				objects.Add(new SceneObject("ObjRewardCount[" + i + "]") { Active = false });
@@ -530,7 +566,10 @@ namespace TopTalentPlayer
 			var points = new List<SceneObject>();
 			for (int i = 0; i < 5; i++)
 			{
+				// the act point opens its job gauge; a press on the gauge works the job once
 				string gauge = "ScriptObject_Scene7_Studio/ObjJobs[" + i + "]/BTN_JobName" + (i + 1);
+				points.Add(Press("ScriptObject_Scene7_Studio/ObjJobs[" + i + "]", "ScriptObject_Scene7_Studio", "OnActpoint_" + (i + 1)));
+				points.Add(Press(gauge, "ScriptObject_Scene7_Studio", "OnActJobDo_" + (i + 1)));
 				points.Add(new SceneObject(gauge + "/TEXT_JobName", typeof(SpriteText)));
 				points.Add(new SceneObject(gauge + "/Text_EnergyValue", typeof(SpriteText)));
 				points.Add(new SceneObject(gauge + "/Gauge", typeof(UISlider)));
@@ -584,6 +623,21 @@ namespace TopTalentPlayer
 		static SceneObject Press(string button, string target, string method)
 		{
 			return new SceneObject(button, typeof(UIButton)) { Values = { ["scriptWithMethodToInvoke"] = target, ["methodToInvoke"] = method } };
+		}
+
+		// A studio icon on the career map, whose press sends the car down its road (GoPath_N).
+		static SceneObject MapStudio(int studio, int path)
+		{
+			return Press("ScriptObject_Scene7/CareerMap/ObjStudios[" + studio + "]", "ScriptObject_Scene7/CareerMap", "GoPath_" + path);
+		}
+
+		// The choices of a board, one button each: NAME0.. calling METHOD0.. of the board.
+		static SceneObject[] Choices(string name, string method, int count)
+		{
+			var buttons = new List<SceneObject>();
+			for (int i = 0; i < count; i++)
+				buttons.Add(Press(name + i, "", method + i));
+			return buttons.ToArray();
 		}
 
 		// A language of the option panel's list: a radio button whose press calls PressOptionLanguageButtonXxx.

@@ -115,7 +115,7 @@ public class AuditionTests
 
 	static void OpenLobby()
 	{
-		GameTry.Run("send ScriptObject_Street PressAudition");
+		GameTry.Run("tap ScriptObject_Street/ObjLeftBottomButtons/BTN_Audition");
 		WaitFor(() => StreetMain.menuState == StreetMain.StreetMenuState.Audition);
 		Settle();
 	}
@@ -126,10 +126,10 @@ public class AuditionTests
 		WaitFor(() => NetworkMain.g_nNetState == NetworkMain.NetState.NULL && !PopupTask.g_bReservedToClose && Popup() != "POPUP_STR_NETWORKUPDOWN_OK");
 	}
 
-	// Opens a page of the audition stage from the lobby (OnPressVote, OnPressRanking) or the street (PressBestDress).
-	static void OpenStage(string send)
+	// Opens a page of the audition stage from the lobby's Vote or Ranking board or the street's Best dress button.
+	static void OpenStage(string button)
 	{
-		GameTry.Run("send " + send);
+		GameTry.Run("tap " + button);
 		WaitFor(() => Application.loadedLevelName == "TOPTALENT_Scene9" && !LoadTransition.IsLoad);
 	}
 
@@ -173,7 +173,7 @@ public class AuditionTests
 		Assert.True(LockZ("m_ObjVote") > -900);
 		Assert.Contains(Main.g_StringDataTable.GetStringData(180), Show("m_ObjVote/TEXT_Massage"));
 		// nobody entered last week: the page asks for no one, and the server's error leads back to the street
-		OpenStage("ScriptAudition OnPressRanking");
+		OpenStage("ScriptAudition/m_ObjRanking");
 		WaitFor(() => Popup() == "POPUP_STR_AUDITIONFAILNETWORK_OK");
 		Assert.True(GameObject.Find("BTN_RankGroup_B").GetComponent<UIRadioBtn>().Value);
 		Assert.Contains(Main.g_StringDataTable.GetStringData(180), Show("BTN_RankGroup_A/RankGroup_Lock"));
@@ -183,7 +183,7 @@ public class AuditionTests
 		WaitFor(() => Application.loadedLevelName == "TOPTALENT_Scene3" && !LoadTransition.IsLoad);
 		OpenLobby();
 		Assert.True(LockZ("m_ObjVote") < -900);
-		OpenStage("ScriptAudition OnPressRanking");
+		OpenStage("ScriptAudition/m_ObjRanking");
 		WaitFor(() => AuditionSub.m_jsonCharacterDatas[1] != null);
 		Assert.True(GameObject.Find("BTN_RankGroup_A").GetComponent<UIRadioBtn>().Value);
 		Assert.Equal(20000000, Shown(1));
@@ -197,14 +197,14 @@ public class AuditionTests
 		int port = Server(GameTry.NewFolder("audition-server"), 0);
 		StartOnStreet(port);
 		OpenLobby();
-		GameTry.Run("send ScriptAudition OnPressJoining");
+		GameTry.Run("tap ScriptAudition/m_ObjJoining");
 		WaitFor(() => Application.loadedLevelName == "TOPTALENT_Scene4" && !LoadTransition.IsLoad);
 		Settle();
 		Assert.Equal(EnumList.MenuDepth.Audition_Joining, StatusBarPanel.g_CurMenuScene);
 		Assert.Contains("dress code", Show("g_ButtonAuditionTopMassage/TEXT_Tip"));
 
 		Main.g_MyCharacter.UndressItem(EnumList.ItemGroup.Shoes);
-		GameTry.Run("send \"UI_DressRoom Panel\" PressAuditionJoining");
+		GameTry.Run("tap Button_Joining");
 		Assert.Equal("POPUP_STR_WARNINGAUDITIONJOIN_OK", Popup());
 		Tap("UI_POPUP_Normal_Panel/Button_OK");
 		Assert.Equal(410, (int)Entry(port, long.Parse(Me)).GetField("result").n);
@@ -212,7 +212,7 @@ public class AuditionTests
 		ItemData shoes = null;
 		Main.g_ItemDataTable.LookupData(5001, ref shoes);
 		Main.g_MyCharacter.ChangeItem(shoes);
-		GameTry.Run("send \"UI_DressRoom Panel\" PressAuditionJoining");
+		GameTry.Run("tap Button_Joining");
 		Assert.Equal("POPUP_STR_AUDITIONJOIN_YESNO", Popup());
 		Tap("UI_POPUP_Normal_Panel/Button_Yes");
 		WaitFor(() => Popup() == "POPUP_STR_AUDITIONJOIN_OK");
@@ -239,7 +239,7 @@ public class AuditionTests
 		Entrants(port, 20);
 		StartOnStreet(port);
 		OpenLobby();
-		OpenStage("ScriptAudition OnPressVote");
+		OpenStage("ScriptAudition/m_ObjVote");
 		WaitFor(() => Side(0) == AuditionCharacterAnimater.CharAniState.WaitUserInput && Side(1) == AuditionCharacterAnimater.CharAniState.WaitUserInput);
 		long left = Shown(0), right = Shown(1);
 		Assert.NotEqual(left, right);
@@ -271,7 +271,7 @@ public class AuditionTests
 		Entrants(port, 20);
 		StartOnStreet(port);
 		OpenLobby();
-		OpenStage("ScriptAudition OnPressVote");
+		OpenStage("ScriptAudition/m_ObjVote");
 		WaitFor(() => AuditionSubVote.m_bEnableChoice);
 		long left = Shown(0);
 
@@ -315,7 +315,7 @@ public class AuditionTests
 		Votes(port, 20000004, 2);
 		StartOnStreet(port);
 		OpenLobby();
-		OpenStage("ScriptAudition OnPressRanking");
+		OpenStage("ScriptAudition/m_ObjRanking");
 		WaitFor(() => AuditionSub.m_jsonCharacterDatas[1] != null);
 		Assert.True(GameObject.Find("BTN_RankGroup_A").GetComponent<UIRadioBtn>().Value);
 		Assert.Contains("\"20000007\"", Show("Slot1/20000007/TEXT_HubName"));
@@ -351,7 +351,7 @@ public class AuditionTests
 		int port = Server(data, 0);
 		StartOnStreet(port);
 		Save.IncomeCoin(1000);
-		OpenStage("ScriptObject_Street PressBestDress");
+		OpenStage("ScriptObject_Street/ObjLeftBottomButtons/BTN_BestDress");
 		WaitFor(() => AuditionSub.m_jsonCharacterDatas[0] != null && Side(0) == AuditionCharacterAnimater.CharAniState.WaitUserInput, 80);
 		Assert.Equal(20000001, Shown(0));
 		Assert.Contains("\"20000001\"", Show("HubName01/TEXT_HubName"));

@@ -42,7 +42,9 @@ public class CareerTests
 		PopupTask.g_IsPopupOpened = false;
 	}
 
-	static string Studio(string handler) { return "send ScriptObject_Scene7_Studio " + handler; }
+	// The studio's act point N (it opens the job gauge) and the gauge of job N.
+	static string ActPoint(int n) { return "tap ObjJobs[" + (n - 1) + "]"; }
+	static string Job(int n) { return "tap ObjJobs[" + (n - 1) + "]/BTN_JobName" + n; }
 
 	static SaveData Save { get { return Main.MySaveData; } }
 
@@ -118,7 +120,7 @@ public class CareerTests
 		OpenMapOfModel();
 		Vector3 goal = Position("CareerMap/ObjGoals[2]");
 		List<Vector3> passed = new List<Vector3>();
-		GameTry.Run("send ScriptObject_Scene7/CareerMap GoPath_1");
+		GameTry.Run("tap CareerMap/ObjStudios[0]");
 		Assert.True(CarrerMapControl.IsCarMoving);
 		for (int i = 0; i < 60 && Application.loadedLevelName == "TOPTALENT_Scene7"; i++)
 		{
@@ -134,7 +136,9 @@ public class CareerTests
 		Assert.Equal(1, Main.g_nCareerSetNo);
 		Assert.Equal(2, Main.g_nCareerMapCarStopSetNum);
 
-		GameTry.Run("tap \"UI_Main Panel/g_ButtonBack\"", "frames 20");
+		for (int i = 0; i < 5 && PopupTask.g_IsPopupOpened; i++) GameTry.Run("tap UI_POPUP_Reward_Panel/Button_OK", "frames 5");
+		GameTry.Run("call Main.g_MissionCheck.EndTutorial");   // mission 1 started the tutorial over
+		GameTry.Run("call Input.ReleaseKey Escape", "frames 20");   // the phone's Back key: the global market has no Back button
 		Assert.Equal("TOPTALENT_Scene7", Application.loadedLevelName);
 		Assert.True(Main.g_bCareerMapOpen);
 		Assert.Equal(EnumList.MenuDepth.CareerMap, StatusBarPanel.g_CurMenuScene);
@@ -150,31 +154,31 @@ public class CareerTests
 	{
 		StartOnStreet();
 		OpenMapOfModel();
-		GameTry.Run("send ScriptObject_Scene7/CareerMap GoPath_1", "frames 40");
+		GameTry.Run("tap CareerMap/ObjStudios[0]", "frames 40");
 		Assert.Equal("TOPTALENT_Scene7_Studio", Application.loadedLevelName);
 		uint energy = Save.Energy, coin = Save.Coin, exp = Save.Exp;
 
-		GameTry.Run(Studio("OnActpoint_1"), Studio("OnActJobDo_1"));
+		GameTry.Run(ActPoint(1), Job(1));
 		Assert.Equal(new uint[] { energy - 1, coin + 20, exp + 5 }, new uint[] { Save.Energy, Save.Coin, Save.Exp });
-		GameTry.Run(Studio("OnActJobDo_1"));
+		GameTry.Run(Job(1));
 		Assert.Equal(new uint[] { energy - 2, coin + 90, exp + 30 }, new uint[] { Save.Energy, Save.Coin, Save.Exp });
 
 		// the second job of the round stands at act point 3
-		Assert.Contains("\"Pose practice\"", GameTry.Run(Studio("OnActpoint_3"), "show ObjJobs[2]"));
-		GameTry.Run(Studio("OnActJobDo_3"), Studio("OnActJobDo_3"), "frames 10");
+		Assert.Contains("\"Pose practice\"", GameTry.Run(ActPoint(3), "show ObjJobs[2]"));
+		GameTry.Run(Job(3), Job(3), "frames 10");
 		Assert.Equal(1, (int)Save.m_CareerSaveData.GetStudio(1, 1).GetField("CompleteCount").n);
-		Assert.Contains("\"Poster shoot\"", GameTry.Run(Studio("OnActpoint_2"), "show ObjJobs[1]"));
-		GameTry.Run(Studio("OnActJobDo_2"), Studio("OnActJobDo_2"), "frames 20");
+		Assert.Contains("\"Poster shoot\"", GameTry.Run(ActPoint(2), "show ObjJobs[1]"));
+		GameTry.Run(Job(2), Job(2), "frames 20");
 		Assert.Equal("TOPTALENT_Scene7", Application.loadedLevelName);
 		Assert.True(Main.g_bCareerMapOpen);
 		Assert.Equal(1f, Main.g_CareerKindDataTable.getStudioCompleteRatio(Main.g_CareerKindData, 1));
 		Assert.False(GameObject.Find("CareerMap/ObjStudios[0]").collider.enabled);
 		Assert.True(GameObject.Find("CareerMap/ObjStudios[1]").collider.enabled);
 
-		GameTry.Run("send ScriptObject_Scene7/CareerMap GoPath_5", "frames 60");
+		GameTry.Run("tap CareerMap/ObjStudios[1]", "frames 60");
 		Assert.Equal(2, Main.g_nCareerSetNo);
 		uint cash = Save.Cash;
-		GameTry.Run(Studio("OnActpoint_2"), Studio("OnActJobDo_2"), Studio("OnActJobDo_2"), Studio("OnActJobDo_2"));
+		GameTry.Run(ActPoint(2), Job(2), Job(2), Job(2));
 		Assert.Equal(cash + 1, Save.Cash);
 		Assert.Equal(energy - 9, Save.Energy);
 		coin = Save.Coin;
@@ -225,11 +229,11 @@ public class CareerTests
 	{
 		StartOnStreet();
 		OpenMapOfModel();
-		GameTry.Run("send ScriptObject_Scene7/CareerMap GoPath_1", "frames 40", Studio("OnActpoint_1"));
+		GameTry.Run("tap CareerMap/ObjStudios[0]", "frames 40", ActPoint(1));
 		Save.DecreaseEnergy(Save.Energy);
 		NoPopup();
 		uint coin = Save.Coin, exp = Save.Exp;
-		GameTry.Run(Studio("OnActJobDo_1"));
+		GameTry.Run(Job(1));
 		Assert.Equal("POPUP_STR_NOTENOUGHENERGY_GOSTAY", PopupTask.curTask.strIndex);
 		Assert.Equal(new uint[] { coin, exp }, new uint[] { Save.Coin, Save.Exp });
 		Assert.Equal(0, (int)Save.m_CareerSaveData.GetAction(1, 1, 1).GetField("CompleteCount").n);
@@ -274,7 +278,7 @@ public class CareerTests
 	{
 		StartOnStreet();
 		Save.IncomeCoin(500, true);
-		GameTry.Run("send ScriptObject_Schedular SchedularButtonPress", "frames 30");
+		GameTry.Run("tap ScriptObject_Schedular/ButtonSchedular", "frames 30");
 		Assert.Contains("\"Push-ups\"", GameTry.Run("show ShopScrollList/ItemSlot1"));
 		uint coin = Save.Coin, exp = Save.Exp;
 		string log = GameTry.Logged("tap ShopScrollList/ItemSlot1/PrefabShopSlot(Clone)", "frames 30");
@@ -315,7 +319,7 @@ public class CareerTests
 	public void SchedulerRefusesLockedJobsAndMissingCoinOrCash()
 	{
 		StartOnStreet();
-		GameTry.Run("send ScriptObject_Schedular SchedularButtonPress", "frames 30");
+		GameTry.Run("tap ScriptObject_Schedular/ButtonSchedular", "frames 30");
 		NoPopup();
 		GameTry.Run("tap ShopScrollList/ItemSlot2/PrefabShopSlot(Clone)");
 		Assert.Equal("POPUP_STR_NOTENOUGHLevel_OK", PopupTask.curTask.strIndex);

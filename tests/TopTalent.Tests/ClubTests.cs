@@ -122,7 +122,7 @@ public class ClubTests : IClassFixture<ClubGame>
 	{
 		Touch(Club.ObjNPCPoints[point], Club.CharacterCamera);
 		uint level = uint.Parse(Text("Mate_FlirtPanel(Clone)/TextNPCLevel"));
-		GameTry.Run("send Mate_FlirtPanel(Clone) Flirt");
+		GameTry.Run("tap Mate_FlirtPanel(Clone)/ButtonFlirt");
 		return level;
 	}
 
@@ -195,7 +195,7 @@ public class ClubTests : IClassFixture<ClubGame>
 		Assert.NotNull(Active("Mate_FlirtPanel(Clone)/ObjPositionIdealType"));
 		Touch(Club.ObjNPCPoints[0], Club.CharacterCamera);
 		Assert.Single(PlayerLoop.Roots(), r => r.name == "Mate_FlirtPanel(Clone)");
-		GameTry.Run("send Mate_FlirtPanel(Clone) Close");
+		GameTry.Run("tap Mate_FlirtPanel(Clone)/ButtonClose");
 		Assert.False(ClubFlirtPopup.IsOpened);
 		NoClubFaults();
 	}
@@ -212,7 +212,7 @@ public class ClubTests : IClassFixture<ClubGame>
 		Assert.Equal(((level * 8 + 12) * 10).ToString(), Text("Mate_FlirtMenuPanel(Clone)/TextValue[0]"));
 		Assert.Equal(((level * 8 + 12) * 15).ToString(), Text("Mate_FlirtMenuPanel(Clone)/TextValue[1]"));
 		Assert.Equal(((level * 2 + 1) * 10).ToString(), Text("Mate_FlirtMenuPanel(Clone)/TextValue[2]"));
-		GameTry.Run("send Mate_FlirtMenuPanel(Clone) Select2");
+		GameTry.Run("tap Mate_FlirtMenuPanel(Clone)/ButtonSelect[2]");
 		Assert.Equal(100 - (level * 2 + 1) * 10, Save.Cash);
 		Assert.True(ClubMain.IsFlirtEvent);
 		GameTry.Run("frames 35");
@@ -240,7 +240,7 @@ public class ClubTests : IClassFixture<ClubGame>
 		OnStreet();
 		EnterClub1();
 		OpenDrinks(0);
-		GameTry.Run("send Mate_FlirtMenuPanel(Clone) Select0");
+		GameTry.Run("tap Mate_FlirtMenuPanel(Clone)/ButtonSelect[0]");
 		Assert.Equal("POPUP_STR_NOTENOUGHCOIN_GOSTAY", OpenPopup());
 		Assert.False(ClubMain.IsFlirtEvent);
 		Assert.Equal(-1, ClubMain.nFlirtDrinkIndex);
@@ -251,7 +251,7 @@ public class ClubTests : IClassFixture<ClubGame>
 			Save.Coin = 1000;
 			GameTry.Run("frames 35");
 			uint level = OpenDrinks(0);
-			GameTry.Run("send Mate_FlirtMenuPanel(Clone) Select0", "frames 35");
+			GameTry.Run("tap Mate_FlirtMenuPanel(Clone)/ButtonSelect[0]", "frames 35");
 			Assert.Equal(1000 - (level * 8 + 12) * 10, Save.Coin);
 			if (OpenPopup() == "POPUP_STR_FLIRTFAIL_OK")
 			{
@@ -291,13 +291,13 @@ public class ClubTests : IClassFixture<ClubGame>
 		Assert.Equal("50/100", Text("ScriptObjectFriendPanel/SliderMood"));
 		Assert.Equal("10", Text("ObjPositionBuffValue/icon_FlirtCoin(Clone)"));
 		Assert.StartsWith("00:00:", Text("ScriptObjectFriendPanel/TextDatingTime"));
-		GameTry.Run("send ScriptObjectFriendPanel PressButtonClose");
+		GameTry.Run("tap ScriptObjectFriendPanel/ButtonClose");
 		Assert.Null(Active("ScriptObjectFriendPanel"));
 		Assert.Same(point.transform, StreetMain.m_MyFriendCharacter.m_ObjCharacter.transform.parent);
 
 		OnStreet();
 		Assert.Null(StreetMain.m_MyFriendCharacter);
-		GameTry.Run("send ScriptObject_Street PressFriend");
+		GameTry.Run("tap ScriptObject_Street/ObjLeftBottomButtons/BTN_Friend");
 		Assert.NotNull(Active("Friend_NotHavePanel(Clone)"));
 		GameTry.Run("tap Friend_NotHavePanel(Clone)/ButtonYesOrGo");
 		WaitFor("TOPTALENT_Scene5");
@@ -311,22 +311,22 @@ public class ClubTests : IClassFixture<ClubGame>
 	{
 		OnStreet(1, 0, 50);
 		OpenFriendPanel();
-		string pushes = Printed(() => GameTry.Run("send ScriptObjectFriendPanel PressButtonKiss"));
+		string pushes = Printed(() => GameTry.Run("tap ScriptObjectFriendPanel/BTN_Kiss"));
 		Assert.Contains("local push 12000 set", pushes);
 		Assert.Equal(1, Friend.m_nLovelyValue);
 		Assert.Equal(1u, Save.m_MissionData.m_nKissCount);
 		Assert.Equal(90, (int)Math.Round((Friend.m_KissTime - Main.GlobalTime).TotalMinutes));
 		Assert.StartsWith("01:29:", Text("ScriptObjectFriendPanel/TextKissRefillTime"));
-		GameTry.Run("send ScriptObjectFriendPanel PressButtonKiss");
+		GameTry.Run("tap ScriptObjectFriendPanel/BTN_Kiss");
 		Assert.Equal(1, Friend.m_nLovelyValue);
 
-		pushes = Printed(() => GameTry.Run("send ScriptObjectFriendPanel PressButtonChat"));
+		pushes = Printed(() => GameTry.Run("tap ScriptObjectFriendPanel/BTN_Chat"));
 		Assert.Contains("local push 12002 set", pushes);
 		Assert.Equal(55, Friend.m_nMoodValue);
-		GameTry.Run("send ScriptObjectFriendPanel PressButtonChat");
+		GameTry.Run("tap ScriptObjectFriendPanel/BTN_Chat");
 		Assert.Equal(55, Friend.m_nMoodValue);
 		Main.GlobalTime = Friend.m_MoodCheckTime = Main.GlobalTime.AddMinutes(31);
-		GameTry.Run("send ScriptObjectFriendPanel PressButtonChat", "send ScriptObjectFriendPanel PressButtonKiss");
+		GameTry.Run("tap ScriptObjectFriendPanel/BTN_Chat", "tap ScriptObjectFriendPanel/BTN_Kiss");
 		Assert.Equal(60, Friend.m_nMoodValue);
 		Assert.Equal(1, Friend.m_nLovelyValue);
 		NoClubFaults();
@@ -340,15 +340,15 @@ public class ClubTests : IClassFixture<ClubGame>
 		OnStreet(1, 8, 100);
 		Save.Coin = 1000;
 		OpenFriendPanel();
-		GameTry.Run("send ScriptObjectFriendPanel PressButtonGift");
+		GameTry.Run("tap ScriptObjectFriendPanel/BTN_Gift");
 		Assert.Equal("100", Text("Friend_GiftShopPanel(Clone)/TextCashValue[0]"));
-		GameTry.Run("send Friend_GiftShopPanel(Clone) PressGift0");
+		GameTry.Run("tap Friend_GiftShopPanel(Clone)/BTN_Gift0");
 		Assert.Equal(9, Friend.m_nLovelyValue);
 		Assert.Equal(900u, Save.Coin);
 		Assert.Equal(1u, Save.m_MissionData.m_nPresentGiftCount);
 		Assert.False(FriendInfoPopup.IsSubPopup);
 
-		GameTry.Run("send ScriptObjectFriendPanel PressButtonGift", "send Friend_GiftShopPanel(Clone) PressGift2");
+		GameTry.Run("tap ScriptObjectFriendPanel/BTN_Gift", "tap Friend_GiftShopPanel(Clone)/BTN_Gift2");
 		Assert.Equal("POPUP_STR_OVERLOVE_YESNO", OpenPopup());
 		Assert.Equal(9, Friend.m_nLovelyValue);
 		GameTry.Run("tap UI_POPUP_Normal_Panel/Button_Yes", "frames 3");
@@ -367,7 +367,7 @@ public class ClubTests : IClassFixture<ClubGame>
 
 		Friend.m_byGetRewardCount = 3;
 		Friend.m_nLovelyValue = 10;
-		GameTry.Run("frames 3", "send ScriptObjectFriendPanel PressButtonGift");
+		GameTry.Run("frames 3", "tap ScriptObjectFriendPanel/BTN_Gift");
 		Assert.Null(Active("Friend_RewardPanel(Clone)"));
 		Assert.Null(Active("Friend_GiftShopPanel(Clone)"));
 		Assert.Equal("POPUP_STR_USEDBOYFRIEND_GOSTAY", OpenPopup());
@@ -382,20 +382,20 @@ public class ClubTests : IClassFixture<ClubGame>
 		OnStreet(1, 0, 50);
 		Main.g_MyCharacter.UndressItem(EnumList.ItemGroup.Onepiece);
 		OpenFriendPanel();
-		GameTry.Run("send ScriptObjectFriendPanel PressButtonDate");
+		GameTry.Run("tap ScriptObjectFriendPanel/BTN_Date");
 		Assert.Equal("6", Text("Friend_DateListPanel(Clone)/TextNeedStyle[0]"));
 		Assert.Equal("150", Text("Friend_DateListPanel(Clone)/TextCostValue[0]"));
-		GameTry.Run("send Friend_DateListPanel(Clone) PressDate0");
+		GameTry.Run("tap Friend_DateListPanel(Clone)/BTN_Date0");
 		Assert.Equal("POPUP_STR_NOTENOUGHSTYLE_GOSTAY", OpenPopup());
 		GameTry.Run("tap UI_POPUP_Normal_Panel/Button_Stay");
 		Wear(1001);
-		GameTry.Run("send Friend_DateListPanel(Clone) PressDate0");
+		GameTry.Run("tap Friend_DateListPanel(Clone)/BTN_Date0");
 		Assert.Equal("POPUP_STR_NOTENOUGHCOIN_GOSTAY", OpenPopup());
 		GameTry.Run("tap UI_POPUP_Normal_Panel/Button_Stay");
 		Assert.Equal(50, Friend.m_nMoodValue);
 
 		Save.Coin = 200;
-		GameTry.Run("send Friend_DateListPanel(Clone) PressDate0");
+		GameTry.Run("tap Friend_DateListPanel(Clone)/BTN_Date0");
 		Assert.Equal(50u, Save.Coin);
 		Assert.Equal(70, Friend.m_nMoodValue);
 		Assert.Equal(1u, Save.m_MissionData.m_nDateCount);
@@ -414,7 +414,7 @@ public class ClubTests : IClassFixture<ClubGame>
 	{
 		OnStreet(1, 5, 80);
 		OpenFriendPanel();
-		GameTry.Run("send ScriptObjectFriendPanel PressButtonBreakup");
+		GameTry.Run("tap ScriptObjectFriendPanel/BTN_BreakUp");
 		Assert.Contains("Daniel", Text("Friend_BreakUpPanel(Clone)/TextMessage"));
 		GameTry.Run("tap Friend_BreakUpPanel(Clone)/BTN_YES");
 		Assert.False(Friend.IsEnabled);

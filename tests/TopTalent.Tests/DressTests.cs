@@ -192,7 +192,7 @@ public class DressTests
 		GameTry.Run("tap UI_POPUP_Normal_Panel/Button_Yes", "frames 5");
 		Assert.Equal("POPUP_STR_NOTENOUGHCASH_GOSTAY", Popup());
 		Assert.False(Save.m_ItemList.IsExist(5002));
-		GameTry.Run("tap UI_POPUP_Normal_Panel/Button_Stay", "tap g_ButtonBack", "frames 20");
+		GameTry.Run("tap UI_POPUP_Normal_Panel/Button_Stay", "call Input.ReleaseKey Escape", "frames 20");
 		Assert.Equal(EnumList.MenuDepth.Shop, StatusBarPanel.g_CurMenuScene);
 		Assert.Equal(new[] { -1, 2001, -1, 4001, 5001 }, OnModel[0..5]);
 	}
@@ -250,12 +250,12 @@ public class DressTests
 
 		GameTry.Run("tap BTN_Color", "frames 15", "tap 3", "frames 10");
 		Assert.Contains("\"1800\"", Show("g_Text_AllPay"));
-		GameTry.Run("send \"UI_Salon Panel\" UndoButton", "frames 15");
+		GameTry.Run("tap BTN_Undo", "frames 15");
 		Assert.Equal(1, OnModel[(int)EnumList.ItemGroup.HairColor]);
 		Assert.Equal(0u, SalonMain.g_nAllPayValue);
 
 		GameTry.Run("tap 3", "frames 10", "tap BTN_Style", "frames 15", "tap 102", "frames 10",
-			"send \"UI_Salon Panel\" AllBuyButton");
+			"tap BTN_AllBuy");
 		Assert.Contains("\"Buy Bob cut, Blonde for 3300 coins?\"", PopupText());
 		GameTry.Run("tap UI_POPUP_Normal_Panel/Button_Yes", "frames 15");
 		Assert.Equal(coin - 4300, Save.Coin);
@@ -279,7 +279,7 @@ public class DressTests
 		StartOnStreet();
 		uint coin = Save.Coin;
 		GameTry.Run("tap g_ButtonMenu_Salon", "frames 30", "tap BTN_Color", "frames 15", "tap 3", "frames 10",
-			"send \"UI_Salon Panel\" AllBuyButton");
+			"tap BTN_AllBuy");
 		Assert.Equal("POPUP_STR_NOTENOUGHCOIN_GOSTAY", Popup());
 		Assert.Equal(coin, Save.Coin);
 		Assert.Equal(1, Worn[(int)EnumList.ItemGroup.HairColor]);

@@ -32,6 +32,7 @@ public class LaunchTests
 		PopupTask.g_IsPopupOpened = false;
 		LoadTransition.IsLoad = LoadTransition.loadStatusBar = false;
 		Main.IsGameStart = false;
+		StreetMain.m_IsFirstRun = true;
 		return dataDir;
 	}
 

@@ -261,7 +261,7 @@ public class MissionTests
 		GameTry.Run("tap \"1/Dummy_itemSlot_Gift/g_ItemSlotPrefabGiftBtn(Clone)\"", "frames 2");
 		Assert.Equal(cash + 10, Save.Cash);
 		Assert.Equal(EnumList.CollectionState.OpenGift, Save.GetCollectionState(1));
-		GameTry.Run("send \"CollectionPanel(Clone)\" OnPressClose", "frames 2");
+		GameTry.Run("tap \"CollectionPanel(Clone)/BTN_Close\"", "frames 2");
 		Assert.False(Shown("CollectionPanel(Clone)"));
 		Assert.Equal(StreetMain.StreetMenuState.Normal, StreetMain.menuState);
 		Assert.False(Shown("ScriptObject_Street/ObjLeftBottomButtons/BTN_Collection/icon_New"));
@@ -319,7 +319,7 @@ public class MissionTests
 		Save.m_MyFriendData.FlirtStart(EnumList.Gender.Boy, 1, 1, 1);
 		Save.m_MyFriendData.IncreaseLovely(10);
 		GameTry.Run("call LoadTransition.Load TOPTALENT_Scene3 0.5 null 1,1,1 true", "frames 20",
-			"send ScriptObject_Street PressFriend", "frames 5");
+			"tap ScriptObject_Street/ObjLeftBottomButtons/BTN_Friend", "frames 5");
 		Assert.True(FriendInfoPopup.IsSubPopup);
 		Assert.Contains("TextMessage (SpriteText) \"Pick one gift box!\"", Show("Friend_RewardPanel(Clone)"));
 		Assert.False(Shown("Friend_RewardPanel(Clone)/ButtonClose"));

@@ -37,6 +37,8 @@ public partial class ViewDressRoom : MonoBehaviour
 	public UIRadioBtn g_ButtonBottom;
 	public UIRadioBtn g_ButtonShoes;
 	public UIRadioBtn g_ButtonAccessory;
+	public UIRadioBtn g_ButtonStyleWork;
+	public UIRadioBtn g_ButtonStyleClub;
 	
 	//? 액세서리마니아 썸네일안에 표시되는 표시
 	public GameObject g_ButtonAccessoryMeniaMark;
@@ -153,6 +155,8 @@ public partial class ViewDressRoom : MonoBehaviour
 		g_ButtonShoes.SetValueChangedDelegate(PressItemGroupTab);
 		g_ButtonJacket.SetValueChangedDelegate(PressItemGroupTab);
 		g_ButtonAccessory.SetValueChangedDelegate(PressItemGroupTab);
+		g_ButtonStyleWork.SetValueChangedDelegate(PressItemStyleButtonWork);
+		g_ButtonStyleClub.SetValueChangedDelegate(PressItemStyleButtonClub);
 
     }
 

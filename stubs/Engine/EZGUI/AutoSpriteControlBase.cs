@@ -78,6 +78,13 @@ public abstract class AutoSpriteControlBase : SpriteBase, IUIObject
 			Debug.Log("Tap on " + name + ": the control takes no input (disabled, hidden or deleted).");
 			return;
 		}
+		// a touch reaches the control through its collider
+		Collider[] colliders = gameObject.GetComponents<Collider>();
+		if (colliders.Length > 0 && !colliders[0].enabled)
+		{
+			Debug.Log("Tap on " + name + ": its collider is off.");
+			return;
+		}
 		SendInput(POINTER_INFO.INPUT_EVENT.PRESS);
 		SendInput(POINTER_INFO.INPUT_EVENT.TAP);
 	}

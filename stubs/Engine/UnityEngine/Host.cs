@@ -91,6 +91,15 @@ namespace UnityEngine
 						: (object)held?.m_Components.FirstOrDefault(f.FieldType.IsInstanceOfType));
 				}
 			foreach (var pair in scripts) Fill(pair.Key, pair.Value.Arrays, null, pair.Value.Names);
+			// a stand-in control's lists (a sprite's animations) as long as the table says, each as the editor makes it
+			foreach (var pair in scripts.Where(p => Loop.IsStandIn(p.Key.GetType())))
+				foreach (var list in pair.Value.Arrays)
+				{
+					Type element = pair.Key.GetType().GetField(list.Key).FieldType.GetElementType();
+					Array values = Array.CreateInstance(element, list.Value);
+					for (int i = 0; i < list.Value; i++) values.SetValue(Activator.CreateInstance(element), i);
+					pair.Key.GetType().GetField(list.Key).SetValue(pair.Key, values);
+				}
 			foreach (GameObject prefab in prefabs)
 			{
 				prefab.transform.SetParentQuiet(null);
@@ -98,6 +107,16 @@ namespace UnityEngine
 				roots.Remove(prefab);
 			}
 			return roots;
+		}
+
+		// A script added as the editor adds one to a scene object: its inspector fields filled as the scene's own
+		// scripts get them, then woken.
+		public static Component AddFilled(GameObject go, Type type)
+		{
+			Component c = go.AddQuiet(type);
+			if (c is MonoBehaviour mb) Fill(mb, null, null);
+			go.Wake();
+			return c;
 		}
 
 		static bool Fillable(Type t) { return t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract); }
