@@ -126,6 +126,13 @@ public class DressTests
 		GameTry.Run("tap 6001");
 		Assert.Equal(-1, Worn[(int)EnumList.ItemGroup.Bag]);
 
+		// the Club style tab lists the club-style items: the starter dress is worn from there
+		GameTry.Run("tap StyleTabs/BTN_Club", "frames 10", "tap BTN_Dress", "frames 10");
+		Assert.Contains("1001 (UIRadioBtn", Show("UI_DressRoom Panel/m_ScrollList"));
+		GameTry.Run("tap 1001");
+		Assert.Equal(1001, Worn[(int)EnumList.ItemGroup.Onepiece]);
+		GameTry.Run("tap StyleTabs/BTN_Work", "frames 10");
+
 		// the accessory tab: its first tap tells of Accessory Mania; a second accessory takes the first off
 		GameTry.Run("tap BTN_Acc", "frames 10");
 		Assert.Equal("POPUP_STR_ACCESSORYMANIA_GOSTAY", Popup());
@@ -213,6 +220,7 @@ public class DressTests
 		Assert.True(Main.IsSaleTime());
 		Assert.Equal(1, ViewShopList.s_nSaledGrade);
 		Assert.Contains("CostValue (SpriteText) \"250\"", Show("UI_DressRoom Panel/m_ScrollList"));
+		Assert.Contains("TEXT_TimeValue (SpriteText) \"59:5", Show("UI_DressRoom Panel/g_ObjSaleMark"));   // left of the hour
 		Assert.Empty(PlayerLoop.Exceptions);
 
 		GameTry.Run("tap 3001", "tap 3001");

@@ -258,7 +258,8 @@ public class MissionTests
 		Assert.Contains("TEXT_CollectName (SpriteText) \"Collection 1\"", board);
 		Assert.Contains("TEXT_CollectName (SpriteText) \"Collection 2\"", board);
 		Assert.Single(board.Split('\n'), l => l.Contains("g_ItemSlotPrefabGiftBtn(Clone)"));
-		GameTry.Run("tap \"1/Dummy_itemSlot_Gift/g_ItemSlotPrefabGiftBtn(Clone)\"", "frames 2");
+		// the gift opens with its effect's animation
+		Assert.DoesNotContain("out of bounds", GameTry.Logged("tap \"1/Dummy_itemSlot_Gift/g_ItemSlotPrefabGiftBtn(Clone)\"", "frames 2"));
 		Assert.Equal(cash + 10, Save.Cash);
 		Assert.Equal(EnumList.CollectionState.OpenGift, Save.GetCollectionState(1));
 		GameTry.Run("tap \"CollectionPanel(Clone)/BTN_Close\"", "frames 2");

@@ -438,4 +438,18 @@ public class UiTests
 		Run("frames 35");
 		Assert.Equal(count % SaveData.SHOP_WEEK_ROOF_MAX + 1, Save.m_nShopWeekCount);
 	}
+
+	// The Player's add, as the editor adds a script: SliderResizeWithInerText on a slider with its text sizes the
+	// slider to the text; a missing object is refused.
+	[Fact]
+	public void AddedSliderResizeSizesTheSliderToItsText()
+	{
+		StartOnStreet();
+		Run("add \"UI_Main Panel/Slider_MyEnergy\" SliderResizeWithInerText", "frames 2");
+		Assert.Empty(PlayerLoop.Exceptions);
+		GameObject slider = GameObject.Find("UI_Main Panel/Slider_MyEnergy");
+		Assert.True(slider.GetComponent<SpriteText>().TotalWidth > 0);
+		Assert.Equal(slider.GetComponent<SpriteText>().TotalWidth + 36f, slider.GetComponent<UISlider>().width);
+		Assert.Contains("error: no active object 'NoSuchObject'", Run("add NoSuchObject ScrollUV"));
+	}
 }

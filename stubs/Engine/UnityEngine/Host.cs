@@ -114,7 +114,14 @@ namespace UnityEngine
 		public static Component AddFilled(GameObject go, Type type)
 		{
 			Component c = go.AddQuiet(type);
-			if (c is MonoBehaviour mb) Fill(mb, null, null);
+			if (c is MonoBehaviour mb)
+			{
+				// a field that the object's own components answer takes them, as when the object is dragged onto it
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+					if (typeof(Component).IsAssignableFrom(f.FieldType) && f.GetValue(mb) == null)
+						f.SetValue(mb, go.m_Components.FirstOrDefault(o => o != c && f.FieldType.IsInstanceOfType(o)));
+				Fill(mb, null, null);
+			}
 			go.Wake();
 			return c;
 		}
