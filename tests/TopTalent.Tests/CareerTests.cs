@@ -163,12 +163,9 @@ public class CareerTests
 		GameTry.Run(Job(1));
 		Assert.Equal(new uint[] { energy - 2, coin + 90, exp + 30 }, new uint[] { Save.Energy, Save.Coin, Save.Exp });
 
-		// the second job of the round stands at act point 3
+		// the second job of the set stands at act point 3; its end completes the set
 		Assert.Contains("\"Pose practice\"", GameTry.Run(ActPoint(3), "show ObjJobs[2]"));
-		GameTry.Run(Job(3), Job(3), "frames 10");
-		Assert.Equal(1, (int)Save.m_CareerSaveData.GetStudio(1, 1).GetField("CompleteCount").n);
-		Assert.Contains("\"Poster shoot\"", GameTry.Run(ActPoint(2), "show ObjJobs[1]"));
-		GameTry.Run(Job(2), Job(2), "frames 20");
+		GameTry.Run(Job(3), Job(3), "frames 20");
 		Assert.Equal("TOPTALENT_Scene7", Application.loadedLevelName);
 		Assert.True(Main.g_bCareerMapOpen);
 		Assert.Equal(1f, Main.g_CareerKindDataTable.getStudioCompleteRatio(Main.g_CareerKindData, 1));
@@ -178,8 +175,16 @@ public class CareerTests
 		GameTry.Run("tap CareerMap/ObjStudios[1]", "frames 60");
 		Assert.Equal(2, Main.g_nCareerSetNo);
 		uint cash = Save.Cash;
-		GameTry.Run(ActPoint(2), Job(2), Job(2), Job(2));
+		GameTry.Run(ActPoint(2), Job(2), Job(2), Job(2), "frames 20");
 		Assert.Equal(cash + 1, Save.Cash);
+		Assert.Equal("TOPTALENT_Scene7", Application.loadedLevelName);
+
+		// the last set completes the career
+		GameTry.Run("tap CareerMap/ObjStudios[2]", "frames 60");
+		Assert.Equal(3, Main.g_nCareerSetNo);
+		cash = Save.Cash;
+		GameTry.Run(ActPoint(4), Job(4), Job(4));
+		Assert.Equal(cash + 20, Save.Cash);
 		Assert.Equal(energy - 9, Save.Energy);
 		coin = Save.Coin;
 		GameTry.Run("frames 20");

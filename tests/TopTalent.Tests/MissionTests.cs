@@ -23,7 +23,7 @@ public class MissionTests
 		Main.g_bAutoCheck = true;
 		FriendInfoPopup.IsSubPopup = false;
 		GameTry.Launch();
-		GameTry.Run("call Main.MySaveData.Load", "call Main.MySaveData.LoadUserXMLData", "call Main.MySaveData.GetGrade0Items",
+		GameTry.Run("call Main.MySaveData.Load", "call ModulePlugin.InitPluginOnGameStart", "call Main.MySaveData.LoadUserXMLData", "call Main.MySaveData.GetGrade0Items",
 			"call Main.MySaveData.SaveAll", "call Main.CreateMyCharacter");
 		Save.m_DailyRewardRefillTime = Main.GlobalTime.Date;
 		GameTry.Run("call LoadTransition.Load TOPTALENT_Scene2 0.5 null 1,1,1 false",
@@ -179,12 +179,6 @@ public class MissionTests
 		Assert.False(Main.g_bAutoCheck);
 		Main.g_bAutoCheck = true;
 
-		// a step of several clicks moves on at the last one
-		Missions.m_nTutorialCount = Main.g_nTutorialTargetIndex = 25;
-		GameTry.Run("tap \"UI_Main Panel/g_ButtonMenu\"", "frames 2");
-		Assert.Equal(25, Missions.m_nTutorialCount);
-		GameTry.Run("tap \"UI_Main Panel/g_ButtonMenu\"", "frames 2");
-		Assert.Equal(26, Missions.m_nTutorialCount);
 
 		Missions.m_nTutorialCount = Main.g_nTutorialTargetIndex = 32;
 		Save.DecreaseEnergy(10);
@@ -196,6 +190,53 @@ public class MissionTests
 		GameTry.Run("tap UI_POPUP_Normal_Panel/Button_OK", "frames 15");
 		Assert.False(Main.g_MissionCheck.CheckInTutorial());
 		Assert.Equal(10000f, Main.g_ObjInputHole.transform.position.y);
+	}
+
+	// Job 1, played: the player presses what the input hole is over, through the career (three studios), the dress
+	// room, the shop and the scheduler; besides the steps only the boards that come up, the Club style tab (the
+	// tutorial's dress is club style) and the way from the dress room and the shop's items to the shop list.
+	[Fact]
+	public void TutorialIsPlayedToItsEndByPressingWhatTheHoleIsOver()
+	{
+		StartOnStreet();
+		string studio = "ScriptObject_Scene7_Studio/ObjJobs";
+		Save.m_DailyRewardRefillTime = Main.GlobalTime.Date.AddDays(-10);   // a new player's first day: the daily bonus
+		GameTry.Run("tap UI_POPUP_Reward_Panel/Button_OK", "frames 15");
+		for (int i = 0; i < 40 && !Shown("DeilyBonusPanel(Clone)"); i++) GameTry.Run("frames 5");
+		GameTry.Run("tap DeilyBonusPanel(Clone)/ButtonClose", "frames 15");
+		Assert.Equal(0, Missions.m_nTutorialCount);
+		GameTry.Run("tap \"UI_Main Panel/g_ButtonMenu\"", "frames 15",
+			"tap \"UI_Main Panel/g_ButtonMenu_Career\"", "frames 30", "tap JobSlot1/CareerSlot(Clone)/BTN_Career", "frames 15");
+		Assert.Equal(3, Missions.m_nTutorialCount);
+		GameTry.Run("tap ScriptObject_Scene7/CareerMap/ObjStudios[0]", "frames 40", "tap " + studio + "[0]", "frames 15",
+			"tap " + studio + "[0]/BTN_JobName1", "frames 15", "tap " + studio + "[0]/BTN_JobName1", "frames 15",
+			"tap " + studio + "[2]", "frames 15", "tap " + studio + "[2]/BTN_JobName3", "frames 3", "tap " + studio + "[2]/BTN_JobName3", "frames 30");
+		Assert.Equal(9, Missions.m_nTutorialCount);
+		GameTry.Run("tap ScriptObject_Scene7/CareerMap/ObjStudios[1]", "frames 40", "tap " + studio + "[1]", "frames 15",
+			"tap " + studio + "[1]/BTN_JobName2", "frames 15", "tap " + studio + "[1]/BTN_JobName2", "frames 3",
+			"tap " + studio + "[1]/BTN_JobName2", "frames 30", "tap UI_POPUP_Normal_Panel/PopupObjInapp/Button_InappNo", "frames 15");
+		Assert.Equal(13, Missions.m_nTutorialCount);
+		GameTry.Run("tap ScriptObject_Scene7/CareerMap/ObjStudios[2]", "frames 40", "tap " + studio + "[3]", "frames 15",
+			"tap " + studio + "[3]/BTN_JobName4", "frames 15", "tap " + studio + "[3]/BTN_JobName4", "frames 30",
+			"tap UI_POPUP_Reward_Panel/Button_OK", "frames 15");
+		Assert.Equal(17, Missions.m_nTutorialCount);
+		GameTry.Run("tap \"UI_Main Panel/g_ButtonExit\"", "frames 30");
+		Assert.Equal(18, Missions.m_nTutorialCount);
+		GameTry.Run("tap \"UI_Main Panel/g_ButtonMenu\"", "frames 15", "tap \"UI_Main Panel/g_ButtonMenu_Dress\"", "frames 30",
+			"tap \"UI_DressRoom Panel/StyleTabs/BTN_Club\"", "frames 15", "tap ItemSlot0/1001", "frames 15");
+		Assert.Equal(21, Missions.m_nTutorialCount);
+		for (int i = 0; i < 10 && PopupTask.g_IsPopupOpened; i++) GameTry.Run("tap UI_POPUP_Reward_Panel/Button_OK", "frames 10");
+		GameTry.Run("tap \"UI_Main Panel/g_ButtonMenu_Shop\"", "frames 30", "tap Slot1/m_ObjShopSlots[0](Clone)", "frames 30",
+			"tap ItemSlot0/9001", "frames 15", "tap ItemSlot0/9001", "frames 10", "tap UI_POPUP_Normal_Panel/Button_Yes", "frames 15",
+			"tap ItemSlot0/9001", "frames 15", "tap \"UI_Main Panel/g_ButtonMenu_Shop\"", "frames 30", "tap \"UI_Main Panel/g_ButtonExit\"", "frames 30");
+		Assert.Equal(27, Missions.m_nTutorialCount);
+		GameTry.Run("tap ScriptObject_Schedular/ButtonSchedular", "frames 30", "tap ItemSlot1/PrefabShopSlot(Clone)", "frames 40",
+			"tap ItemSlot1/PrefabShopSlot(Clone)/Status_item_info/BTN_FinishNow", "frames 20", "tap ScriptObject_Schedular/ObjJobSlots[0]", "frames 40",
+			"tap ScriptObject_Schedular/ObjJobSlots[1]", "frames 40", "tap ItemSlot1/PrefabShopSlot(Clone)", "frames 20");
+		Assert.Equal(TutorialGuide.m_TutorialStep.Length, Missions.m_nTutorialCount);
+		Assert.Equal("POPUP_STR_ENDTUTORIAL_OK ", Popup());
+		Assert.Equal(Save.MaxEnergy, Save.Energy);
+		Assert.Empty(PlayerLoop.Exceptions);
 	}
 
 	// Job 2: back on the street after a new start, an unfinished tutorial asks again, by the part it stopped in; Yes
