@@ -128,11 +128,11 @@ namespace TopTalentPlayer
 					Arrays = { ["ObjJobSlots"] = 4, ["SliderTypeValue"] = 4, ["ObjTypeMax"] = 4 },
 					Names = { ["PrefabMainSlotDoing"] = "Schedular_Status_Doing", ["PrefabMainComplete"] = "Schedular_Complete" },
 				},
-				// Its slots show the time left and the ability exp; the shop slot prefab shows the running job's time and cost.
 				// Its button on the street (its label: jobs running/slots in use) and the Close buttons of its main panel and its shop.
 				Press("ScriptObject_Schedular/ButtonSchedular", "ScriptObject_Schedular", "SchedularButtonPress"),
 				Press("ScriptObject_Schedular/PanelSchedularMain/BTN_Close", "ScriptObject_Schedular", "SchedularMainClosePress"),
 				Press("ScriptObject_Schedular/PanelSchedularShop/BTN_Close", "ScriptObject_Schedular", "SchedularShopClosePress"),
+				// Its slots show the time left and the ability exp; the shop slot prefab shows the running job's time and cost.
 				new SceneObject("ScriptObject_Schedular/ObjJobSlots[0]/Complete_TimeValue", typeof(SpriteText)),
 				new SceneObject("ScriptObject_Schedular/ObjJobSlots[0]/TEXT_EXPValue", typeof(SpriteText)),
 				new SceneObject("ScriptObject_Schedular/ObjJobSlots[1]/Complete_TimeValue", typeof(SpriteText)),

@@ -95,10 +95,10 @@ namespace UnityEngine
 			foreach (var pair in scripts.Where(p => Loop.IsStandIn(p.Key.GetType())))
 				foreach (var list in pair.Value.Arrays)
 				{
-					Type element = pair.Key.GetType().GetField(list.Key).FieldType.GetElementType();
-					Array values = Array.CreateInstance(element, list.Value);
-					for (int i = 0; i < list.Value; i++) values.SetValue(Activator.CreateInstance(element), i);
-					pair.Key.GetType().GetField(list.Key).SetValue(pair.Key, values);
+					FieldInfo f = pair.Key.GetType().GetField(list.Key);
+					Array values = Array.CreateInstance(f.FieldType.GetElementType(), list.Value);
+					for (int i = 0; i < list.Value; i++) values.SetValue(Activator.CreateInstance(f.FieldType.GetElementType()), i);
+					f.SetValue(pair.Key, values);
 				}
 			foreach (GameObject prefab in prefabs)
 			{
