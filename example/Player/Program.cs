@@ -179,6 +179,8 @@ namespace TopTalentPlayer
 			foreach (char ch in line)
 			{
 				if (ch == '"') { quoted = !quoted; any = true; continue; }
+				// a word that starts with # outside quotes starts a comment, which runs to the end of the line
+				if (!quoted && !any && ch == '#') break;
 				if (!quoted && char.IsWhiteSpace(ch))
 				{
 					if (any) { words.Add(word.ToString()); word.Clear(); any = false; }

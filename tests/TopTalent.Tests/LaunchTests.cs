@@ -88,7 +88,7 @@ public class LaunchTests
 		Start(null, false);
 		GameTry.Run("frames 50");
 		Assert.Equal("TOPTALENT_Scene1", Application.loadedLevelName);
-		Assert.False(ModulePlugin.m_bISDRM_OK);
+		Assert.Contains("ModulePlugin.m_bISDRM_OK = False", GameTry.Run("call ModulePlugin.m_bISDRM_OK                 # False: the launcher waits"));
 		Assert.Equal(0, LauncherMain.g_LaunchStep);
 		Assert.Contains("Ver.1.1.6", GameTry.Run("send ScriptObject_Scene1 ResetUI", "show TEXT_VerValue"));
 	}
