@@ -179,7 +179,6 @@ public class MissionTests
 		Assert.False(Main.g_bAutoCheck);
 		Main.g_bAutoCheck = true;
 
-
 		Missions.m_nTutorialCount = Main.g_nTutorialTargetIndex = 32;
 		Save.DecreaseEnergy(10);
 		Assert.True(Save.Energy < Save.MaxEnergy);
