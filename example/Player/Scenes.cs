@@ -166,7 +166,7 @@ namespace TopTalentPlayer
 
 			// Dress room, shop list and shop (panels switched by the status bar). The dress room's camera positions
 			// are arrays of x, y, z and depth; the shop list has a slot prefab for each shop of the shop table.
-			["TOPTALENT_Scene4"] = new[]
+			["TOPTALENT_Scene4"] = Join(new[]
 			{
 				new SceneObject("ScriptObject_Scene4", typeof(DressRoomMain)),
 				new SceneObject("ScriptObject_Scene4/CharacterCamera", typeof(Fadeout)) { Tag = "MainCamera" },
@@ -196,10 +196,6 @@ namespace TopTalentPlayer
 				new SceneObject("UI_DressRoom Panel/Obj_ClosetSize/Back_ClosetSize", typeof(BoxCollider)) { Position = new Vector3(-7f, 4f, 5f) },
 				new SceneObject("UI_DressRoom Panel/g_ItemSlotPrefabSale/CostValue", typeof(SpriteText)),
 				new SceneObject("UI_DressRoom Panel/g_ItemSlotTimeIconPrefab/TimeValue", typeof(SpriteText)),
-				new SceneObject("UI_ShopList Panel/m_ObjShopSlots[0]/Shop_Req_Size", typeof(SpriteText)),
-				new SceneObject("UI_ShopList Panel/m_ObjShopSlots[0]/Sale_Time/TEXT_Sale_TimeValue", typeof(SpriteText)),
-				new SceneObject("UI_ShopList Panel/m_ObjShopSlots[1]/Shop_Req_Size", typeof(SpriteText)),
-				new SceneObject("UI_ShopList Panel/m_ObjShopSlots[1]/Sale_Time/TEXT_Sale_TimeValue", typeof(SpriteText)),
 				// The sale mark over a shop in its sale hour: the time left.
 				new SceneObject("UI_DressRoom Panel/g_ObjSaleMark/TEXT_TimeValue", typeof(SpriteText)),
 				// Audition sign-up: the week's tip over the room and the join button (shown in sign-up mode only) with its label.
@@ -207,7 +203,7 @@ namespace TopTalentPlayer
 				Press("UI_DressRoom Panel/g_ButtonAuditionJoin/Button_Joining", "UI_DressRoom Panel", "PressAuditionJoining"),
 				new SceneObject("UI_DressRoom Panel/g_ButtonAuditionJoin/Button_Joining/TEXT_Name", typeof(SpriteText)),
 				Press("UI_DressRoom Panel/Button_Dress_Undress", "UI_DressRoom Panel", "UndressButton"),
-			},
+			}, ShopSlots()),
 
 			// Club list: one slot prefab per club (clubs 1..6) with its required level and style, and the lock mark.
 			["TOPTALENT_Scene5"] = ClubList(),
@@ -390,7 +386,7 @@ namespace TopTalentPlayer
 				Press("UI_POPUP_Normal_Panel/PopupObjInapp/Button_InappNo", "UI_POPUP_Normal_Panel", "ButtonInappClickNo"),
 				Press("UI_POPUP_Normal_Panel/BTN_MoreGames", "UI_POPUP_Normal_Panel", "PressHubMoreGamesButton"),
 				new SceneObject("UI_POPUP_Normal_Panel/PopupObjGroupQuestItemInfo/TEXT_ItemInfo", typeof(SpriteText)),
-				// The network mark and the club-style mark, which the popup finds by path (a reward popup looks for them too).
+				// The network mark and the club-style mark, which the popup finds by path for a normal message.
 				new SceneObject("UI_POPUP_Normal_Panel/Net_Loading"),
 				new SceneObject("UI_POPUP_Normal_Panel/icon_ClubStyle"),
 			},
@@ -529,6 +525,15 @@ namespace TopTalentPlayer
 				objects.Add(new SceneObject(slot + "/Shop_Req_Style_Size", typeof(SpriteText)));
 			}
 			return objects.ToArray();
+		}
+
+		// The shop list's slot prefabs, one a shop: the required level and the sale hour's time left.
+		static SceneObject[] ShopSlots()
+		{
+			var texts = new List<SceneObject>();
+			for (int i = 0; i < ShopCount; i++)
+				texts.AddRange(Texts("UI_ShopList Panel/m_ObjShopSlots[" + i + "]", "Shop_Req_Size", "Sale_Time/TEXT_Sale_TimeValue"));
+			return texts.ToArray();
 		}
 
 		// The boyfriend's info panel: ten hearts (Heart1..Heart10) and three reward marks, saved hidden.
