@@ -31,4 +31,19 @@ public class TableTests
 		foreach (int grade0 in new[] { 1001, 2001, 4001, 5001, 6001 })
 			Assert.True(Main.g_ItemDataTable.LookupData(grade0, ref item), "item " + grade0);
 	}
+
+	// A collection whose reward is an item id past 16 bits loads with the rest of its table.
+	[Fact]
+	public void CollectionRewardPastSixteenBitsLoads()
+	{
+		System.Environment.SetEnvironmentVariable("TOPTALENT_DATA", GameTry.NewFolder("data"));
+		string path = EnumList.GetFilePath() + MyUtil.EXTRACT_XML_FOLDER + "collection_big.xml";
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		File.WriteAllText(path, "<table><collection><index>7</index><rewardvalue>70001</rewardvalue></collection></table>");
+		CollectionDataTable table = new CollectionDataTable();
+		table.Load("collection_big", false);
+		CollectionData data = null;
+		Assert.True(table.LookupData(7, ref data));
+		Assert.Equal(70001u, data.m_nRewardValue);
+	}
 }

@@ -89,7 +89,7 @@ public class CollectionDataTable
 				tmpstr = tmpNode.GetValue("rewardvalue>0>_text");
 				if ( tmpstr != null )
 				{
-					element.m_nRewardValue = System.UInt16.Parse(tmpstr);
+					element.m_nRewardValue = System.UInt32.Parse(tmpstr);
 				}
 
 				m_Datas.Add(element.m_nIndex, element);
