@@ -394,7 +394,14 @@ public class NetworkMain : MonoBehaviour
 		}
 		else if (www.isDone)
 		{
-			string strReturn = Base64Decode(www.text, Encoding.UTF8);
+			string strReturn = string.Empty;
+			try
+			{
+				strReturn = Base64Decode(www.text, Encoding.UTF8);
+			}
+			catch(FormatException)
+			{
+			}
 
 			processFromWWWData(g_nNetState, strReturn);
 			SendFlurry_OnNetwork(null);
@@ -466,6 +473,10 @@ public class NetworkMain : MonoBehaviour
 	private void processFromWWWData(NetState nReqState, string strReturn)
 	{
 		m_jsonRet = new JSONObject(strReturn);
+		if(false == m_jsonRet.HasField("result"))
+		{
+			m_jsonRet = null;
+		}
 		if(null == m_jsonRet || 100.0d != m_jsonRet.GetField("result").n)
 		{
 			RequestCloseConnectPopup();
