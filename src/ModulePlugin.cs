@@ -739,7 +739,7 @@ public class ModulePlugin : MonoBehaviour
 
     public void LoadBasicData()
     {
-        string strLocalMac = m_strMacAdress.Replace(":", string.Empty);
+        string strLocalMac = (m_strMacAdress ?? string.Empty).Replace(":", string.Empty);
         SaveData.g_strSavePath = SaveData.LoadFileKey();
 
         if (string.Empty == SaveData.g_strSavePath)
@@ -754,7 +754,7 @@ public class ModulePlugin : MonoBehaviour
     public void InitGameAfterLogin(bool bLoginOK, bool bAutoLogin = false, bool bGuest = false, JSONObject strJsonHubUserInfo = null)
     {
         // 세이브 파일 경로 결정 및 초기화
-        string strLocalMac = m_strMacAdress.Replace(":", string.Empty);
+        string strLocalMac = (m_strMacAdress ?? string.Empty).Replace(":", string.Empty);
         SaveData.g_strSavePath = SaveData.LoadFileKey();
         
         if (string.Empty == SaveData.g_strSavePath)

@@ -253,7 +253,7 @@ public class LauncherMain : MonoBehaviour {
 		{
 		case 0:
 			ModulePlugin.g_script.LoadBasicData();
-			if (SaveData.g_strSavePath == ModulePlugin.m_strMacAdress.Replace(":", string.Empty))
+			if (SaveData.g_strSavePath == (ModulePlugin.m_strMacAdress ?? string.Empty).Replace(":", string.Empty))
 			{
 				g_LaunchState |= (int)LaunchState.LOGIN_HUB;
 			}
