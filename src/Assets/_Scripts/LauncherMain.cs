@@ -515,11 +515,13 @@ public class LauncherMain : MonoBehaviour {
 		{
 			strMsg.Text	= "DOWNLOAD FAILD!";
 			btnRetry.gameObject.SetActiveRecursively(true);
+			btnRetry.controlIsEnabled = true;
 		}
 	}
 	
 	private void pressRetryDownloadAssetBundle( IUIObject obj )
 	{
+		obj.controlIsEnabled = false;
 		--g_LaunchStep;
 	}
 
