@@ -408,4 +408,42 @@ public class LaunchTests
 		Assert.Equal(230u, Save.Coin);
 		Assert.Null(NetworkMain.m_DelSaveFileInfo.m_strHubTargetUID);
 	}
+
+	// Job 1: a phone whose address can't be read goes through the launcher to the popup that says so.
+	[Fact]
+	public void UnreadableDeviceAddressShowsItsPopup()
+	{
+		Start();
+		ModulePlugin.m_strMacAdress = null;
+		Title();
+		Assert.Equal("POPUP_STR_MACADDFAIL_OK", Popup);
+	}
+
+	// Job 1: an answer that is no base64 (an error page) fails the request; the download board says so.
+	[Fact]
+	public void AnswerThatIsNoBase64FailsTheRequest()
+	{
+		Start();
+		var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		string host = "127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		var page = new System.Net.HttpListener();
+		page.Prefixes.Add("http://" + host + "/");
+		page.Start();
+		page.BeginGetContext(r =>
+		{
+			var ctx = page.EndGetContext(r);
+			byte[] body = System.Text.Encoding.ASCII.GetBytes("<html>502</html>");
+			ctx.Response.OutputStream.Write(body, 0, body.Length);
+			ctx.Response.Close();
+		}, null);
+		Environment.SetEnvironmentVariable("TOPTALENT_SERVER", host);
+		GameTry.Run("send ScriptObject_Scene1 DoLaunchStep 0", "send ScriptObject_Scene1 DoLaunchStep 1",
+			"send ScriptObject_Scene1 DoLaunchStep 2", "send ScriptObject_Scene1 DoLaunchStep 3",
+			"send ScriptObject_Scene1 DoLaunchStep 4", "frames 20");
+		page.Stop();
+		Assert.Equal(NetworkMain.NetState.NULL, NetworkMain.g_nNetState);
+		Assert.Contains("\"DOWNLOAD FAILD!\"", GameTry.Run("show ObjGameLoadUI(Clone)/TEXT_Loading"));
+	}
 }
