@@ -1514,10 +1514,12 @@ public class SaveData
             m_MissionData.m_nInstantQuestExpPoint = br.ReadUInt32();
             m_MissionData.m_IsStart = br.ReadBoolean();
 
-            ushort nMaxCount = Math.Max(br.ReadUInt16(), m_MissionData.m_nAbilityJobLength);
+            ushort nMaxCount = br.ReadUInt16();
             for (int i = 0; i < (int)nMaxCount; i++)
             {
-                m_MissionData.m_nAbilityJobCount[i] = br.ReadUInt32();
+                uint nAbilityJobCount = br.ReadUInt32();
+                if (i < m_MissionData.m_nAbilityJobCount.Length)
+                    m_MissionData.m_nAbilityJobCount[i] = nAbilityJobCount;
             }
             m_MissionData.m_bAbilityJobInstanceComplete = br.ReadBoolean();
 
@@ -1836,7 +1838,7 @@ public class SaveData
             bw.Write(m_MissionData.m_IsStart);
 
             m_MissionData.m_nAbilityJobLength = (ushort)Main.g_AbilityJobListTable.Count();
-            bw.Write(m_MissionData.m_nAbilityJobLength);
+            bw.Write((ushort)m_MissionData.m_nAbilityJobCount.Length);
             foreach (uint AbilityJobCount in m_MissionData.m_nAbilityJobCount)
             {
                 bw.Write(AbilityJobCount);
@@ -2681,6 +2683,8 @@ public class SaveData
 
             FileStream fs = new FileStream(strPath, FileMode.Open, FileAccess.Read);
             BinaryReader br = new BinaryReader(fs);
+            //savedata version
+            int nVer = br.ReadInt32();
             //savedata
             m_strDirName = br.ReadString();
 

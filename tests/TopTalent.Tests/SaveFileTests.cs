@@ -29,4 +29,35 @@ public class SaveFileTests
 		Assert.False(EncryptDecrypt.DecryptFile(file, ref damaged));
 		Directory.Delete(dir, true);
 	}
+
+	// The hub id file is read back past the version number written before the id.
+	[Fact]
+	public void HubIdFileReadsBack()
+	{
+		Environment.SetEnvironmentVariable("TOPTALENT_DATA", GameTry.NewFolder("data"));
+		Main.MySaveData.SaveHubUniqueID("hub42");
+		SaveData.m_strDirName = string.Empty;
+		bool read = Main.MySaveData.GetHubUniqueID();
+		string dir = SaveData.m_strDirName;
+		SaveData.m_strDirName = string.Empty;
+		Assert.True(read);
+		Assert.Equal("hub42", dir);
+	}
+
+	// A mission save from a time of fewer ability jobs loads whole, the counts after the jobs' included.
+	[Fact]
+	public void MissionSaveWithFewerAbilityJobsLoadsWhole()
+	{
+		GameTry.Boot(true);
+		GameTry.Launch();
+		SaveData save = Main.MySaveData;
+		save.m_MissionData.m_nAbilityJobCount = new uint[18];
+		save.m_MissionData.m_nAbilityJobCount[17] = 9;
+		save.m_MissionData.m_nItemBuyCounts[6] = 4;
+		save.SaveAll();
+		save.Load();
+		Assert.Equal(20, save.m_MissionData.m_nAbilityJobCount.Length);
+		Assert.Equal(9u, save.m_MissionData.m_nAbilityJobCount[17]);
+		Assert.Equal(4, save.m_MissionData.m_nItemBuyCounts[6]);
+	}
 }
