@@ -344,7 +344,7 @@ public class SaveData
                 {
                     int nNow = (int)m_JsonNormal.GetField("m_nCoin").n;
                     int nNowAmount = -nNow;
-                    MyUtil.AddGMSLogAndSave(MyUtil.LogAction.CashChange, nNowAmount, nNow, 0, MyUtil.LogActionInfo.Hacking, string.Empty);
+                    MyUtil.AddGMSLogAndSave(MyUtil.LogAction.CoinChange, nNowAmount, nNow, 0, MyUtil.LogActionInfo.Hacking, string.Empty);
                     return 0;
                 }
             }
@@ -1003,7 +1003,7 @@ public class SaveData
         foreach (CollectionData collData in Main.g_CollectionDataTable.GetValues())
         {
             int nID = (int)collData.m_nIndex;
-            blnSave = FindOrAdd(ref jsonCollections, nID, ref jsonCollect);
+            blnSave |= FindOrAdd(ref jsonCollections, nID, ref jsonCollect);
             if (0 == (int)jsonCollect.GetField("State").n && IsCompleteCollection(collData))
             {
                 jsonCollect.GetField("State").n = (int)EnumList.CollectionState.NEW;
@@ -1150,8 +1150,8 @@ public class SaveData
     //LANG CODE
     public void LoadLangCode()
     {
-        string strPath = EnumList.GetFilePath();
-        strPath += "/" + FILE_NAME_LANG_CODE;
+        string strPath = GetSaveFilePath();
+        strPath += FILE_NAME_LANG_CODE;
         try
         {
             FileInfo file = new FileInfo(strPath);
@@ -2157,7 +2157,7 @@ public class SaveData
         int nNow = 0;
         int nAfter = 0;
         int nBefore = 0;
-        int nAmount = -(int)(itemData.PayValue);
+        int nAmount = -(int)(itemData.m_bChangeCostEnable ? itemData.m_nPayValueChaged : itemData.PayValue);
         MyUtil.LogActionInfo nActionInfo = MyUtil.LogActionInfo.BuyItem;
 
         switch (nAction)
@@ -2735,7 +2735,7 @@ public class SaveData
 
             if (0 < files.Length)
             {
-                Directory.Delete(strPath);
+                Directory.Delete(strPath, true);
             }
         }
         catch (System.Exception e)
