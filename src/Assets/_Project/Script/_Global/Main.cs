@@ -735,9 +735,9 @@ public class Main : MonoBehaviour
         string strFilePath = fileName.Substring(4);
         strFilePath = EnumList.GetFilePath() + "/tmp/temp/" + strFilePath + ".xml";
 
-        if (System.IO.Directory.Exists(strFilePath))
+        if (System.IO.File.Exists(strFilePath))
         {
-            System.IO.Directory.Delete(strFilePath, true);
+            System.IO.File.Delete(strFilePath);
         }
     }
 
