@@ -80,7 +80,7 @@ public class EncryptDecrypt
 
 				original.Close();
 				
-				if(System.Text.Encoding.Default.GetString(readMd5Bytes) != System.Text.Encoding.Default.GetString(calculateMd5Bytes))
+				if(System.Text.Encoding.Latin1.GetString(readMd5Bytes) != System.Text.Encoding.Latin1.GetString(calculateMd5Bytes))
 				{
 					return false;
 				}
@@ -134,7 +134,7 @@ public class EncryptDecrypt
 			}
 		}		
 		
-		Encoding encoding = Encoding.ASCII;
+		Encoding encoding = Encoding.Latin1;
 
 		return encoding.GetString(md5ByteSmall);
 	}	
