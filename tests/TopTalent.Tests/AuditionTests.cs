@@ -158,6 +158,11 @@ public class AuditionTests
 		Save.Exp = 3200;
 		GameTry.Run("frames 2");
 		Assert.True(LockZ("m_ObjJoining") < -900);
+		// refreshed once the votes are being counted: every board locks
+		AuditionMain.Reset(AuditionMain.s_Json);
+		AuditionMain.s_Json.GetField("auditionState").n = 2;
+		GameTry.Run("frames 2");
+		Assert.True(LockZ("m_ObjJoining") > -900 && LockZ("m_ObjVote") > -900 && LockZ("m_ObjRanking") > -900);
 		Assert.Empty(PlayerLoop.Exceptions);
 	}
 

@@ -141,7 +141,7 @@ public class AuditionMain : MonoBehaviour {
                         int nDay = 0, nHour = 0, nMin = 0, nSec = 0;
                         ChageSecToTime(m_nRemainTimeToRunning, ref nDay, ref nHour, ref nMin, ref nSec);
 
-                        spText.Text = string.Format("{0:00}:{1:00}:{2:00}", nHour, nMin, nSec);
+                        spText.Text = string.Format("{0:00}:{1:00}:{2:00}", nDay * 24 + nHour, nMin, nSec);
                     }
                 }
             }
@@ -251,7 +251,8 @@ public class AuditionMain : MonoBehaviour {
         GameObject oJoinning = m_ObjJoining;
 
         GameObject oLockJoinning = oJoinning.transform.FindChild("Lock").gameObject;
-        oLockJoinning.transform.Translate(new Vector3(0.0f, 0.0f, -1000.0f));
+        if (oLockJoinning.transform.position.z > -900.0f)
+            oLockJoinning.transform.Translate(new Vector3(0.0f, 0.0f, -1000.0f));
         m_ObjJoiningLock = oLockJoinning;
 
         switch(m_nState)
@@ -295,7 +296,8 @@ public class AuditionMain : MonoBehaviour {
         GameObject oVote = m_ObjVote;
 
         GameObject oLockVote = oVote.transform.FindChild("Lock").gameObject;
-        oLockVote.transform.Translate(new Vector3(0.0f, 0.0f, -1000.0f));
+        if (oLockVote.transform.position.z > -900.0f)
+            oLockVote.transform.Translate(new Vector3(0.0f, 0.0f, -1000.0f));
         m_ObjVoteLock = oLockVote;
 
         if (ServerState.Running != m_nState)
@@ -344,7 +346,8 @@ public class AuditionMain : MonoBehaviour {
         GameObject oRanking = m_ObjRanking;
 
         GameObject oLockRanking = oRanking.transform.FindChild("Lock").gameObject;
-        oLockRanking.transform.Translate(new Vector3(0.0f, 0.0f, -1000.0f));
+        if (oLockRanking.transform.position.z > -900.0f)
+            oLockRanking.transform.Translate(new Vector3(0.0f, 0.0f, -1000.0f));
 
         switch (m_nState)
         {
