@@ -340,6 +340,9 @@ public class AuditionTests
 		Assert.Contains("\"20000002\"", Show("Slot2/20000002/TEXT_HubName"));
 		// nobody entered the week before last: every rank is new (mark 2 of Up, Down, New, Stay)
 		Assert.Contains("g_objRankMarks[2](Clone)", Show("Slot1"));
+		// ranked on a list that came empty: the own rank can still be tapped
+		AuditionSubRanking.SetDataNowWeek(new JSONObject("{\"auditionNum\":1,\"dressCode\":1,\"myRankNum\":3,\"myHubNickname\":\"" + Me + "\",\"infoCount\":0}"));
+		Assert.DoesNotContain("exception", GameTry.Run("tap BTN_RankGroup_A", "tap g_ButtonMyRank"));
 		Assert.Empty(PlayerLoop.Exceptions);
 	}
 

@@ -186,9 +186,12 @@ public class AuditionSubRanking
 		if(m_nSelectID == (double)radioBtn.Data || (double)radioBtn.Data == -1)
 			return;
 		
-		m_objSelectBtn.RemoveInputDelegate(selectRankSlot);
-		m_objSelectBtn.Value = false;
-		m_objSelectBtn.AddInputDelegate(selectRankSlot);
+		if(m_objSelectBtn != null)
+		{
+			m_objSelectBtn.RemoveInputDelegate(selectRankSlot);
+			m_objSelectBtn.Value = false;
+			m_objSelectBtn.AddInputDelegate(selectRankSlot);
+		}
 		
 		m_objSelectBtn = radioBtn;
 		m_nSelectID = (double)radioBtn.Data;
