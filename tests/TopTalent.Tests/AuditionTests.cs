@@ -299,6 +299,14 @@ public class AuditionTests
 		GameTry.Run("tap ButtonGiftBox_3");
 		Assert.Contains(Popup(), new[] { "POPUP_STR_GIFTCOIN_OK", "POPUP_STR_GIFTCASH_OK", "POPUP_STR_GIFTENERGY_OK", "RewardItem" });
 		Assert.True(Save.Coin > coin || Save.Cash > cash || Popup() == "POPUP_STR_GIFTENERGY_OK" || Save.m_ItemList.IsExist(7002));
+		// a gift whose every box is an item the player owns still opens
+		GameObject panel = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Club/Friend_RewardPanel"));
+		GameTry.Run("frames 1");
+		var lists = (RandomGiftLists)typeof(SelectRandomGiftPopup).GetField("randomGiftLists", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(panel.GetComponent<SelectRandomGiftPopup>());
+		for (int i = 0; i < 8; i++) lists.m_Datas[i] = new RandomGiftData { m_Type = EnumList.RandomGiftType.Item };
+		lists.m_CandidateItems.Add(1001);
+		Assert.True(Save.m_ItemList.IsExist(1001));
+		Assert.True(System.Threading.Tasks.Task.Run(() => panel.SendMessage("OpenBox", 5)).Wait(5000));
 		Assert.Empty(PlayerLoop.Exceptions);
 	}
 

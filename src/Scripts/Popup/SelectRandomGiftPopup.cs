@@ -94,9 +94,12 @@ public class SelectRandomGiftPopup : MonoBehaviour
 		int nRandomItemIndex = -1;
 		AudioManager.Play(EffectIndex.Index.POP_BTN);
 
+		bool bOnlyItems = true;
 		for (int i = 0; i < 8; ++i)
 		{
 			arrayList.Insert(i,i);
+			if (EnumList.RandomGiftType.Item != randomGiftLists.m_Datas[i].m_Type)
+				bOnlyItems = false;
 		}
 		
 		while(true)
@@ -113,7 +116,8 @@ public class SelectRandomGiftPopup : MonoBehaviour
 				for (int j = 0; j < nCandidateItemsCount; ++j)
 				{
 					int rand_item = (int)(m_RandomItemIndex[j]);
-					if (false == Main.MySaveData.m_ItemList.IsExist(rand_item))
+					// every box an item and every item owned: the last one drawn is given again
+					if (false == Main.MySaveData.m_ItemList.IsExist(rand_item) || (bOnlyItems && j == nCandidateItemsCount - 1))
 					{
 						nRandomGiftIndex = rand;
 						nRandomItemIndex = rand_item;
