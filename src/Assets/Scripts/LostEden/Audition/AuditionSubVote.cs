@@ -167,7 +167,7 @@ public class AuditionSubVote
 		Main.MySaveData.VoteGift++;
 		
 		Main.MySaveData.SaveNormal();
-		PopupTask.RegistLocalPush("PUSH_VOTEFULL", string.Empty, string.Empty, SaveData.VOTE_REFILL_TIME * (SaveData.VOTE_MAX_NUM - Main.MySaveData.Vote));
+		PopupTask.RegistLocalPush("PUSH_VOTEFULL", string.Empty, string.Empty, (long)(Main.MySaveData.VoteRefillTime - Main.GlobalTime).TotalSeconds + SaveData.VOTE_REFILL_TIME * (SaveData.VOTE_MAX_NUM - Main.MySaveData.Vote - 1));
 		
 		CheckCharacterData();
 		

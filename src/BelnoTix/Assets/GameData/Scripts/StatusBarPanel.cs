@@ -1006,8 +1006,8 @@ public class StatusBarPanel : MonoBehaviour {
 			if(deltaTimeSecs > 0)
 			{	
 				Main.MySaveData.IncreaseEnergy((int)(deltaTimeSecs/Main.MySaveData.MyEnergyRefillTimeSec)+1);
-				deltaTimeSecs = (deltaTimeSecs % Main.MySaveData.MyEnergyRefillTimeSec);
-				Main.MySaveData.EnergyRefillTime = Main.GlobalTime.AddSeconds(Main.MySaveData.MyEnergyRefillTimeSec - deltaTimeSecs);	
+				deltaTimeSecs = Main.MySaveData.MyEnergyRefillTimeSec - (deltaTimeSecs % Main.MySaveData.MyEnergyRefillTimeSec);
+				Main.MySaveData.EnergyRefillTime = Main.GlobalTime.AddSeconds(deltaTimeSecs);	
 				bNeedSave = true;
 			}
 			else
