@@ -155,6 +155,18 @@ public class MissionCheck
 						Data.m_nOpenConditionValue2 = int.Parse(str);
 					}
 					
+					str = cellNode.GetValue("Open_Reqtype_Index1>0>_text");
+					if(str != null)
+					{
+						Data.m_nOpenConditionCheckIndex1 = int.Parse(str);
+					}
+					
+					str = cellNode.GetValue("Open_Reqtype_Index2>0>_text");
+					if(str != null)
+					{
+						Data.m_nOpenConditionCheckIndex2 = int.Parse(str);
+					}
+					
 					str = cellNode.GetValue("Clear_Type>0>_text");
 					if(str != null)
 					{
@@ -698,7 +710,7 @@ public class MissionCheck
 			return string.Format(msg, Math.Min(Main.MySaveData.m_MissionData.m_nMakeFriendCount, value), value);
 		
 		case Condition.RELATIONDATE:
-			return string.Format(msg, Math.Min(Main.MySaveData.m_MyFriendData.m_DatingTime.Day, value), value);
+			return string.Format(msg, Math.Min((Main.GlobalTime - Main.MySaveData.m_MyFriendData.m_DatingTime).Days, value), value);
 		
 		case Condition.FROMGIFT:
 			return string.Format(msg, Math.Min(Main.MySaveData.m_MissionData.m_nReceiveGiftCount, value), value);

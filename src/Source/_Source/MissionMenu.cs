@@ -113,11 +113,8 @@ public class MissionMenu : MonoBehaviour {
 		TextMoreInfoRewardValue.Text = nCheckData.m_nRewardValue.ToString();
 		}
 		
-		if(!Main.MySaveData.m_MissionData.IsCleared((uint)((UIButton)btn).data))
-		{
-			TextMoreInfoTitle.Text = Main.g_MissionStringTable.GetTitle((uint)((UIButton)btn).data);
-			TextMoreInfoMessage.Text = Main.g_MissionStringTable.GetMessage((uint)((UIButton)btn).data);
-		}
+		TextMoreInfoTitle.Text = Main.g_MissionStringTable.GetTitle((uint)((UIButton)btn).data);
+		TextMoreInfoMessage.Text = Main.g_MissionStringTable.GetMessage((uint)((UIButton)btn).data);
 		
 		if(nCheckData.m_ClearCondition != MissionCheck.Condition.REVIEW)
 		{
