@@ -217,8 +217,8 @@ public class PopupScene : UnityEngine.MonoBehaviour
 			UnityEngine.GameObject backStarObject = PopupObjCareerResult.transform.Find("Back_Star").gameObject;
 			
 			UnityEngine.GameObject[] starBackObjects = new UnityEngine.GameObject[5];
-			UnityEngine.GameObject resultStarA = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Prefabs/Career/icon_ResultStar_a"));
-			UnityEngine.GameObject resultStarB = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("Prefabs/Career/icon_ResultStar_b"));
+			UnityEngine.GameObject resultStarA = (UnityEngine.GameObject)UnityEngine.Resources.Load("Prefabs/Career/icon_ResultStar_a");
+			UnityEngine.GameObject resultStarB = (UnityEngine.GameObject)UnityEngine.Resources.Load("Prefabs/Career/icon_ResultStar_b");
 			int star = int.Parse(PopupTask.curTask.strParam1);
 			
 			for (int i = 0; i < 5; ++i)
@@ -948,7 +948,6 @@ public class PopupScene : UnityEngine.MonoBehaviour
 			StatusBarPanel.GoQuickMenu(EnumList.MenuDepth.Street);
 		}
 		else if (PopupTask.curTask.strIndex == "POPUP_STR_NOTENOUGHCLOSET_GOSTAY" ||
-			PopupTask.curTask.strIndex == "POPUP_STR_VERSIONCHECK_GOSTAY" ||
 			PopupTask.curTask.strIndex == "POPUP_STR_ACCESSORYMANIA_GOSTAY")
 		{
 			Main.g_nCashReservedOpenpage= EnumList.CashItemShopType.UPGRADE;
@@ -964,10 +963,6 @@ public class PopupScene : UnityEngine.MonoBehaviour
 			Main.g_nCashReservedOpenpage= EnumList.CashItemShopType.SALE;
 			Main.g_fCashReservedOpenpagePos = 0.0f;
 			StatusBarPanel.GoQuickMenu(EnumList.MenuDepth.CashShop);
-		}
-		else if (PopupTask.curTask.strIndex == "POPUP_STR_VERSIONUPDATE_GOSTAY")
-		{
-			ModulePlugin.g_script.OpenReviewWebPage();
 		}
 	}
 
