@@ -31,7 +31,7 @@ public class LoadTransition : MonoBehaviour {
 		do
 		{
 			yield return null; // 한 프레임 쉬고 다시 체크하고
-			percentFadeInOrOut = percentCompleted = Mathf.Min((Time.realtimeSinceStartup - startTime) / fadeOutSeconds, 1.0f);
+			percentFadeInOrOut = percentCompleted = Mathf.Min((Time.realtimeSinceStartup - startTime) / seconds, 1.0f);
 
 		} while (percentCompleted < 1.0f);
 		
@@ -145,6 +145,7 @@ public class LoadTransition : MonoBehaviour {
 		loadtrans.levelIndexOrName 	= levelIndex.ToString();
 
 		loadStatusBarVisible = IsLoadStatusbar;
+		StatusBarPanel.SetVisible(loadStatusBarVisible);
 	}
 	
 	private IEnumerator WaitUntilFinishedProc()
