@@ -146,6 +146,22 @@ public class DressTests
 		Assert.Equal("TOPTALENT_Scene6", Application.loadedLevelName);
 	}
 
+	// A tab pressed while the list is still being built is not taken: the list holds the one tab's slots.
+	[Fact]
+	public void TabPressedWhileTheListIsBuiltLeavesOneTabsSlots()
+	{
+		StartOnStreet();
+		Save.ApplyReward(EnumList.RewardType.ITEM, 5002);
+		Save.ApplyReward(EnumList.RewardType.ITEM, 6002);
+		GameTry.Run("tap g_ButtonMenu_Dress", "frames 30");
+		GameObject.Find("BTN_Shoes").GetComponent<UIRadioBtn>().Tap();
+		TopTalentPlayer.Commands.RunFrames(1);
+		GameObject.Find("BTN_Top").GetComponent<UIRadioBtn>().Tap();
+		string list = GameTry.Run("frames 10", "show \"UI_DressRoom Panel/m_ScrollList\"");
+		Assert.Contains("5001 (UIRadioBtn", list);
+		Assert.DoesNotContain("2001 (UIRadioBtn", list);
+	}
+
 	// Undress takes everything off down to the inner wear.
 	[Fact]
 	public void UndressLeavesTheInnerWearAndKeepsThePlayerIn()

@@ -344,6 +344,7 @@ public partial class ViewDressRoom : MonoBehaviour
         IsScriptEnable = false;
 
         m_bReservedOnUpdate = true;
+        m_bRecreateListIng = false;
         if(StatusBarPanel.g_CurMenuScene == EnumList.MenuDepth.Dress
 		   || StatusBarPanel.g_CurMenuScene == EnumList.MenuDepth.Audition_Joining)
         {
@@ -381,7 +382,7 @@ public partial class ViewDressRoom : MonoBehaviour
             return;
 		}
 
-		if(m_bSaleMode != Main.IsSaleTime())
+		if(m_bSaleMode != Main.IsSaleTime() && false == m_bRecreateListIng)
 		{
 			ViewShopList.CheckSaleItem();
 			
@@ -395,6 +396,7 @@ public partial class ViewDressRoom : MonoBehaviour
 
         if(m_bReservedOnUpdate && false == m_bRecreateListIng)
         {
+            m_bRecreateListIng = true;
             StartCoroutine(recreateItemList(g_CurDressGroupTabWillGo, g_CurStyleTypeWillGo));
             m_bReservedOnUpdate = false;
         }
@@ -722,7 +724,7 @@ public partial class ViewDressRoom : MonoBehaviour
     void SetReadyToCreateScrollList(EnumList.ItemGroup nItemGroup, EnumList.StyleType nStyleType)
     {
         g_CurDressGroupTabWillGo = nItemGroup;
-        if (m_bReservedOnUpdate)
+        if (m_bReservedOnUpdate || m_bRecreateListIng)
         {
             return;
         }
