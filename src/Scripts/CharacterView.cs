@@ -78,6 +78,7 @@ public class CharacterView : MonoBehaviour {
 						if(Input.GetButtonDown("Fire1"))
 						{
 							characterRotationPointStart = characterRotationPoint = Input.mousePosition;
+							characterRotationDragStartTime = Time.time;
 							characterRotationTrigger = true;
 							m_characterObj.animation.CrossFade(g_strCharacterRotationMovingAnimationName, g_fCharacterRotationCrossFadeStartTime);
 						}
@@ -139,7 +140,7 @@ public class CharacterView : MonoBehaviour {
 			else
 			{
 				float time1DegreTime	= (90 * characterRotationAutoRotateCurTime) / characterRotationAutoRotateTime;
-				characterRotationAutoRotateSpeed *= (float)System.Math.Cos((System.Math.PI * time1DegreTime) / 180);
+				characterRotationAutoRotateSpeed = characterRotationAutoRotateSpeedOrg * (float)System.Math.Cos((System.Math.PI * time1DegreTime) / 180);
 				
 
 				float percent;

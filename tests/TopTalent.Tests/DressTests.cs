@@ -361,6 +361,19 @@ public class DressTests
 		GameTry.Run("call Input.PressPointer 400,240,0", "frames 3", "call Input.MovePointer 300,240,0", "frames 3",
 			"call Input.ReleasePointer 300,240,0", "frames 3");
 		Assert.True(girl.m_ObjCharacter.transform.rotation.y > 0.5f);
+		Input.PressPointer(new Vector3(400, 240, 0));                  // a flick: moved and let go in the next frame
+		TopTalentPlayer.Commands.RunFrames(1);
+		Input.ReleasePointer(new Vector3(300, 240, 0));
+		TopTalentPlayer.Commands.RunFrames(1);
+		float flicked = girl.m_ObjCharacter.transform.rotation.y;
+		GameTry.Run("frames 3");                                       // it goes on turning
+		Assert.NotEqual(flicked, girl.m_ObjCharacter.transform.rotation.y);
+
+		GameObject model = new GameObject("Model"), mesh = new GameObject("Girl_Jacket_3001");
+		mesh.AddComponent<SkinnedMeshRenderer>();
+		mesh.transform.parent = model.transform;
+		CharMeshInfo info = CharMeshInfo.Load(model);
+		Assert.Equal(new[] { (int)EnumList.ItemGroup.Jacket, 3001 }, new[] { info.m_nItemGroup[0], info.m_nItemNo[0] });
 	}
 
 	// Job 6: a timed item runs out: it leaves the closet and the worn set, and its popup leads to the dress room.

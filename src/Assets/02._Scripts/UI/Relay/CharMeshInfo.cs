@@ -86,7 +86,7 @@ public class CharMeshInfo
 						name = enumItem.ToString().ToLower();
 					}
 
-					if(name == flags[1])
+					if(name == flags[1].ToLower())
 					{
 						oInfo.m_nItemGroup[i]=j;
 						oInfo.m_nItemNo[i]=int.Parse(flags[2]);
