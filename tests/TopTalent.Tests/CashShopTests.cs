@@ -366,6 +366,7 @@ public class CashShopTests
 		{
 			StartOnStreet("TStore", data);
 			OpenShop("ButtonCash");
+			Assert.False(Shown("27"));                                 // not offered on T store
 			// the 420-cash pack is chosen and bought; the program ends before the store's answer arrives, and the
 			// next start finds the save and the store's record
 			uint cash = Save.Cash;

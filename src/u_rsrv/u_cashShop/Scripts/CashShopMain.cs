@@ -318,7 +318,7 @@ public class CashShopMain : MonoBehaviour {
             GameObject itemSlot = (GameObject)GameObject.Instantiate(ObjCashItemSlot);
             itemSlot.name = shopItem.m_nIndex.ToString();
 
-            if (false == IsOpenCashItemByMarket(shopItem.m_nIndex)) { continue; }
+            if (false == IsOpenCashItemByMarket(shopItem.m_nIndex)) { Destroy(itemSlot); continue; }
             
             GameObject itemIcon = null;
             itemIcon = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/CashShop/icon_Cashitem/" + shopItem.m_nIndex.ToString()));
