@@ -274,7 +274,7 @@ public class ViewBodySelect : MonoBehaviour
 		listObj = new GameObject("ItemSlot");
 		listContainer = (UIListItemContainer)listObj.AddComponent<UIListItemContainer>();
 		m_ScrollList.AddItem(listObj);
-		m_ScrollList.RemoveItem(m_ScrollList.Count, true);		
+		m_ScrollList.RemoveItem(m_ScrollList.Count - 1, true);		
 		
 		//	빈 데이터 넣기(리스트 아이템 버그 수정을 위해 UIRadioBtn 갯수 5개 미만일 경우 임시적으로 빈 리스트 추가, 10 이상이 되면 옆으로 나가버림 그래서 10으로 해 둠)
 		GameObject objEmptySlots = m_ScrollList.transform.FindChild("empty_itemSlot").gameObject;

@@ -916,7 +916,7 @@ public partial class ViewDressRoom : MonoBehaviour
 		listObj = new GameObject("ItemSlot");
 		listContainer = listObj.AddComponent<UIListItemContainer>();
 		m_ScrollList.AddItem(listObj);
-		m_ScrollList.RemoveItem(m_ScrollList.Count, true);
+		m_ScrollList.RemoveItem(m_ScrollList.Count - 1, true);
 		
 		if(null != g_objEmptySlots && 5 < nCount)
 		{

@@ -334,7 +334,7 @@ public class SalonMain : CharacterView
 		listContainer = listObj.AddComponent<UIListItemContainer>();
 		m_ScrollList.AddItem(listObj);	
 		
-		m_ScrollList.RemoveItem(m_ScrollList.Count, true);
+		m_ScrollList.RemoveItem(m_ScrollList.Count - 1, true);
 
 							
 		GameObject objEmptySlots = m_ScrollList.transform.FindChild("empty_itemSlot").gameObject;

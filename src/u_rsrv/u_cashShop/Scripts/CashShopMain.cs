@@ -517,7 +517,7 @@ public class CashShopMain : MonoBehaviour {
         item = listItemObj.AddComponent<UIListItemContainer>();
         ObjScrollList.AddItem(listItemObj);
 
-        ObjScrollList.RemoveItem( ObjScrollList.Count, true );
+        ObjScrollList.RemoveItem( ObjScrollList.Count - 1, true );
 
         g_CurShopType					= nShopType;
         if (0 <= m_ScrollPos[(int)g_CurShopType])
