@@ -224,6 +224,12 @@ public class ViewBodySelect : MonoBehaviour
 				itemSlotIconObjHair.transform.parent = itemSlotObj.transform;
 				itemSlotIconObjHair.transform.localPosition = localposBack;
 			}
+			else
+			{
+				MyUtil.DeleteObject(itemSlotIconObjBody);
+				MyUtil.DeleteObject(itemSlotIconObjFace);
+				MyUtil.DeleteObject(itemSlotIconObjHair);
+			}
 
 			UIRadioBtn itemSlotButton = (UIRadioBtn)itemSlotObj.GetComponent("UIRadioBtn");
 			itemSlotButton.data = itemIndex;

@@ -258,6 +258,12 @@ public class SalonMain : CharacterView
 				itemSlotIconObjHair.transform.parent = itemSlotObj.transform;
 				itemSlotIconObjHair.transform.localPosition = localposBack;
 			}
+			else
+			{
+				MyUtil.DeleteObject(itemSlotIconObjBody);
+				MyUtil.DeleteObject(itemSlotIconObjFace);
+				MyUtil.DeleteObject(itemSlotIconObjHair);
+			}
 
 			
 			// 가격표 붙이기
