@@ -232,6 +232,9 @@ public class CustomizeMain : CharacterView
 			}
 			CameraAnimation.AddClip(CharacterZoomInClip, "ZoomIn");
 			CameraAnimation.Play("ZoomIn");
+
+			CharacterRotationCollider.size = new Vector3(CharacterPointRotationColliderZoonInScaleX, CharacterRotationCollider.size.y, CharacterRotationCollider.size.z);
+			CharacterRotationCollider.center = new Vector3(CharacterRotationCollider.center.x, CharacterPointRotationColliderZoonInPositionY, CharacterRotationCollider.center.z);
 			
 			yield return new WaitForSeconds(CharacterZoomPlayTimeSec/2f);
 			CharacterCamera.nearClipPlane = CharacterZoomInCameraNearClipPlane;
