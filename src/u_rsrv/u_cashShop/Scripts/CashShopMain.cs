@@ -707,13 +707,13 @@ public class CashShopMain : MonoBehaviour {
 		{
 		case CashItemType.EARNCOIN:
 			{
-				Main.MySaveData.AdditionEarnCoin -= (ushort)data.Value;
+				Main.MySaveData.AdditionEarnCoin -= (ushort)(data.Value + data.BonusValue);
 			}
 			break;
 		case CashItemType.ENERGYREFILL:
 			{
 				Main.MySaveData.EnergyRefillTimeAdd -=
-					(int)data.Value * -1;
+					(int)(data.Value + data.BonusValue) * -1;
 				Main.MySaveData.EnergyRefillTime = Main.MySaveData.EnergyRefillTime;
 			}
 			break;
