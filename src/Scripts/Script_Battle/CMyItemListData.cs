@@ -79,15 +79,15 @@ public class CMyItemListData
     {
         if (!HasSameTypeDulationUnStackCashItem(nType)) return 0;
 
-        int maxTime = 0;
+        DateTime maxTime = DateTime.MinValue;
         CashItemData data = null;
         int maxKeyIndex = 0;
         foreach (int index in dic_ExpireCashItemsDate.Keys)
         {
             Main.g_CashItemTable.LookupData(index, ref data);
-            if (maxTime < data.m_nDurationTimeDay && nType == data.m_nType)
+            if (0 < data.m_nDurationTimeDay && maxTime < dic_ExpireCashItemsDate[index] && nType == data.m_nType)
             {
-                maxTime = data.m_nDurationTimeDay;
+                maxTime = dic_ExpireCashItemsDate[index];
                 maxKeyIndex = index;
             }
         }
