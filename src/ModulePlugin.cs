@@ -69,7 +69,7 @@ public class ModulePlugin : MonoBehaviour
         g_GameObject = this.gameObject;
         InitGlobalModulePlugin();
 
-        LauncherMain.g_LaunchState |= 1;
+        LauncherMain.g_LaunchState |= (int)LauncherMain.LaunchState.INIT_BASE_MODULES;
     }
 
     //--------------------------------------------------------------
@@ -647,7 +647,7 @@ public class ModulePlugin : MonoBehaviour
 			}
 		}
 
-        LauncherMain.g_LaunchState |= 4;
+        LauncherMain.g_LaunchState |= (int)LauncherMain.LaunchState.LOGIN_HUB;
     }
 	
 	private void OnHubGuestLoginCB(string strJSON)
@@ -671,7 +671,7 @@ public class ModulePlugin : MonoBehaviour
 			}
 		}
 
-        LauncherMain.g_LaunchState |= 4;
+        LauncherMain.g_LaunchState |= (int)LauncherMain.LaunchState.LOGIN_HUB;
 	}
 	
 	private void OnHubLoginCB(string strJSON)
@@ -694,7 +694,7 @@ public class ModulePlugin : MonoBehaviour
             }
         }
 
-        LauncherMain.g_LaunchState |= 4;
+        LauncherMain.g_LaunchState |= (int)LauncherMain.LaunchState.LOGIN_HUB;
 	}
 
 	private void OnHubLogoutCB(string strJSON)
@@ -734,7 +734,7 @@ public class ModulePlugin : MonoBehaviour
             }
         }
 
-        LauncherMain.g_LaunchState |= 4;
+        LauncherMain.g_LaunchState |= (int)LauncherMain.LaunchState.LOGIN_HUB;
 	}
 
     public void LoadBasicData()
@@ -1148,7 +1148,7 @@ public class ModulePlugin : MonoBehaviour
     {
         int nSelectState = System.Convert.ToInt32(callbackMsg);
 
-        LauncherMain.g_LaunchState |= 8;
+        LauncherMain.g_LaunchState |= (int)LauncherMain.LaunchState.ACTIVEUSER_DONE;
     }
 
     void TapjoyCallback(string callbackMsg)
@@ -1245,7 +1245,7 @@ public class ModulePlugin : MonoBehaviour
             case -4: //"BANNER_RESIZE_FAIL"
                 break;
         }
-        LauncherMain.g_LaunchState |= 2;
+        LauncherMain.g_LaunchState |= (int)LauncherMain.LaunchState.INIT_NEWS;
     }
 
     void MopubCallback(string callbackMsg)
