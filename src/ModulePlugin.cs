@@ -457,13 +457,13 @@ public class ModulePlugin : MonoBehaviour
 	public void HubOpenLogin()
     {
 		AndroidJavaClass jc = new AndroidJavaClass("com.galrarex.hub.api.ui.Dashboard");
-		jc.CallStatic<bool>("open", (int)0);
+		jc.CallStatic<bool>("open", 0);
 	}
 
 	public void HubOpenMoreGames()
     {
 		AndroidJavaClass jc = new AndroidJavaClass("com.galrarex.hub.api.ui.Dashboard");
-		jc.CallStatic<bool>("open", (int)2);
+		jc.CallStatic<bool>("open", 2);
 	}
 
     private void InitInstallCube()
