@@ -293,7 +293,7 @@ public class LauncherMain : MonoBehaviour {
 
 				m_fGradeShowCheckTime += Time.deltaTime;
 				
-				if((float)m_fGradeShowCheckTime > (5.0f -1.0f))
+				if(m_fGradeShowCheckTime > (5.0f -1.0f))
 				{				
 					ModulePlugin.ShowProgressIndicator(true);
 					++g_LaunchStep;
