@@ -962,7 +962,7 @@ public class NetworkMain : MonoBehaviour
                                 Main.g_ItemDataTable.LookupData(nItemIndex, ref itemTarget);
 
                                 itemTarget.DurationDay = nValueDay;
-                                Main.MySaveData.m_ItemList.AddItem((int)nItemIndex);
+                                Main.MySaveData.m_ItemList.AddItem(nItemIndex);
                                 Main.MySaveData.SaveItemList();
                                 AddGMSLog_ServerControl(MyUtil.LogAction.ItemChange, nItemIndex, false);
                                 PopupTask.LoadRewardPopup("POPUP_STR_AUDITIONTIARA_OK", 
