@@ -118,8 +118,6 @@ public class NetworkMain : MonoBehaviour
 
     public void SetSaveDataToJson(SaveData data, JSONObject json)
     {
-        JSONObject js = json;
-
         for (int i = 0; i < g_strSaveFileKeys.Length; i++)
         {
             string strPath = SaveData.GetSaveFilePath() + g_strSaveFileName[i];
@@ -127,18 +125,16 @@ public class NetworkMain : MonoBehaviour
             long infoLength = new FileInfo(strPath).Length;
             string strEncodedKey = MyUtil.BinaryFileToString(file, infoLength);
 
-            js.AddField(g_strSaveFileKeys[i], strEncodedKey);
+            json.AddField(g_strSaveFileKeys[i], strEncodedKey);
             file.Close();
         }
     }
 
     public void RecoverSaveDataFromJson(JSONObject json)
     {
-        JSONObject js = json;
-
         for (int i = 0; i < g_strSaveFileKeys.Length; i++)
         {
-            string strKey = js.GetField(g_strSaveFileKeys[i]).str;
+            string strKey = json.GetField(g_strSaveFileKeys[i]).str;
             string strPath = SaveData.GetSaveFilePath() + g_strSaveFileName[i];
             FileStream file = new FileStream(strPath, FileMode.Create);
             byte[] bData = MyUtil.StringToByte(strKey);
