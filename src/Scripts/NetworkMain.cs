@@ -482,7 +482,7 @@ public class NetworkMain : MonoBehaviour
 		else
 		{
 			g_nNetState = NetState.NULL;
-			bool bReturnBoolValue = false;
+			bool bNeedMoreData = false;
 			switch(nReqState)
 			{
 				case NetState.Check_AssetBundles:
@@ -564,17 +564,17 @@ public class NetworkMain : MonoBehaviour
 					AuditionSub.RequestUpdateUI();
 					break;
 				case NetState.Audition_RankingChracter:
-					bReturnBoolValue = false;
-					AuditionSub.SetCharacterData(m_jsonRet, ref bReturnBoolValue);
+					bNeedMoreData = false;
+					AuditionSub.SetCharacterData(m_jsonRet, ref bNeedMoreData);
 					AuditionSub.RequestUpdateCharacter();
 					break;
 				case NetState.Audition_Vote:
 					AuditionSubVote.RequestCharacterData();
 					break;
 				case NetState.Audition_NewPaticipant:
-					bReturnBoolValue = false;
-					AuditionSub.SetCharacterData(m_jsonRet, ref bReturnBoolValue);
-					if(true == bReturnBoolValue)
+					bNeedMoreData = false;
+					AuditionSub.SetCharacterData(m_jsonRet, ref bNeedMoreData);
+					if(true == bNeedMoreData)
 					{
 						AuditionSubVote.RequestCharacterData();
 					}
