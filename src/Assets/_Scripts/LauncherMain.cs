@@ -79,7 +79,7 @@ public class LauncherMain : MonoBehaviour {
 	
 	private GameObject ObjMain 		= null;
 	private GameObject ObjLoading 	= null;
-	private GameObject[] ObjTiles	= new GameObject[7];
+	private GameObject[] ObjTitles	= new GameObject[7];
 
 	private bool	g_bDownFlag	= false;
 	
@@ -125,16 +125,16 @@ public class LauncherMain : MonoBehaviour {
 	    ObjAgreementBTN.SetActiveRecursively(false);
 		ObjChinaGrade12.SetActiveRecursively(false);
 		for (int i = 0; i < 7; i++)
-			ObjTiles[i] = null;
+			ObjTitles[i] = null;
 		
 		SpriteText ObjText 						= (GameObject.Find("TEXT_VerValue")).GetComponent<SpriteText>();
 		ObjText.Text							= "Ver." + Main.APP_VERSION;
 		
-		ObjTiles[0]								= GameObject.Find("Title_Korea");
-		ObjTiles[1]								= GameObject.Find("Title_English");
-		ObjTiles[2]								= GameObject.Find("Title_Japan");
-		ObjTiles[3]								= GameObject.Find("Title_ChinaKan");
-		ObjTiles[4]								= GameObject.Find("Title_ChinaBun");
+		ObjTitles[0]								= GameObject.Find("Title_Korea");
+		ObjTitles[1]								= GameObject.Find("Title_English");
+		ObjTitles[2]								= GameObject.Find("Title_Japan");
+		ObjTitles[3]								= GameObject.Find("Title_ChinaKan");
+		ObjTitles[4]								= GameObject.Find("Title_ChinaBun");
 		
 		ObjConnectingPanel.transform.position	= new Vector3(0.0f, -800.0f, -1.0f);
 		ButtonLogOut.gameObject.SetActiveRecursively(false);
@@ -236,15 +236,15 @@ public class LauncherMain : MonoBehaviour {
 	{
 		for (int i = 0; i < 7; i++)
 		{
-			if ((null != ObjTiles[i]) && (i != (int)Main.MySaveData.m_LangCode))
+			if ((null != ObjTitles[i]) && (i != (int)Main.MySaveData.m_LangCode))
 			{
-				if (ObjTiles[i].transform.position.z < 5.0f)
-					ObjTiles[i].transform.Translate(new Vector3(0.0f, 0.0f, 5.5f));
+				if (ObjTitles[i].transform.position.z < 5.0f)
+					ObjTitles[i].transform.Translate(new Vector3(0.0f, 0.0f, 5.5f));
 			}
 		}
 		
-		if (ObjTiles[(int)Main.MySaveData.m_LangCode].transform.position.z > 4.0f)
-			ObjTiles[(int)Main.MySaveData.m_LangCode].transform.Translate(new Vector3(0.0f, 0.0f, -5.5f));
+		if (ObjTitles[(int)Main.MySaveData.m_LangCode].transform.position.z > 4.0f)
+			ObjTitles[(int)Main.MySaveData.m_LangCode].transform.Translate(new Vector3(0.0f, 0.0f, -5.5f));
 	}
 	
 	private void DoLaunchStep(int nStep)
