@@ -259,9 +259,9 @@ public class AuditionSubBestDress
 
 			if(Main.MySaveData.m_ItemList.IsExist(itemData.ID) == true)
 			{
-				GameObject banishSlotPayCheckObj = (GameObject)UnityEngine.Object.Instantiate(g_ItemSlotPrefabPayCheck);
-				banishSlotPayCheckObj.transform.parent = buttonObj.transform;
-				banishSlotPayCheckObj.transform.localPosition = new Vector3(buttonObj.transform.localPosition.x + g_ItemSlotPrefabPayCheck.transform.localPosition.x,
+				GameObject slotPayCheckObj = (GameObject)UnityEngine.Object.Instantiate(g_ItemSlotPrefabPayCheck);
+				slotPayCheckObj.transform.parent = buttonObj.transform;
+				slotPayCheckObj.transform.localPosition = new Vector3(buttonObj.transform.localPosition.x + g_ItemSlotPrefabPayCheck.transform.localPosition.x,
 				                                                       buttonObj.transform.localPosition.y + g_ItemSlotPrefabPayCheck.transform.localPosition.y,
 				                                                       buttonObj.transform.localPosition.z + g_ItemSlotPrefabPayCheck.transform.localPosition.z);
 			}
@@ -277,11 +277,11 @@ public class AuditionSubBestDress
 
 				if(Main.MySaveData.m_ItemList.IsExist(itemData.ID) == false && (int)itemData.Group < (int)EnumList.ItemGroup.Accessory &&  Main.g_CollectionDataTable.IsCollectionRewardItem((uint)itemUid) == false)
 				{
-					GameObject banishBuyObj = (GameObject)UnityEngine.Object.Instantiate(g_ItemSlotPrefabBuy);
-					banishBuyObj.transform.parent = buttonObj.transform;
-					banishBuyObj.transform.localPosition = new Vector3(buttonObj.transform.localPosition.x + banishBuyObj.transform.localPosition.x,
-					                                                   buttonObj.transform.localPosition.y + banishBuyObj.transform.localPosition.y,
-					                                                   buttonObj.transform.localPosition.z + banishBuyObj.transform.localPosition.z);
+					GameObject slotBuyObj = (GameObject)UnityEngine.Object.Instantiate(g_ItemSlotPrefabBuy);
+					slotBuyObj.transform.parent = buttonObj.transform;
+					slotBuyObj.transform.localPosition = new Vector3(buttonObj.transform.localPosition.x + slotBuyObj.transform.localPosition.x,
+					                                                   buttonObj.transform.localPosition.y + slotBuyObj.transform.localPosition.y,
+					                                                   buttonObj.transform.localPosition.z + slotBuyObj.transform.localPosition.z);
 				}
 			}
 
@@ -346,15 +346,15 @@ public class AuditionSubBestDress
 			return;
 		}
 
-		if( ((UIRadioBtn)control).name == "BTN_BestDress1" )
+		if( control.name == "BTN_BestDress1" )
 		{
 			selectedTab = TabGroup.First;
 		}
-		else if( ((UIRadioBtn)control).name == "BTN_BestDress2" )
+		else if( control.name == "BTN_BestDress2" )
 		{
 			selectedTab = TabGroup.Second;
 		}
-		else if( ((UIRadioBtn)control).name == "BTN_BestDress3" )
+		else if( control.name == "BTN_BestDress3" )
 		{
 			selectedTab = TabGroup.Third;
 		}
