@@ -27,7 +27,7 @@ public class CareerRoomStudio : CharacterView
 		
 		Main.g_MyCharacter.SetVisibleWearItem(EnumList.ItemGroup.Bag, false);
 	
-		AssetBundle bundle = BaseAssetBundleManager.m_wwwLoaders[1].assetBundle;
+		AssetBundle bundle = BaseAssetBundleManager.m_wwwLoaders[(int)EnumList.LoaderKind.Object].assetBundle;
 		
 		switch( Main.g_nCareerSetNo - 1 )
 		{
@@ -87,9 +87,9 @@ public class CareerRoomStudio : CharacterView
 		jobDatas.Clear();
 		
 		JSONObject studio = Main.MySaveData.m_CareerSaveData.GetStudio(Main.g_CareerKindData.m_nIndex, Main.g_nCareerSetNo);
-		int montIndex = (int)studio.GetField("CompleteCount").n + 1;
+		int roundIndex = (int)studio.GetField("CompleteCount").n + 1;
 		
-		Main.g_JobDataTable.GetJobDatas(Main.g_CareerKindData.m_nIndex, Main.g_nCareerSetNo, montIndex, ref jobDatas );
+		Main.g_JobDataTable.GetJobDatas(Main.g_CareerKindData.m_nIndex, Main.g_nCareerSetNo, roundIndex, ref jobDatas );
 		
 		JSONObject dataAct;
 		foreach( JobData data in jobDatas )
@@ -98,7 +98,7 @@ public class CareerRoomStudio : CharacterView
 			
 			if( (int)dataAct.GetField("CompleteCount").n < data.m_nUReqEnergy )
 			{
-				uint nActPoint = (uint)data.m_nActPoints[montIndex - 1];
+				uint nActPoint = (uint)data.m_nActPoints[roundIndex - 1];
 				
 				ObjJobs[nActPoint-1].active = true;
 				
@@ -137,7 +137,7 @@ public class CareerRoomStudio : CharacterView
 		UISlider slider = objJob.GetComponentInChildren<UISlider>();
 		
 		// 활동 포인트는 고정이다.
-		slider.Value = slider.defaultValue = 1f / (float)data.m_nUReqEnergy * (int)dataAct.GetField("CompleteCount").n;
+		slider.Value = slider.defaultValue = 1f / data.m_nUReqEnergy * (int)dataAct.GetField("CompleteCount").n;
 		
 		Main.g_MissionCheck.GoNextStepTutorialClick();
 	}
@@ -337,7 +337,7 @@ public class CareerRoomStudio : CharacterView
 		effectJobDone( objJob, data, dataAct, ref bNextSceneIsCareer, ref nEarn, ref nRewardType );
 		
 		// 활동 포인트는 고정이다.
-		slider.Value = slider.Value + 1f / (float)data.m_nUReqEnergy;
+		slider.Value = slider.Value + 1f / data.m_nUReqEnergy;
 		
 	
 		updateJobGaugeText( objJob, data, dataAct );
@@ -422,7 +422,7 @@ public class CareerRoomStudio : CharacterView
     	// 업해야할 슬라이더
     	GameObject objJob = ObjJobs[0].transform.FindChild("BTN_JobName1").gameObject; 
     	
-    	openJobGauge( objJob, jobPointDatas[0], (JSONObject)jobActiveStates[0] );
+    	openJobGauge( objJob, jobPointDatas[0], jobActiveStates[0] );
     	
     	ObjJobs[0].renderer.enabled = false;
     	ObjJobs[0].collider.enabled = false;
@@ -435,7 +435,7 @@ public class CareerRoomStudio : CharacterView
     	// 업해야할 슬라이더
     	GameObject objJob = ObjJobs[1].transform.FindChild("BTN_JobName2").gameObject; 
     	
-    	openJobGauge( objJob, jobPointDatas[1], (JSONObject)jobActiveStates[1] );
+    	openJobGauge( objJob, jobPointDatas[1], jobActiveStates[1] );
     	
     	ObjJobs[1].renderer.enabled = false;
     	ObjJobs[1].collider.enabled = false;
@@ -448,7 +448,7 @@ public class CareerRoomStudio : CharacterView
     	// 업해야할 슬라이더
     	GameObject objJob = ObjJobs[2].transform.FindChild("BTN_JobName3").gameObject;
     	
-    	openJobGauge( objJob, jobPointDatas[2], (JSONObject)jobActiveStates[2] );
+    	openJobGauge( objJob, jobPointDatas[2], jobActiveStates[2] );
     	
     	ObjJobs[2].renderer.enabled = false;
     	ObjJobs[2].collider.enabled = false;
@@ -461,7 +461,7 @@ public class CareerRoomStudio : CharacterView
     	// 업해야할 슬라이더
     	GameObject objJob = ObjJobs[3].transform.FindChild("BTN_JobName4").gameObject;
     	
-    	openJobGauge( objJob, jobPointDatas[3], (JSONObject)jobActiveStates[3] );
+    	openJobGauge( objJob, jobPointDatas[3], jobActiveStates[3] );
     	
     	ObjJobs[3].renderer.enabled = false;
     	ObjJobs[3].collider.enabled = false;
@@ -474,7 +474,7 @@ public class CareerRoomStudio : CharacterView
     	// 업해야할 슬라이더
     	GameObject objJob = ObjJobs[4].transform.FindChild("BTN_JobName5").gameObject;
     	
-    	openJobGauge( objJob, jobPointDatas[4], (JSONObject)jobActiveStates[4] );
+    	openJobGauge( objJob, jobPointDatas[4], jobActiveStates[4] );
     	
     	ObjJobs[4].renderer.enabled = false;
     	ObjJobs[4].collider.enabled = false;
@@ -485,7 +485,7 @@ public class CareerRoomStudio : CharacterView
 		// 업해야할 슬라이더
 		GameObject objJob = ObjJobs[0].transform.FindChild("BTN_JobName1").gameObject;
 		
-		doJobGauge( objJob, jobPointDatas[0], (JSONObject)jobActiveStates[0] );
+		doJobGauge( objJob, jobPointDatas[0], jobActiveStates[0] );
     }
     
     private void OnActJobDo_2()
@@ -493,7 +493,7 @@ public class CareerRoomStudio : CharacterView
 		// 업해야할 슬라이더
 		GameObject objJob = ObjJobs[1].transform.FindChild("BTN_JobName2").gameObject;
 		
-		doJobGauge( objJob, jobPointDatas[1], (JSONObject)jobActiveStates[1] );
+		doJobGauge( objJob, jobPointDatas[1], jobActiveStates[1] );
     }
     
     private void OnActJobDo_3()
@@ -501,7 +501,7 @@ public class CareerRoomStudio : CharacterView
 		// 업해야할 슬라이더
 		GameObject objJob = ObjJobs[2].transform.FindChild("BTN_JobName3").gameObject;
 		
-		doJobGauge( objJob, jobPointDatas[2], (JSONObject)jobActiveStates[2] );
+		doJobGauge( objJob, jobPointDatas[2], jobActiveStates[2] );
     }
     
     private void OnActJobDo_4()
@@ -509,7 +509,7 @@ public class CareerRoomStudio : CharacterView
 		// 업해야할 슬라이더
 		GameObject objJob = ObjJobs[3].transform.FindChild("BTN_JobName4").gameObject;
 		
-		doJobGauge( objJob, jobPointDatas[3], (JSONObject)jobActiveStates[3] );
+		doJobGauge( objJob, jobPointDatas[3], jobActiveStates[3] );
     }
     
     private void OnActJobDo_5()
@@ -517,7 +517,7 @@ public class CareerRoomStudio : CharacterView
 		// 업해야할 슬라이더
 		GameObject objJob = ObjJobs[4].transform.FindChild("BTN_JobName5").gameObject;
 		
-		doJobGauge( objJob, jobPointDatas[4], (JSONObject)jobActiveStates[4] );
+		doJobGauge( objJob, jobPointDatas[4], jobActiveStates[4] );
     }
     
     private void OnGetMarkTransCompleteDelegate(UIPanelBase panel, EZTransition transition)
