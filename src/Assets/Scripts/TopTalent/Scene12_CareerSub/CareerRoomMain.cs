@@ -141,18 +141,18 @@ public class CarrerRoomMain : CharacterView
                 {
                     if (0 != data.m_nReqItems[0])
                     {
-                        int nTest = 103;    // 필요 오디션을 특정함.
+                        int nReqAudition = (int)EnumList.AuditionDataType.Reporter;    // 필요 오디션을 특정함.
                         int nTextIndex = 0;
                         for (int j = 0; j < data.m_nReqItems.Length; j++)
                         {
                             if (0 != data.m_nReqItems[j] &&
-                                nTest > data.m_nReqItems[j])
+                                nReqAudition > data.m_nReqItems[j])
                             {
-                                nTest = data.m_nReqItems[j];
+                                nReqAudition = data.m_nReqItems[j];
                             }
                         }
 
-                        switch ((EnumList.AuditionDataType)nTest)
+                        switch ((EnumList.AuditionDataType)nReqAudition)
                         {
                             case EnumList.AuditionDataType.Newbie:
                                 nTextIndex = 178;
