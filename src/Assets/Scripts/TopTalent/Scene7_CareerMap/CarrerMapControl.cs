@@ -32,7 +32,7 @@ public class CarrerMapControl : MonoBehaviour
 		
 		if( 0 < Main.MySaveData.MovingType )
 		{
-			GameObject ObjOtherCar = ((Transform)transform.parent.FindChild("Car_index_" + Main.MySaveData.MovingType.ToString())).gameObject;
+			GameObject ObjOtherCar = transform.parent.FindChild("Car_index_" + Main.MySaveData.MovingType.ToString()).gameObject;
             
 			if( null != ObjOtherCar )
 			{
@@ -339,7 +339,7 @@ public class CarrerMapControl : MonoBehaviour
 	
 	void GoToSubCareerSceen()
 	{
-	    CarrerRoomMain myScene = (CarrerRoomMain)GameObject.Find("ScriptObject_Scene7").GetComponent<CarrerRoomMain>();
+	    CarrerRoomMain myScene = GameObject.Find("ScriptObject_Scene7").GetComponent<CarrerRoomMain>();
 	   
 	    Main.g_nCareerMapCarStopSetNum = (ushort)m_nDestGoalsNum;
 		
@@ -472,7 +472,7 @@ public class CarrerMapControl : MonoBehaviour
 		if( false == IsCarMoving )
 		{
 		    GameObject obj = GameObject.Find("ScriptObject_Scene7");
-		    CarrerRoomMain myScene = (CarrerRoomMain)obj.GetComponent<CarrerRoomMain>();
+		    CarrerRoomMain myScene = obj.GetComponent<CarrerRoomMain>();
 		    
 			myScene.ShowMap( false );
 			
