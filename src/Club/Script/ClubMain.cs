@@ -136,18 +136,18 @@ public class ClubMain : MonoBehaviour
 		{
 			index = UnityEngine.Random.Range(0, num);
 
-			bool redundancy = true;
+			bool bUnused = true;
 
 			for (int i = 0; i < ClubData.SIZE; i++)
 			{
 				if (ObjNPCPointsMixed[i] == ObjNPCPoints[index])
 				{
-					redundancy = false;
+					bUnused = false;
 					break;
 				}
 			}
 
-			if (redundancy == true)
+			if (bUnused == true)
 			{
 				ObjNPCPointsMixed[count] = ObjNPCPoints[index];
 				nNPCAniNums[count] = index;
