@@ -96,8 +96,8 @@ public class ClubFlirtDrinkSelectPopup : MonoBehaviour
 				// 때문에 그냥 ClubMain의 인스턴스를 빼와서 invoke 해주는 형태로 가도록 처리함.
 				scriptClubMainToInvoke.Invoke("EventFlirt", 0);
 
-				Int32 preCoin = (Int32)(-(Int64)GetPrice(index));
-				MyUtil.AddGMSLogAndSave(MyUtil.LogAction.CoinChange, preCoin, (Int32)((Int64)Main.MySaveData.Coin - preCoin), (Int32)Main.MySaveData.Coin, MyUtil.LogActionInfo.BuyDrink, index.ToString());
+				Int32 coinChange = (Int32)(-(Int64)GetPrice(index));
+				MyUtil.AddGMSLogAndSave(MyUtil.LogAction.CoinChange, coinChange, (Int32)((Int64)Main.MySaveData.Coin - coinChange), (Int32)Main.MySaveData.Coin, MyUtil.LogActionInfo.BuyDrink, index.ToString());
 			}
 		}
 		else
@@ -108,8 +108,8 @@ public class ClubFlirtDrinkSelectPopup : MonoBehaviour
 
 				scriptClubMainToInvoke.Invoke("EventFlirt", 0);
 
-				Int32 preCash = (Int32)(-(Int64)GetPrice(index));
-                MyUtil.AddGMSLogAndSave(MyUtil.LogAction.CashChange, preCash, (Int32)((Int64)Main.MySaveData.Cash - preCash), (Int32)Main.MySaveData.Cash, MyUtil.LogActionInfo.BuyDrink, index.ToString());
+				Int32 cashChange = (Int32)(-(Int64)GetPrice(index));
+                MyUtil.AddGMSLogAndSave(MyUtil.LogAction.CashChange, cashChange, (Int32)((Int64)Main.MySaveData.Cash - cashChange), (Int32)Main.MySaveData.Cash, MyUtil.LogActionInfo.BuyDrink, index.ToString());
 			}
 		}
 	}
