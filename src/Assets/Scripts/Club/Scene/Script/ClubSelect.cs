@@ -19,8 +19,8 @@ public class ClubSelect : CharacterView
     {
         Init(null);
 
-        AssetBundle NCClubBag = BaseAssetBundleManager.m_wwwLoaders[1].assetBundle;
-        GameObject FloorObj = (GameObject)Instantiate((GameObject)NCClubBag.Load("obj_Room_FloorClub", typeof(GameObject)));
+        AssetBundle ObjectBundle = BaseAssetBundleManager.m_wwwLoaders[(int)EnumList.LoaderKind.Object].assetBundle;
+        GameObject FloorObj = (GameObject)Instantiate((GameObject)ObjectBundle.Load("obj_Room_FloorClub", typeof(GameObject)));
         FloorObj.transform.position = new Vector3(-3.269f, -0.01f, -3.752f);
 
         Main.g_MyCharacter.SetVisibleWearItem(EnumList.ItemGroup.Bag, true);
@@ -35,7 +35,7 @@ public class ClubSelect : CharacterView
         int nIndex = 0;
         UIListItemContainer TempContainer = null;
         GameObject Obj_Container = null;
-        GameObject Obj_ScrollList = null;
+        GameObject Obj_ClubSlot = null;
 
         nIndex = 1;
 
@@ -44,18 +44,18 @@ public class ClubSelect : CharacterView
             Obj_Container = new GameObject("Slot" + nIndex.ToString());
             TempContainer = Obj_Container.AddComponent<UIListItemContainer>();
 
-            Obj_ScrollList = (GameObject)Instantiate(m_ObjClubSlots[ClubListInfo.m_nIndex - 1]);
+            Obj_ClubSlot = (GameObject)Instantiate(m_ObjClubSlots[ClubListInfo.m_nIndex - 1]);
 
             //Lock
             //특정레벨 이상만 열리는 클럽.
             if (ClubListInfo.m_nRequireLevel > Main.MySaveData.GetMyLevel())
             {
                 GameObject LockSpr = (GameObject)Instantiate(m_ObjLock);
-                LockSpr.transform.parent = Obj_ScrollList.transform;
+                LockSpr.transform.parent = Obj_ClubSlot.transform;
                 LockSpr.collider.enabled = false;
             }
 
-            SpriteText[] ClubInfoTextList = Obj_ScrollList.GetComponentsInChildren<SpriteText>(true);
+            SpriteText[] ClubInfoTextList = Obj_ClubSlot.GetComponentsInChildren<SpriteText>(true);
             foreach (SpriteText ClubInfoText in ClubInfoTextList)
             {
 
@@ -71,11 +71,11 @@ public class ClubSelect : CharacterView
             }
 
 
-            UIButton Selectbutton = Obj_ScrollList.GetComponentInChildren<UIButton>();
-            Selectbutton.data = (uint)ClubListInfo.m_nIndex;
+            UIButton Selectbutton = Obj_ClubSlot.GetComponentInChildren<UIButton>();
+            Selectbutton.data = ClubListInfo.m_nIndex;
             Selectbutton.SetValueChangedDelegate(ClubSlotSelect);
 
-            TempContainer.MakeChild(Obj_ScrollList);
+            TempContainer.MakeChild(Obj_ClubSlot);
             m_ScrollList.AddItem(Obj_Container);
             nIndex ++;
         }
@@ -96,10 +96,10 @@ public class ClubSelect : CharacterView
     public void ClubSlotSelect(IUIObject obj)
     {
         UIButton Selectbutton = (UIButton)obj;
-        uint   TalentIndex = (uint)Selectbutton.data;
+        uint   ClubIndex = (uint)Selectbutton.data;
 
         ClubListInfoData tmpdata = null;
-        Main.g_ClubListInfoDataTable.LookupData(TalentIndex, ref tmpdata);
+        Main.g_ClubListInfoDataTable.LookupData(ClubIndex, ref tmpdata);
         
         if(tmpdata.m_nRequireLevel > Main.MySaveData.GetMyLevel())
         {
@@ -113,13 +113,13 @@ public class ClubSelect : CharacterView
             return;
         }
 
-        if(TalentIndex != 5 && Main.g_MyCharacter.IsWearedItem(EnumList.ItemGroup.Onepiece, 9000, 9999))
+        if(ClubIndex != 5 && Main.g_MyCharacter.IsWearedItem(EnumList.ItemGroup.Onepiece, 9000, 9999))
         {
             PopupTask.LoadPopup("POPUP_STR_ONLYBEACHCLUB_GOSTAY");
             return;
         }
 
-        if ( TalentIndex == 5 )
+        if ( ClubIndex == 5 )
         {
             if ((!Main.g_MyCharacter.IsWearedItem(EnumList.ItemGroup.Onepiece, 9000, 9999)) ||
                 Main.g_MyCharacter.IsWearedItem(EnumList.ItemGroup.Jacket, -1, -1))
