@@ -36,7 +36,7 @@ public class FriendDateEvent : MonoBehaviour {
 		Main.g_MyCharacter.m_ObjCharacter.animation.Play(strMyCharacterAnimation==string.Empty?EnumList.strCharacterDefaultAnimationName:strMyCharacterAnimation);
 
 
-		AssetBundle Bundle = BaseAssetBundleManager.m_wwwLoaders[1].assetBundle;
+		AssetBundle Bundle = BaseAssetBundleManager.m_wwwLoaders[(int)EnumList.LoaderKind.Object].assetBundle;
 
 		if (Application.loadedLevelName == "TOPTALENT_Scene_Date_Dinner1")
 		{
