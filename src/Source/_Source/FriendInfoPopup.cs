@@ -160,11 +160,11 @@ public class FriendInfoPopup : MonoBehaviour
 		
 		if(Main.MySaveData.IsFriendEnableBuff())
 		{
-			((AutoSpriteControlBase)SliderMood).Text = string.Format("{0}/{1}", Main.MySaveData.m_MyFriendData.m_nMoodValue, 100);
+			SliderMood.Text = string.Format("{0}/{1}", Main.MySaveData.m_MyFriendData.m_nMoodValue, 100);
 		}
 		else
 		{
-			((AutoSpriteControlBase)SliderMood).Text = string.Format("[#FF0000]{0}[#FFFFFF]/{1}", Main.MySaveData.m_MyFriendData.m_nMoodValue, 100);
+			SliderMood.Text = string.Format("[#FF0000]{0}[#FFFFFF]/{1}", Main.MySaveData.m_MyFriendData.m_nMoodValue, 100);
 		}
 		
 		///////////// 레벨별 보상 가능시 팝업 출력
@@ -176,10 +176,10 @@ public class FriendInfoPopup : MonoBehaviour
 			{
 				OpenSubPopup();
 		
-				UIInteractivePanel nRewardPanel = ObjRewardPanel.GetComponent<UIInteractivePanel>();
+				UIInteractivePanel rewardPanel = ObjRewardPanel.GetComponent<UIInteractivePanel>();
 				
-				if(nRewardPanel)
-					nRewardPanel.Reveal();
+				if(rewardPanel)
+					rewardPanel.Reveal();
 			}
 		}
 		
