@@ -278,24 +278,24 @@ public class SchedularMain : MonoBehaviour
 	{
 		string strEventType = "Game_SelfDEV";
 		string strLogPram = "Total";
-		String strString = null;
+		String strJobName = null;
 
-		strString = Main.g_StringDataTable.GetStringData(data.m_nStringIndex);
+		strJobName = Main.g_StringDataTable.GetStringData(data.m_nStringIndex);
 		
 		switch(data.m_nType)
 		{
-		case AbilityEnum.AbilityType.Strength			: strString += "(" + Main.g_StringDataTable.GetStringData(497) +")"; break;
-		case AbilityEnum.AbilityType.Acting				: strString += "(" + Main.g_StringDataTable.GetStringData(498) +")"; break;
-		case AbilityEnum.AbilityType.Talk				: strString += "(" + Main.g_StringDataTable.GetStringData(499) +")"; break;
-		case AbilityEnum.AbilityType.Charm				: strString += "(" + Main.g_StringDataTable.GetStringData(500) +")"; break;
+		case AbilityEnum.AbilityType.Strength			: strJobName += "(" + Main.g_StringDataTable.GetStringData(497) +")"; break;
+		case AbilityEnum.AbilityType.Acting				: strJobName += "(" + Main.g_StringDataTable.GetStringData(498) +")"; break;
+		case AbilityEnum.AbilityType.Talk				: strJobName += "(" + Main.g_StringDataTable.GetStringData(499) +")"; break;
+		case AbilityEnum.AbilityType.Charm				: strJobName += "(" + Main.g_StringDataTable.GetStringData(500) +")"; break;
 		}
 		
-		ModulePlugin.g_flurry.logEvent(strEventType, strLogPram, strString);
+		ModulePlugin.g_flurry.logEvent(strEventType, strLogPram, strJobName);
 		ModulePlugin.g_flurry.logEvent(strEventType, strLogPram+"_ID", data.m_nIndex.ToString());
 		if(bFinishNow == true)
 		{
 			strLogPram = "FinishNow";
-			ModulePlugin.g_flurry.logEvent(strEventType, strLogPram, strString);
+			ModulePlugin.g_flurry.logEvent(strEventType, strLogPram, strJobName);
 			ModulePlugin.g_flurry.logEvent(strEventType, strLogPram+"_ID", data.m_nIndex.ToString());
 		}
 	}
