@@ -288,7 +288,7 @@ public class AuditionSubVote
 
 		//시간저장자료 써서 UI 그림
 		double nSeconds = (Main.MySaveData.VoteRefillTime - Main.GlobalTime).TotalSeconds;
-		m_ObjVoteNum.Text = string.Format("{0:00}/{1:00}", (int)Main.MySaveData.Vote, (int)SaveData.VOTE_MAX_NUM);
+		m_ObjVoteNum.Text = string.Format("{0:00}/{1:00}", Main.MySaveData.Vote, SaveData.VOTE_MAX_NUM);
 		if(Main.MySaveData.Vote < SaveData.VOTE_MAX_NUM)
 		{
 			m_ObjVoteRefillTime.SetColor(m_colorRefillTimeOrigin);
