@@ -301,11 +301,11 @@ public class AuditionSubRanking
 			foreach(JSONObject json2 in arArry)
 			{
 				
-				double nPresidentUID = json2.GetField("hubUid").n;
+				double nHubUID = json2.GetField("hubUid").n;
 				objListSlot = new GameObject("Slot"+i.ToString());
 				uiListItem = objListSlot.AddComponent<UIListItemContainer>();
 				objClone = (GameObject)UnityEngine.Object.Instantiate(i==1 ? m_RootMng.g_ButtonWinner : m_RootMng.g_ButtonNormal);
-				objClone.name = nPresidentUID.ToString();
+				objClone.name = nHubUID.ToString();
 				
 				foreach(SpriteText text in objClone.GetComponentsInChildren<SpriteText>(true))
 				{
@@ -324,7 +324,7 @@ public class AuditionSubRanking
 
 				UIRadioBtn btn = objClone.GetComponentInChildren<UIRadioBtn>();
 				btn.Value = false;
-				btn.Data = nPresidentUID;
+				btn.Data = nHubUID;
 				
 				if(m_nSelectID == -1)
 				{
