@@ -102,8 +102,7 @@ public class FriendInfoPopup : MonoBehaviour
 		{
 			TextKissRefillTime.SetColor(TextKissRefillTimeColor);
 			
-			string strKissTimeText = Main.g_StringDataTable.GetStringData(145);
-			TextKissRefillTime.Text = strKissTimeText;
+			TextKissRefillTime.Text = Main.g_StringDataTable.GetStringData((int)FriendSkillInfo.BUTTON_NAME_ID.KISS);
 		}
 		else
 		{
@@ -119,8 +118,7 @@ public class FriendInfoPopup : MonoBehaviour
 		if(Main.GlobalTime >= Main.MySaveData.m_MyFriendData.m_ChatTime)
 		{
 			TextChatRefillTime.SetColor(TextChatRefillTimeColor);
-			string strChatTimeText = Main.g_StringDataTable.GetStringData(146);
-			TextChatRefillTime.Text = strChatTimeText;
+			TextChatRefillTime.Text = Main.g_StringDataTable.GetStringData((int)FriendSkillInfo.BUTTON_NAME_ID.CHAT);
 		}
 		else
 		{

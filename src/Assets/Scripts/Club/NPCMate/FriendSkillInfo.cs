@@ -183,15 +183,15 @@ public class FriendSkillInfo : MonoBehaviour
             }
             if (control.name == "TEXT_Gift")
             {
-                control.Text = Main.g_StringDataTable.GetStringData(147);
+                control.Text = Main.g_StringDataTable.GetStringData((int)BUTTON_NAME_ID.GIFT);
             }
             if (control.name == "TEXT_Date")
             {
-                control.Text = Main.g_StringDataTable.GetStringData(148);
+                control.Text = Main.g_StringDataTable.GetStringData((int)BUTTON_NAME_ID.DATE);
             }
             if (control.name == "TEXT_BreakUp")
             {
-                control.Text = Main.g_StringDataTable.GetStringData(149);
+                control.Text = Main.g_StringDataTable.GetStringData((int)BUTTON_NAME_ID.BEAKEUP);
             }
         }
     }
