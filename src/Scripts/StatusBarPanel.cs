@@ -437,11 +437,11 @@ public class StatusBarPanel : MonoBehaviour {
 
 		}
 		
-		bool b = false;
-		CheckVoteRefillTime(ref b);
-		CheckEnergyRefillTime(ref b);
+		bool bNeedSave = false;
+		CheckVoteRefillTime(ref bNeedSave);
+		CheckEnergyRefillTime(ref bNeedSave);
 		
-		if(b)
+		if(bNeedSave)
 			Main.MySaveData.SaveNormal();
 
 		if(Main.MySaveData.m_ItemList.HasSameTypeDulationUnStackCashItem(EnumList.CashItemType.AUDITIONPASS) == true)
