@@ -634,10 +634,10 @@ public class StatusBarPanel : MonoBehaviour {
 				Main.g_MyCharacter.SetItemList(Main.MySaveData.m_nWearItemIndex, Main.MySaveData.m_nItemInnerUpIndex, Main.MySaveData.m_nItemInnerDownIndex);
 				
 				GameObject objShopRoom = GameObject.Find("UI_DressRoom Panel");
-				if(objShopRoom && ((ViewDressRoom)objShopRoom.GetComponent<ViewDressRoom>()).enabled)
+				if(objShopRoom && objShopRoom.GetComponent<ViewDressRoom>().enabled)
 				{
 					ChangeScene4Panel(objShopRoom, false);
-					((ViewDressRoom)objShopRoom.GetComponent<ViewDressRoom>()).enabled = false;
+					objShopRoom.GetComponent<ViewDressRoom>().enabled = false;
 				}
 				break;
 			case EnumList.MenuDepth.Dress:
@@ -650,18 +650,18 @@ public class StatusBarPanel : MonoBehaviour {
 				}
 				
 				GameObject objShopMoving = GameObject.Find("UI_DressRoom Panel");
-				if(objShopMoving && ((ViewDressRoom)objShopMoving.GetComponent<ViewDressRoom>()).enabled)
+				if(objShopMoving && objShopMoving.GetComponent<ViewDressRoom>().enabled)
 				{
 					ChangeScene4Panel(objShopMoving, false);
-					((ViewDressRoom)objShopMoving.GetComponent<ViewDressRoom>()).enabled = false;
+					objShopMoving.GetComponent<ViewDressRoom>().enabled = false;
 				}
 				break;
 			case EnumList.MenuDepth.Shop:
 				GameObject objShop = GameObject.Find("UI_ShopList Panel");
-				if(objShop && ((ViewShopList)objShop.GetComponent<ViewShopList>()).enabled)
+				if(objShop && objShop.GetComponent<ViewShopList>().enabled)
 				{
 					ChangeScene4Panel(objShop, false);
-					((ViewShopList)objShop.GetComponent<ViewShopList>()).enabled = false;
+					objShop.GetComponent<ViewShopList>().enabled = false;
 				}
 				
 				break;
@@ -710,7 +710,7 @@ public class StatusBarPanel : MonoBehaviour {
 				}
 
 				ChangeScene4Panel(objShop, true);
-				((ViewDressRoom)objShop.GetComponent<ViewDressRoom>()).enabled = true;
+				objShop.GetComponent<ViewDressRoom>().enabled = true;
 	
 				Main.CameraCircleFadeIn(true);
 				
@@ -746,7 +746,7 @@ public class StatusBarPanel : MonoBehaviour {
 
 				ChangeScene4Panel(objShop2, true);
 				
-				((ViewShopList)objShop2.GetComponent<ViewShopList>()).enabled = true;
+				objShop2.GetComponent<ViewShopList>().enabled = true;
 				
 				return true;		
 			
