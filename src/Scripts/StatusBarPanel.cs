@@ -860,9 +860,9 @@ public class StatusBarPanel : MonoBehaviour {
 
 		if(g_CurMenuScene == EnumList.MenuDepth.Dress && _RadioBtn != g_ButtonMenu_Dress)
 		{
-			if(Main.g_MyCharacter.m_nCurItemIndex[12] != -1 ||
-			   Main.g_MyCharacter.m_nCurItemIndex[13] != -1 ||
-				Main.g_MyCharacter.m_nCurItemIndex[4]  == -1 )
+			if(Main.g_MyCharacter.m_nCurItemIndex[(int)EnumList.ItemGroup.InnerUp] != -1 ||
+			   Main.g_MyCharacter.m_nCurItemIndex[(int)EnumList.ItemGroup.InnerDown] != -1 ||
+				Main.g_MyCharacter.m_nCurItemIndex[(int)EnumList.ItemGroup.Shoes] == -1 )
 			{
 				PopupTask.LoadPopup("POPUP_STR_REQOUT_OK");
 				g_ButtonMenu_Dress.Value = true;
