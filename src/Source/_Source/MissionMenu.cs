@@ -70,16 +70,16 @@ public class MissionMenu : MonoBehaviour {
 		MissionData nCheckData = new MissionData();
 
 		// 같은 팝업을 다시 누르면 닫아줌.
-		if(nMissionMoreInfoIndex == (uint)((UIButton)btn).data)
+		if(nMissionMoreInfoIndex == (uint)btn.data)
 		{
 			CloseMoreInfoWindow(null);
 			return;
 		}
 		
-        nMissionMoreInfoIndex = (uint)((UIButton)btn).data;
+        nMissionMoreInfoIndex = (uint)btn.data;
 
 		// [매우주의] :: 미션이 미확인 상품에서 확인 상품으로 옮겨감으로, ID가 바뀐다. :: 그렇다면 누적 카운트에서 CHECK로 바꾸면 해결됨.
-		Main.g_MissionCheck.LookupData((uint)((UIButton)btn).data, ref nCheckData);
+		Main.g_MissionCheck.LookupData((uint)btn.data, ref nCheckData);
 		
 		// 보상아이템으로 일단 처리 캐시는 다른 캐시로
 		ObjMoreInfoRewardCoin.active = false;
@@ -100,7 +100,7 @@ public class MissionMenu : MonoBehaviour {
 			ObjMoreInfoRewardItem.SetActiveRecursively(true);
 			UIButton fButton = ObjMoreInfoRewardItem.GetComponent("UIButton") as UIButton;
 			fButton.SetValueChangedDelegate(OpenRewardItemInfo);
-			fButton.data = (uint)((UIButton)btn).data;
+			fButton.data = (uint)btn.data;
 		}
 		
 		// 리워드는 항상 1임.
@@ -113,8 +113,8 @@ public class MissionMenu : MonoBehaviour {
 		TextMoreInfoRewardValue.Text = nCheckData.m_nRewardValue.ToString();
 		}
 		
-		TextMoreInfoTitle.Text = Main.g_MissionStringTable.GetTitle((uint)((UIButton)btn).data);
-		TextMoreInfoMessage.Text = Main.g_MissionStringTable.GetMessage((uint)((UIButton)btn).data);
+		TextMoreInfoTitle.Text = Main.g_MissionStringTable.GetTitle((uint)btn.data);
+		TextMoreInfoMessage.Text = Main.g_MissionStringTable.GetMessage((uint)btn.data);
 		
 		if(nCheckData.m_ClearCondition != MissionCheck.Condition.REVIEW)
 		{
@@ -127,7 +127,7 @@ public class MissionMenu : MonoBehaviour {
 		
 		MissionMoreInfoPanel.Reveal();
 		
-		Main.MySaveData.m_MissionData.SetNewCheck((uint)((UIButton)btn).data);
+		Main.MySaveData.m_MissionData.SetNewCheck((uint)btn.data);
 		Main.MySaveData.SaveMission();
 
 		StreetMain.menuState = StreetMain.StreetMenuState.Mission;
@@ -136,6 +136,6 @@ public class MissionMenu : MonoBehaviour {
 	private void OpenRewardItemInfo(IUIObject obj)
 	{
 		UIButton btn = (UIButton)obj;
-		PopupTask.LoadMissionItemInfoPopup((uint)((UIButton)btn).data);
+		PopupTask.LoadMissionItemInfoPopup((uint)btn.data);
 	}
 }
