@@ -37,7 +37,7 @@ public class Collection : MonoBehaviour {
 
 	public void Start() {
 		// Title
-		SpriteText[] sprtexts = PopupPanelObj.GetComponentsInChildren<SpriteText>(true) as SpriteText[];
+		SpriteText[] sprtexts = PopupPanelObj.GetComponentsInChildren<SpriteText>(true);
 		foreach (SpriteText sprText in sprtexts) {
 			if( "TEXT_Title" == sprText.name ) {
 				sprText.Text = Main.g_StringDataTable.GetStringData(304);
@@ -98,7 +98,7 @@ public class Collection : MonoBehaviour {
 
 
 			// Title
-			SpriteText[] sprtexts = itemSlotObj.GetComponentsInChildren<SpriteText>(true) as SpriteText[];
+			SpriteText[] sprtexts = itemSlotObj.GetComponentsInChildren<SpriteText>(true);
 			foreach (SpriteText sprText in sprtexts) {
 				if( "TEXT_CollectName" == sprText.name ) {
 					sprText.Text = Main.g_StringDataTable.GetStringData(303) + " " + data.m_nIndex.ToString();
@@ -169,7 +169,7 @@ public class Collection : MonoBehaviour {
 
 					// btnOpen
 
-					SpriteText[] sprtexts2 = objGiftMark.GetComponentsInChildren<SpriteText>(true) as SpriteText[];
+					SpriteText[] sprtexts2 = objGiftMark.GetComponentsInChildren<SpriteText>(true);
 					foreach (SpriteText sprText in sprtexts2) {
 						if( "TEXT_Name" == sprText.name ) {
 							sprText.Text = Main.g_StringDataTable.GetStringData(305);
@@ -177,7 +177,7 @@ public class Collection : MonoBehaviour {
 					}
 
 					UIButton btn = objGiftMark.GetComponentInChildren<UIButton>();
-					btn.Data = (CollectionData) data;
+					btn.Data = data;
 					btn.SetValueChangedDelegate(this.SelectGiftSlot);
 
 					// eff
@@ -232,7 +232,7 @@ public class Collection : MonoBehaviour {
 			Main.g_ItemDataTable.LookupData( (int)(uint)sltbtn.Data, ref sltItemData );
 			itemNameStr = Main.g_StringDataTable.GetItemName(sltItemData.ID);
 		}
-		SpriteText[] sprtexts = PopupPanelObj.GetComponentsInChildren<SpriteText>(true) as SpriteText[];
+		SpriteText[] sprtexts = PopupPanelObj.GetComponentsInChildren<SpriteText>(true);
 		foreach (SpriteText sprText in sprtexts) {
 			if( "TEXT_DressName" == sprText.name ) {
 				sprText.Text = itemNameStr;
@@ -309,7 +309,7 @@ public class Collection : MonoBehaviour {
 			obj.transform.parent = objGiftMark.transform;
 			obj.transform.localPosition = localpos;
 
-			SpriteText[] sprtexts = obj.GetComponentsInChildren<SpriteText>(true) as SpriteText[];
+			SpriteText[] sprtexts = obj.GetComponentsInChildren<SpriteText>(true);
 			foreach (SpriteText sprText in sprtexts) {
 				if( "Value" == sprText.name ) {
 					sprText.Text = data.m_nRewardValue.ToString();
@@ -338,7 +338,7 @@ public class Collection : MonoBehaviour {
 			obj.transform.parent = objGiftMark.transform;
 			obj.transform.localPosition = localpos;
 			
-			sprtexts = obj.GetComponentsInChildren<SpriteText>(true) as SpriteText[];
+			sprtexts = obj.GetComponentsInChildren<SpriteText>(true);
 			foreach (SpriteText sprText in sprtexts) {
 				if( "StyleValue" == sprText.name ) {
 					sprText.Text = itemData.StyleValue.ToString();
