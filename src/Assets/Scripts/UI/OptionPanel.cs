@@ -274,31 +274,31 @@ public class OptionPanel : MonoBehaviour
 			case EnumList.LangCode.KOREAN:
 				if(item.name == "BTN_Korea")
 				{
-					(item as UIRadioBtn).Value = true;
+					item.Value = true;
 				}
 				break;
 			case EnumList.LangCode.ENGLISH:
 				if(item.name == "BTN_English")
 				{
-					(item as UIRadioBtn).Value = true;
+					item.Value = true;
 				}
 				break;
 			case EnumList.LangCode.JAPANESE:
 				if(item.name == "BTN_Japan")
 				{
-					(item as UIRadioBtn).Value = true;
+					item.Value = true;
 				}
 				break;
 			case EnumList.LangCode.CHINESE_S:
 				if(item.name == "BTN_ChinaKan")
 				{
-					(item as UIRadioBtn).Value = true;
+					item.Value = true;
 				}
 				break;
 			case EnumList.LangCode.CHINESE_T:
 				if(item.name == "BTN_ChinaBun")
 				{
-					(item as UIRadioBtn).Value = true;
+					item.Value = true;
 				}
 				break;
 			}
