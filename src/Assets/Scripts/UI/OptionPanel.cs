@@ -265,9 +265,9 @@ public class OptionPanel : MonoBehaviour
 			break;
 		}
 
-		UIRadioBtn[] arayUIRadioBtn = ObjLangList.GetComponentsInChildren<UIRadioBtn>();
+		UIRadioBtn[] arrayUIRadioBtn = ObjLangList.GetComponentsInChildren<UIRadioBtn>();
 		
-		foreach(UIRadioBtn item in arayUIRadioBtn)
+		foreach(UIRadioBtn item in arrayUIRadioBtn)
 		{
 			switch(lang)
 			{
