@@ -8,7 +8,7 @@ public class SliderResizeWithInerText : MonoBehaviour {
 	void Start () {
 		m_text.SetCamera();
 		sliderScript = m_Slider.GetComponent<UISlider>();
-		((SpriteRoot)sliderScript).width = m_text.TotalWidth +36f;
+		sliderScript.width = m_text.TotalWidth +36f;
 	}
 	
 	// Update is called once per frame
