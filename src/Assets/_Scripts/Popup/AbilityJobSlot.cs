@@ -55,7 +55,7 @@ public class AbilityJobSlot : AbilityJobSlotData {
 		Main.g_AbilityJobListTable.LookupData(jobNo, ref data);
 		
 		m_Status			= AbilityEnum.JobSlotStatus.Doing;
-		m_nDoingJobNo		= (uint)jobNo;
+		m_nDoingJobNo		= jobNo;
 		m_dateStart			= Main.GlobalTime;
 		m_dateComplete		= Main.GlobalTime.AddMinutes(data.m_nTaskTimeMin);
 
