@@ -32,7 +32,7 @@ public class DailyReward : MonoBehaviour {
 		
 		string strObjName;
 		strObjName = string.Format("/DeilyBonusPanel(Clone)/TEXT_Title");
-		SpriteText pkSpriteText= (SpriteText)GameObject.Find(strObjName).GetComponent<SpriteText>();
+		SpriteText pkSpriteText= GameObject.Find(strObjName).GetComponent<SpriteText>();
 		pkSpriteText.text = Main.g_StringDataTable.GetStringData(1014);
 		
 		
@@ -40,7 +40,7 @@ public class DailyReward : MonoBehaviour {
 		for(i=1;i<8;i++)
 		{
 			strObjName = string.Format("/DeilyBonusPanel(Clone)/TEXT_{0}day/{0}dayValue", i);
-			pkSpriteText= (SpriteText)GameObject.Find(strObjName).GetComponent<SpriteText>();
+			pkSpriteText= GameObject.Find(strObjName).GetComponent<SpriteText>();
 			pkSpriteText.text = "";	
 			
 		}
@@ -85,7 +85,7 @@ public class DailyReward : MonoBehaviour {
 			
 			string str = string.Format("{0}", kData.m_nValue);
 			strObjName = string.Format("/DeilyBonusPanel(Clone)/TEXT_{0}day/{0}dayValue", i);
-			pkSpriteText= (SpriteText)GameObject.Find(strObjName).GetComponent<SpriteText>();
+			pkSpriteText= GameObject.Find(strObjName).GetComponent<SpriteText>();
 			pkSpriteText.Text = str;
 		}
 		
