@@ -246,9 +246,9 @@ public class SelectRandomGiftPopup : MonoBehaviour
 		{	//Send Flurry(On VotePopup)
 			string EventName = "Game_VotePresent_type";
 			string CountText = "Count";
-			string AdultText = nType.ToString();
+			string TypeText = nType.ToString();
 			
-			ModulePlugin.g_flurry.logEvent(EventName, CountText, AdultText);
+			ModulePlugin.g_flurry.logEvent(EventName, CountText, TypeText);
 			return;
 		}
 		
