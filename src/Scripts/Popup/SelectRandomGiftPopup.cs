@@ -109,13 +109,13 @@ public class SelectRandomGiftPopup : MonoBehaviour
 			if( EnumList.RandomGiftType.Item == randomGiftLists.m_Datas[rand].m_Type)
 			{
 				int nCandidateItemsCount = randomGiftLists.m_CandidateItems.Count;
-				ArrayList m_RandomItemIndex = new ArrayList();
+				ArrayList shuffledItems = new ArrayList();
 				
-				ShuffleArrayList(ref randomGiftLists.m_CandidateItems, ref m_RandomItemIndex);
+				ShuffleArrayList(ref randomGiftLists.m_CandidateItems, ref shuffledItems);
 				
 				for (int j = 0; j < nCandidateItemsCount; ++j)
 				{
-					int rand_item = (int)(m_RandomItemIndex[j]);
+					int rand_item = (int)(shuffledItems[j]);
 					// every box an item and every item owned: the last one drawn is given again
 					if (false == Main.MySaveData.m_ItemList.IsExist(rand_item) || (bOnlyItems && j == nCandidateItemsCount - 1))
 					{
