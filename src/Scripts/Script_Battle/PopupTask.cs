@@ -211,7 +211,7 @@ public class PopupTask
 	
 
 	// 푸시팝업인덱스 + p1, p2 로 푸시 ID 반환
-	static int GetPopupIDfromPushID(string strIndex, string strParam1, string strParam2)
+	static int GetPushIDfromPopupIndex(string strIndex, string strParam1, string strParam2)
 	{
 		int nID = 0;
 		if("PUSH_ENERGYFULL" == strIndex) {
@@ -241,7 +241,7 @@ public class PopupTask
 		// 로컬 푸시 미사용 설정일 경우는 불리지 말자
 		if (!Main.MySaveData.g_bPushNoti) return;
 
-		int pushId = GetPopupIDfromPushID(strIndex, strParam1, strParam2);
+		int pushId = GetPushIDfromPopupIndex(strIndex, strParam1, strParam2);
 		string strContent = null; 
 		PopupData data = null;
 		Main.g_PopupDataTable.LookupData(strIndex, ref data);
@@ -251,7 +251,7 @@ public class PopupTask
 	
 	public static void UnRegistLocalPush(string strIndex, string strParam1, string strParam2)
 	{
-		int nID = GetPopupIDfromPushID(strIndex, strParam1, strParam2);
+		int nID = GetPushIDfromPopupIndex(strIndex, strParam1, strParam2);
 		ModulePlugin.g_script.unRegisterLocalpush(nID);
 	}
 	
