@@ -606,8 +606,8 @@ public class PopupScene : UnityEngine.MonoBehaviour
 		{
 			if (StatusBarPanel.g_CurMenuScene == EnumList.MenuDepth.Salon)
 			{
-				SalonMain value = UnityEngine.GameObject.Find("UI_Salon Panel").GetComponent<SalonMain>();
-				value.AllBuyButton();				
+				SalonMain salonMain = UnityEngine.GameObject.Find("UI_Salon Panel").GetComponent<SalonMain>();
+				salonMain.AllBuyButton();				
 			}	
 		}
 		else if (PopupTask.curTask.strIndex == "POPUP_STR_BUYCASHITEM_YESNO" ||
@@ -772,8 +772,8 @@ public class PopupScene : UnityEngine.MonoBehaviour
 			
 			if (StatusBarPanel.g_CurMenuScene == EnumList.MenuDepth.Salon)
 			{
-				SalonMain value = UnityEngine.GameObject.Find("UI_Salon Panel").GetComponent<SalonMain>();
-				value.UndoButton();	
+				SalonMain salonMain = UnityEngine.GameObject.Find("UI_Salon Panel").GetComponent<SalonMain>();
+				salonMain.UndoButton();	
 				StatusBarPanel.GoQuickMenu(StatusBarPanel.g_WillMenuScene);
 			}
 		}	
