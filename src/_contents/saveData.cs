@@ -2330,10 +2330,10 @@ public class SaveData
             return;
         }
 
-        uint lBeforeExp = GetMyLevel();
+        uint lBeforeLevel = GetMyLevel();
         Exp += value;
         //lvup
-        if (GetMyLevel() > lBeforeExp)
+        if (GetMyLevel() > lBeforeLevel)
         {
             Main.m_bShowLevelUpEffect = true;
             if (0 == GetMyLevel() % 2)
