@@ -606,8 +606,8 @@ public class SaveData
         a_AbilityJobData.Clear();
         for (int i = 0; i < 4; i++)
         {
-            AbilityJobSlotData asd = new AbilityJobSlotData();
-            a_AbilityJobData.Add(asd);
+            AbilityJobSlotData data = new AbilityJobSlotData();
+            a_AbilityJobData.Add(data);
         }
 
         for (int i = 0; i < 4; i++)
