@@ -628,7 +628,7 @@ public class SaveData
         m_MissionData.m_nAbilityJobCount = new uint[m_MissionData.m_nAbilityJobLength];
         m_MissionData.m_nTutorialCount = -1;
         m_MissionData.m_nTutorialClickCount = 0;
-        m_MissionData.m_nTutorialClickCount = (ushort)0;
+        m_MissionData.m_nTutorialClickCount = 0;
         m_MissionData.a_ClearedMissionNo.Clear();
         m_MissionData.a_NewCheckMissionNo.Clear();
         m_MissionData.a_ClearedInstantQuestNo.Clear();
@@ -708,7 +708,7 @@ public class SaveData
         {
             EnumList.ItemGroup nIdx = (EnumList.ItemGroup)i;
             build.AddField(nIdx.ToString(), -1);
-            m_nWearItemIndex[i] = (int)-1;
+            m_nWearItemIndex[i] = -1;
         }
 
         m_JsonNormal.AddField("m_Gender", 0);
@@ -852,7 +852,7 @@ public class SaveData
                 if (!build.HasField(nItemGroup.ToString()))
                 {
                     build.AddField(nItemGroup.ToString(), -1);
-                    m_nWearItemIndex[i] = (int)-1;
+                    m_nWearItemIndex[i] = -1;
                 }
             }
 
@@ -1302,34 +1302,34 @@ public class SaveData
         build = m_JsonNormal.GetField("m_nWearItemIndexs").list;
         //major
         nItemIndex = 0;
-        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = (int)br.ReadInt32();
+        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = br.ReadInt32();
         nItemIndex = 1;
-        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = (int)br.ReadInt32();
+        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = br.ReadInt32();
         nItemIndex = 2;
-        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = (int)br.ReadInt32();
+        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = br.ReadInt32();
         nItemIndex = 3;
-        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = (int)br.ReadInt32();
+        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = br.ReadInt32();
         nItemIndex = 4;
-        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = (int)br.ReadInt32();
+        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = br.ReadInt32();
         nItemIndex = 5;
-        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = (int)br.ReadInt32();
+        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = br.ReadInt32();
         nItemIndex = 6;
-        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = (int)br.ReadInt32();
+        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = br.ReadInt32();
         //minor
         nItemIndex = 12;
-        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = (int)br.ReadInt32();
+        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = br.ReadInt32();
         nItemIndex = 13;
-        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = (int)br.ReadInt32();
+        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = br.ReadInt32();
         nItemIndex = 14;
-        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = (int)br.ReadInt32();
+        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = br.ReadInt32();
         nItemIndex = 15;
-        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = (int)br.ReadInt32();
+        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = br.ReadInt32();
         nItemIndex = 16;
-        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = (int)br.ReadInt32();
+        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = br.ReadInt32();
         nItemIndex = 17;
-        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = (int)br.ReadInt32();
+        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = br.ReadInt32();
         nItemIndex = 18;
-        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = (int)br.ReadInt32();
+        ((JSONObject)build[nItemIndex]).n = m_nWearItemIndex[nItemIndex] = br.ReadInt32();
 
         m_JsonNormal.GetField("m_Gender").n = br.ReadUInt16();
         m_JsonNormal.GetField("m_nMaxClosetSize").n = br.ReadUInt16();
@@ -1515,7 +1515,7 @@ public class SaveData
             m_MissionData.m_IsStart = br.ReadBoolean();
 
             ushort nMaxCount = br.ReadUInt16();
-            for (int i = 0; i < (int)nMaxCount; i++)
+            for (int i = 0; i < nMaxCount; i++)
             {
                 uint nAbilityJobCount = br.ReadUInt32();
                 if (i < m_MissionData.m_nAbilityJobCount.Length)
@@ -1681,7 +1681,7 @@ public class SaveData
             for (int i = 0; i < 19; i++)
             {
                 EnumList.ItemGroup nIdx = (EnumList.ItemGroup)i;
-                build.GetField(nIdx.ToString()).n = (int)m_nWearItemIndex[i];
+                build.GetField(nIdx.ToString()).n = m_nWearItemIndex[i];
             }
 
             JSONObject recordHubUIDs = m_JsonNormal.GetField("m_VoteRecordHubUIDs");
@@ -2225,7 +2225,7 @@ public class SaveData
         {
             if (Main.MySaveData.m_ItemList.IsExist(nValue) == false)
             {
-                Main.MySaveData.m_ItemList.AddItem((int)nValue);
+                Main.MySaveData.m_ItemList.AddItem(nValue);
                 Main.MySaveData.SaveItemList();
             }
         }
