@@ -38,13 +38,13 @@ public class CMyFriendData
 	public uint m_nLookIndex
 	{
 		get { return (uint)MyFriendJson.GetField("m_nLookIndex").n; }
-		set { MyFriendJson.GetField("m_nLookIndex").n = (uint)value; }
+		set { MyFriendJson.GetField("m_nLookIndex").n = value; }
 	}
 	
 	public uint m_nNameIndex
 	{
 		get { return (uint)MyFriendJson.GetField("m_nNameIndex").n; }
-		set { MyFriendJson.GetField("m_nNameIndex").n = (uint)value; }
+		set { MyFriendJson.GetField("m_nNameIndex").n = value; }
 	}
 	
 	public ushort m_nMoodValue
@@ -53,7 +53,7 @@ public class CMyFriendData
 		set 
 		{
 			ResetPushPopup_Mood(value);
-			MyFriendJson.GetField("m_nMoodValue").n = (ushort)value; 
+			MyFriendJson.GetField("m_nMoodValue").n = value; 
 		}
 	}
 
@@ -69,18 +69,18 @@ public class CMyFriendData
 	public ushort m_nLovelyValue
 	{
 		get { return (ushort)MyFriendJson.GetField("m_nLovelyValue").n; }
-		set { MyFriendJson.GetField("m_nLovelyValue").n = (ushort)value; }
+		set { MyFriendJson.GetField("m_nLovelyValue").n = value; }
 	}
 	
 	public byte m_byGetRewardCount
 	{
 		get { return (byte)MyFriendJson.GetField("m_byGetRewardCount").n; }
-		set { MyFriendJson.GetField("m_byGetRewardCount").n = (byte)value; }
+		set { MyFriendJson.GetField("m_byGetRewardCount").n = value; }
 	}
 	public uint DataIndex
 	{
 		get { return (uint)MyFriendJson.GetField("m_nDataIndex").n; 	}
-		set { MyFriendJson.GetField("m_nDataIndex").n = (uint)value; }
+		set { MyFriendJson.GetField("m_nDataIndex").n = value; }
 	}
 
 	//CMyFriendData에서 사용되는 함수들
