@@ -6,14 +6,14 @@ using System.Text;
 
 public class EncryptDecrypt
 {
-	public static string password = "SALT_KEY";
+	public static string salt = "SALT_KEY";
 	static RijndaelManaged RMCrypto = new RijndaelManaged();
 	static byte[] key;
 
 	public static void SetPassword(string str)
 	{
 		byte[] passByte = Encoding.Unicode.GetBytes(str);
-		byte[] saltByte = Encoding.Unicode.GetBytes(password);
+		byte[] saltByte = Encoding.Unicode.GetBytes(salt);
 		MemoryStream memoryStream = new MemoryStream();
 		CryptoStream cryptoStream = new CryptoStream(memoryStream, RMCrypto.CreateEncryptor(saltByte, saltByte), CryptoStreamMode.Write);
 		cryptoStream.Write(passByte, 0, passByte.Length);
