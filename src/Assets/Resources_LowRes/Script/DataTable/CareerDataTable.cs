@@ -109,19 +109,19 @@ public class CareerDataTable {
 
 	public uint GetStreetSize()
 	{
-		bool[] b = new bool[999];
+		bool[] bStreetUsed = new bool[999];
 		for(int i = 0;i < 999;i++) {
-			b[i] = false;
+			bStreetUsed[i] = false;
 
 		}
 		foreach(uint key in m_CareerData.Keys) {
 			if(m_CareerData[key].m_nStreetNo < 999) {
-				b[m_CareerData[key].m_nStreetNo] = true;
+				bStreetUsed[m_CareerData[key].m_nStreetNo] = true;
 			}
 		}
 		uint num = 0;
-		foreach(bool c in b) {
-			if(c) { num++; }
+		foreach(bool bUsed in bStreetUsed) {
+			if(bUsed) { num++; }
 		}
 		return num;
 	}
