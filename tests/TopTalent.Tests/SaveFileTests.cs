@@ -50,6 +50,7 @@ public class SaveFileTests
 	{
 		GameTry.Boot(true);
 		GameTry.Launch();
+		GameTry.Run("call Main.MySaveData.Load");
 		SaveData save = Main.MySaveData;
 		save.m_MissionData.m_nAbilityJobCount = new uint[18];
 		save.m_MissionData.m_nAbilityJobCount[17] = 9;
