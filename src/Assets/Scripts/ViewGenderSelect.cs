@@ -6,8 +6,8 @@ public class ViewGenderSelect : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		((AutoSpriteControlBase)g_Button_GenderSelect_Boy).SetValueChangedDelegate(ButtonGenderSelect);
-		((AutoSpriteControlBase)g_Button_GenderSelect_Girl).SetValueChangedDelegate(ButtonGenderSelect);
+		g_Button_GenderSelect_Boy.SetValueChangedDelegate(ButtonGenderSelect);
+		g_Button_GenderSelect_Girl.SetValueChangedDelegate(ButtonGenderSelect);
 		g_Button_GenderSelect_Girl.Value = true;
 	}
 	

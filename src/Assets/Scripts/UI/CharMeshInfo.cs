@@ -73,7 +73,7 @@ public class CharMeshInfo
 				oInfo.m_nItemNo[i]=-1;
 				oInfo.m_nItemGroup[i]=-1;
 
-				for(int j=0;j<19;j++)
+				for(int j=0;j<(int)EnumList.ItemGroup.Max;j++)
 				{
 					string name;
 					EnumList.ItemGroup enumItem = (EnumList.ItemGroup)j;
