@@ -119,20 +119,20 @@ public class ViewCustomItemSelect : MonoBehaviour
             if (null == itemData.MeshID)
                 continue;
 
-            GameObject tempdd = Instantiate(Resources.Load(g_strItemSlotPrefab)) as GameObject;
-            tempdd.name = itemData.ID.ToString();
+            GameObject objSlot = Instantiate(Resources.Load(g_strItemSlotPrefab)) as GameObject;
+            objSlot.name = itemData.ID.ToString();
             
-            UnityEngine.Object tempdd2 = Resources.Load("Prefabs/ItemSlotIcons/" + itemData.ID);
-            if (null != tempdd2)
+            UnityEngine.Object resObjIcon = Resources.Load("Prefabs/ItemSlotIcons/" + itemData.ID);
+            if (null != resObjIcon)
             {
-                GameObject tempdd3 = Instantiate(tempdd2) as GameObject;
-                tempdd3.transform.parent = tempdd.transform;
+                GameObject objIcon = Instantiate(resObjIcon) as GameObject;
+                objIcon.transform.parent = objSlot.transform;
             }
 
             GameObject SelectMark = Instantiate(g_ItemSlotSelect) as GameObject;
             SelectMark.name = "Select_Mark";
-            SelectMark.transform.parent = tempdd.transform;
-            SelectMark.transform.localPosition = new Vector3(tempdd.transform.localPosition.x + g_ItemSlotSelect.transform.localPosition.x, tempdd.transform.localPosition.y + g_ItemSlotSelect.transform.localPosition.y, tempdd.transform.localPosition.z + g_ItemSlotSelect.transform.localPosition.z);
+            SelectMark.transform.parent = objSlot.transform;
+            SelectMark.transform.localPosition = new Vector3(objSlot.transform.localPosition.x + g_ItemSlotSelect.transform.localPosition.x, objSlot.transform.localPosition.y + g_ItemSlotSelect.transform.localPosition.y, objSlot.transform.localPosition.z + g_ItemSlotSelect.transform.localPosition.z);
             SelectMark.transform.localPosition = new Vector3(SelectMark.transform.localPosition.x, SelectMark.transform.localPosition.y, -0.01f);
             SelectMark.transform.Translate(new Vector3(0, 0, INVISIBLE_POS));
 
@@ -150,11 +150,11 @@ public class ViewCustomItemSelect : MonoBehaviour
                 item = Instantiate(g_ItemSlotsTypePrefabDual) as GameObject;
             }
 
-            UIListItem li = (UIListItem)item.GetComponent("UIListItem") as UIListItem;
+            UIListItem li = item.GetComponent("UIListItem") as UIListItem;
             li.Text = itemData.StyleValue.ToString();
-            item.transform.parent = tempdd.transform;
+            item.transform.parent = objSlot.transform;
             
-            UIRadioBtn selectButton = (UIRadioBtn)tempdd.GetComponent("UIRadioBtn") as UIRadioBtn;
+            UIRadioBtn selectButton = objSlot.GetComponent("UIRadioBtn") as UIRadioBtn;
             if (EnumList.ItemGroup.Top == itemData.Group || EnumList.ItemGroup.Head == itemData.Group)
             {
                 selectButton.SetGroup((int)EnumList.ItemGroup.Head);
@@ -169,18 +169,18 @@ public class ViewCustomItemSelect : MonoBehaviour
 			if(NoSlotOddCount%2 == 0)
 			{
 				oc = new GameObject("ItemSlot" + (NoSlotOddCount/2).ToString());
-				ob = tempdd;
-				tempdd.transform.localPosition = Vector3.zero;
+				ob = objSlot;
+				objSlot.transform.localPosition = Vector3.zero;
 				itemContainer = oc.AddComponent<UIListItemContainer>();
 			}
 			else
 			{
-				tempdd.transform.parent = ob.transform;
-				tempdd.transform.position = new Vector3(ob.transform.position.x, ob.transform.position.y+ g_fItemSlotSpacingHeight, ob.transform.position.z);
-				tempdd.SetActiveRecursively(ob.active);
+				objSlot.transform.parent = ob.transform;
+				objSlot.transform.position = new Vector3(ob.transform.position.x, ob.transform.position.y+ g_fItemSlotSpacingHeight, ob.transform.position.z);
+				objSlot.SetActiveRecursively(ob.active);
 			}
 
-			itemContainer.MakeChild(tempdd);
+			itemContainer.MakeChild(objSlot);
 
 			if(NoSlotOddCount%2 == 0)
 			{
@@ -196,7 +196,6 @@ public class ViewCustomItemSelect : MonoBehaviour
         if (POINTER_INFO.INPUT_EVENT.TAP == ptr.evt)
         {
             AudioManager.Play(EffectIndex.Index.ListItemSelect);
-            int nLastDressIndex = 0;
             UIRadioBtn radioBtn = ptr.targetObj as UIRadioBtn;
             ItemData itemData = new ItemData();
             Main.g_ItemDataTable.LookupData((int)radioBtn.data, ref itemData);
@@ -215,7 +214,7 @@ public class ViewCustomItemSelect : MonoBehaviour
 
             radioBtn.Value = !radioBtn.Value;
 
-            Text_ItemName.Text = (string)Main.g_StringDataTable.GetItemName(itemData.ID);
+            Text_ItemName.Text = Main.g_StringDataTable.GetItemName(itemData.ID);
 
             Main.MySaveData.SaveNormal();
 
