@@ -37,7 +37,7 @@ public class ViewBodySelect : MonoBehaviour
 		BodyColor,
 		Max
 	};
-	private BodySelectGroup m_bRecreateListReq = BodySelectGroup.NULL;
+	private BodySelectGroup m_RecreateListReq = BodySelectGroup.NULL;
 	private bool m_bCreateListIng = false;
 	private BodySelectGroup m_CurGroupTab;
 
@@ -83,10 +83,10 @@ public class ViewBodySelect : MonoBehaviour
 	
 	void Update()
 	{
-		if((false == m_bCreateListIng) && (BodySelectGroup.NULL < m_bRecreateListReq))
+		if((false == m_bCreateListIng) && (BodySelectGroup.NULL < m_RecreateListReq))
 		{
 			m_bCreateListIng = true;
-			StartCoroutine(CreateScrollListTabStart(m_bRecreateListReq));
+			StartCoroutine(CreateScrollListTabStart(m_RecreateListReq));
 		}
 	}
 	
@@ -125,9 +125,9 @@ public class ViewBodySelect : MonoBehaviour
 	private void SetReadyToCreateScrollList(BodySelectGroup group)
 	{
 		//	일단 생성을 받았다고 해 두고 진행을 함
-		if( BodySelectGroup.NULL != m_bRecreateListReq ){ return; }	//	이전에 한 번 생성을 받았으면 return
+		if( BodySelectGroup.NULL != m_RecreateListReq ){ return; }	//	이전에 한 번 생성을 받았으면 return
 		//  생성할 그룹 상태를 저장
-		m_bRecreateListReq = group;
+		m_RecreateListReq = group;
 		//  준비 상태로 만듬
 		ModulePlugin.ShowProgressIndicator_AddDepth(true);
 	}
@@ -140,19 +140,19 @@ public class ViewBodySelect : MonoBehaviour
 		m_ScrollList.ClearList(true);
 		yield return new WaitForSeconds(0.1f);
 		
-		ArrayList m_Items = null;
+		ArrayList items = null;
 
 		if(nScrollListGroupOrder[(int)group] == EnumList.ItemGroup.HairColor)
 		{
-			m_Items = m_hairColorLists;
+			items = m_hairColorLists;
 		}
 		else if(nScrollListGroupOrder[(int)group] == EnumList.ItemGroup.Hair)
 		{
-			m_Items = m_ItemHair;
+			items = m_ItemHair;
 		}
 		else if(nScrollListGroupOrder[(int)group] == EnumList.ItemGroup.BodyColor)
 		{
-			m_Items = m_ItemBodyColor;
+			items = m_ItemBodyColor;
 		}
 
 		EnumList.ItemGroup itemGroup = nScrollListGroupOrder[(int)group];
@@ -168,16 +168,16 @@ public class ViewBodySelect : MonoBehaviour
 		GameObject ObjOdd  = null;
 		GameObject listObj = null;
 		//  들어온 아이템 갯수만큼 반복하며 리스트를 만든다
-		for(int i=0; i<m_Items.Count; i++)
+		for(int i=0; i<items.Count; i++)
 		{
 			if(itemGroup == EnumList.ItemGroup.HairColor)
 			{
-				hairData = (HairColorData)m_Items[i];
+				hairData = (HairColorData)items[i];
 				itemIndex = hairData.ID;
 			}
 			else
 			{
-				itemData = (ItemData)m_Items[i];
+				itemData = (ItemData)items[i];
 				itemIndex = itemData.ID;
 			}
 			
@@ -278,7 +278,7 @@ public class ViewBodySelect : MonoBehaviour
 		}
 		
 		listObj = new GameObject("ItemSlot");
-		listContainer = (UIListItemContainer)listObj.AddComponent<UIListItemContainer>();
+		listContainer = listObj.AddComponent<UIListItemContainer>();
 		m_ScrollList.AddItem(listObj);
 		m_ScrollList.RemoveItem(m_ScrollList.Count - 1, true);		
 		
@@ -304,7 +304,7 @@ public class ViewBodySelect : MonoBehaviour
 		
 		yield return new WaitForSeconds(0.1f);
 		
-		UIRadioBtn[] radioBtns = (UIRadioBtn[])m_ScrollList.GetComponentsInChildren<UIRadioBtn>(true);
+		UIRadioBtn[] radioBtns = m_ScrollList.GetComponentsInChildren<UIRadioBtn>(true);
 		foreach (UIRadioBtn radioBtn in radioBtns)
 		{
 			radioBtn.controlIsEnabled = true;
@@ -314,7 +314,7 @@ public class ViewBodySelect : MonoBehaviour
 		//  상태값들을 일체 초기화
 		m_bCreateListIng = false;
 		m_CurGroupTab = group;
-		m_bRecreateListReq = BodySelectGroup.NULL;
+		m_RecreateListReq = BodySelectGroup.NULL;
 
 		yield return new WaitForSeconds(0.2f);
 

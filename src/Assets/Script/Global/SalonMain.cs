@@ -55,7 +55,7 @@ public class SalonMain : CharacterView
 	int m_ScrollIndexObject = 0;
 	bool m_IsOnlyOneScrollIndexGroup = false;
 
-	private BodySelectGroup m_bRecreateListReq = BodySelectGroup.NULL;
+	private BodySelectGroup m_RecreateListReq = BodySelectGroup.NULL;
 	private bool m_bCreateListIng = false;
 
 	void Awake()
@@ -70,7 +70,7 @@ public class SalonMain : CharacterView
 		Init(null);
 
 		// 바닥 프리팹을 로드하자!
-		AssetBundle floorBundle = BaseAssetBundleManager.m_wwwLoaders[1].assetBundle;
+		AssetBundle floorBundle = BaseAssetBundleManager.m_wwwLoaders[(int)EnumList.LoaderKind.Object].assetBundle;
 		Instantiate(floorBundle.Load( "obj_Room_FloorSalon", typeof(GameObject) ));
 
 		for (int i = 0; i < buyList.Length; ++i)
@@ -96,11 +96,11 @@ public class SalonMain : CharacterView
 		Run();
 
 		if( false == m_bCreateListIng &&
-			0 <= (int)m_bRecreateListReq )
+			0 <= (int)m_RecreateListReq )
 		{
 			m_bCreateListIng = true;
 
-			StartCoroutine(CreateScrollListTabStart(m_bRecreateListReq));
+			StartCoroutine(CreateScrollListTabStart(m_RecreateListReq));
 		}
 
 		ItemData data = new ItemData();
@@ -127,10 +127,10 @@ public class SalonMain : CharacterView
 	void SetReadyToCreateScrollList(BodySelectGroup group)
 	{
 		// 액션이 걸려있지 않을때!
-		if (BodySelectGroup.NULL != m_bRecreateListReq)
+		if (BodySelectGroup.NULL != m_RecreateListReq)
 			return;
 
-		m_bRecreateListReq = group;
+		m_RecreateListReq = group;
 		
 		ModulePlugin.ShowProgressIndicator_AddDepth(true);
 	}
@@ -381,7 +381,7 @@ public class SalonMain : CharacterView
 		m_ScrollList.ScrollPosition = m_ScrollPos[(int)m_CurGroupTab];
 
 
-		m_bRecreateListReq = BodySelectGroup.NULL;
+		m_RecreateListReq = BodySelectGroup.NULL;
 
 		
 		yield return new WaitForSeconds(0.2f);
@@ -393,23 +393,23 @@ public class SalonMain : CharacterView
 			if (m_bCreateListIng)
 				return;
 
-			UIRadioBtn uiSocket = (UIRadioBtn)obj;
+			UIRadioBtn btnItemGroupTab = (UIRadioBtn)obj;
 
-			if (uiSocket.Value == false) return; // 선택된게 아니라….. return
+			if (btnItemGroupTab.Value == false) return; // 선택된게 아니라….. return
 
-			if ( uiSocket.gameObject.name == "BTN_Style")
+			if ( btnItemGroupTab.gameObject.name == "BTN_Style")
 			{
 				SetReadyToCreateScrollList(BodySelectGroup.Hair);
 			}
-			else if ( uiSocket.gameObject.name == "BTN_Skin" )
+			else if ( btnItemGroupTab.gameObject.name == "BTN_Skin" )
 			{
 				SetReadyToCreateScrollList(BodySelectGroup.BodyColor);
 			}
-			else if ( uiSocket.gameObject.name == "BTN_Color" )
+			else if ( btnItemGroupTab.gameObject.name == "BTN_Color" )
 			{
 				SetReadyToCreateScrollList(BodySelectGroup.HairColor);
 			}
-			else if ( uiSocket.gameObject.name == "BTN_Face" )
+			else if ( btnItemGroupTab.gameObject.name == "BTN_Face" )
 			{
 				SetReadyToCreateScrollList(BodySelectGroup.Face);
 			}
