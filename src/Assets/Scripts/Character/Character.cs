@@ -57,7 +57,7 @@ public class Character
 			m_MeshInfo = Main.g_MeshInfo[(int)EnumList.Gender.Boy];
 		}
 
-		m_nCurItemIndex = new int[19];
+		m_nCurItemIndex = new int[(int)EnumList.ItemGroup.Max];
 		
 		m_HairColor = new float[3];
 		m_BodyColor = new float[3];
@@ -76,7 +76,6 @@ public class Character
 
 	public void Init(EnumList.Gender gender)
 	{
-        int nGenderIndex = (int)gender; 
 		m_Gender = gender;
 
 		m_MeshInfo = Main.g_MeshInfo[(int)gender];
@@ -96,7 +95,7 @@ public class Character
 
 	public void InitBody()
 	{
-		for(int i = 0; i < 19; i++)
+		for(int i = 0; i < (int)EnumList.ItemGroup.Max; i++)
 		{
 			m_nCurItemIndex[i] = -1;
 			
@@ -567,14 +566,11 @@ public class Character
 					{
 						Material[] materials = new Material[2];
 						
-						int n0, n1;
-						n0 = 0; n1 = 1;
+						materials[0] = (Material)Object.Instantiate(Resources.Load(MeshFileName.strResourceMaterialPath[(int)m_Gender] + "/" + itemData.TextureID));
+						materials[0].color = new Color(itemData.GetColor(0), itemData.GetColor(1), itemData.GetColor(2));
 
-						materials[n0] = (Material)Object.Instantiate(Resources.Load(MeshFileName.strResourceMaterialPath[(int)m_Gender] + "/" + itemData.TextureID));
-						materials[n0].color = new Color(itemData.GetColor(0), itemData.GetColor(1), itemData.GetColor(2));
-
-						materials[n1] = (Material)Object.Instantiate(Resources.Load(MeshFileName.strResourceMaterialPath[(int)m_Gender] + "/" + itemData.TextureHiddenID));
-						materials[n1].color = new Color(itemData.GetColor(0), itemData.GetColor(1), itemData.GetColor(2));
+						materials[1] = (Material)Object.Instantiate(Resources.Load(MeshFileName.strResourceMaterialPath[(int)m_Gender] + "/" + itemData.TextureHiddenID));
+						materials[1].color = new Color(itemData.GetColor(0), itemData.GetColor(1), itemData.GetColor(2));
 						
 						ChangeMaterialShader(materials[0]);
 						ChangeMaterialShader(materials[1]);
