@@ -352,12 +352,12 @@ public partial class ViewDressRoom : MonoBehaviour
             Main.MySaveData.SaveItemList();
         }
 		
-		GameObject lightGameObject = GameObject.FindWithTag("MainCamera");
+		GameObject cameraGameObject = GameObject.FindWithTag("MainCamera");
 
-		if( null != lightGameObject )
+		if( null != cameraGameObject )
 		{
-			Camera component = lightGameObject.GetComponent<Camera>();
-			lightGameObject.transform.position = new Vector3(
+			Camera component = cameraGameObject.GetComponent<Camera>();
+			cameraGameObject.transform.position = new Vector3(
 					g_CameraPositionOrigin_XYZ_Depth[0],
 					g_CameraPositionOrigin_XYZ_Depth[1],
 					g_CameraPositionOrigin_XYZ_Depth[2]);
@@ -575,8 +575,8 @@ public partial class ViewDressRoom : MonoBehaviour
 			
 			
 			{
-				GameObject lightGameObject = GameObject.FindWithTag("MainCamera");
-				Camera component = lightGameObject.GetComponent<Camera>();
+				GameObject cameraGameObject = GameObject.FindWithTag("MainCamera");
+				Camera component = cameraGameObject.GetComponent<Camera>();
 				if(EnumList.ItemGroup.NULL != nGroup)
 				{
 					switch(nGroup)
@@ -584,7 +584,7 @@ public partial class ViewDressRoom : MonoBehaviour
 						case EnumList.ItemGroup.Top:
 						case EnumList.ItemGroup.Jacket:
 						{
-							lightGameObject.transform.position = new Vector3(
+							cameraGameObject.transform.position = new Vector3(
 									g_CameraPositionTop_XYZ_Depth[0],
 									g_CameraPositionTop_XYZ_Depth[1],
 									g_CameraPositionTop_XYZ_Depth[2]);
@@ -594,7 +594,7 @@ public partial class ViewDressRoom : MonoBehaviour
 						}
 						case EnumList.ItemGroup.Bottoms:
 						{
-							lightGameObject.transform.position = new Vector3(
+							cameraGameObject.transform.position = new Vector3(
 									g_CameraPositionBottom_XYZ_Depth[0],
 									g_CameraPositionBottom_XYZ_Depth[1],
 									g_CameraPositionBottom_XYZ_Depth[2]);
@@ -604,7 +604,7 @@ public partial class ViewDressRoom : MonoBehaviour
 						}
 						case EnumList.ItemGroup.Shoes:
 						{
-							lightGameObject.transform.position = new Vector3(
+							cameraGameObject.transform.position = new Vector3(
 									g_CameraPositionShoes_XYZ_Depth[0],
 									g_CameraPositionShoes_XYZ_Depth[1],
 									g_CameraPositionShoes_XYZ_Depth[2]);
@@ -614,7 +614,7 @@ public partial class ViewDressRoom : MonoBehaviour
 						}
 						default:
 						{
-							lightGameObject.transform.position = new Vector3(
+							cameraGameObject.transform.position = new Vector3(
 									g_CameraPositionOrigin_XYZ_Depth[0],
 									g_CameraPositionOrigin_XYZ_Depth[1],
 									g_CameraPositionOrigin_XYZ_Depth[2]);
@@ -626,7 +626,7 @@ public partial class ViewDressRoom : MonoBehaviour
 				}
 				else
 				{
-					lightGameObject.transform.position = new Vector3(
+					cameraGameObject.transform.position = new Vector3(
 							g_CameraPositionOrigin_XYZ_Depth[0],
 							g_CameraPositionOrigin_XYZ_Depth[1],
 							g_CameraPositionOrigin_XYZ_Depth[2]);
@@ -743,7 +743,7 @@ public partial class ViewDressRoom : MonoBehaviour
 	
 	IEnumerator recreateItemList(EnumList.ItemGroup nItemGroup, EnumList.StyleType nStyleType)
     {		
-		ArrayList m_Items = m_ItemLists[(int)nItemGroup, (int)nStyleType];
+		ArrayList items = m_ItemLists[(int)nItemGroup, (int)nStyleType];
         m_SalesMarks.Clear();
 		if(true == m_bUseCoprocess)
 		{
@@ -771,7 +771,7 @@ public partial class ViewDressRoom : MonoBehaviour
         GameObject ObjOdd = null;
         GameObject listObj = null;
 		
-		foreach (ItemData data in m_Items)
+		foreach (ItemData data in items)
 		{
 			///////////////////////////////////////////////////////
             GameObject itemSlotObj = (GameObject)GameObject.Instantiate(g_ItemSlotPrefab);
@@ -1269,10 +1269,10 @@ public partial class ViewDressRoom : MonoBehaviour
 			joinRequestData.AddField(ability.ToString().ToLower(), (int)data[sCount]);
 		}
 		int[] itemData = Main.g_MyCharacter.m_nCurItemIndex;
-		for(int dressCount = 0; dressCount < 19; ++dressCount)
+		for(int dressCount = 0; dressCount < (int)EnumList.ItemGroup.Max; ++dressCount)
 		{
-			EnumList.ItemGroup ability = (EnumList.ItemGroup)dressCount;
-			joinRequestData.AddField(ability.ToString().ToLower(), itemData[dressCount]);
+			EnumList.ItemGroup itemGroup = (EnumList.ItemGroup)dressCount;
+			joinRequestData.AddField(itemGroup.ToString().ToLower(), itemData[dressCount]);
 		}
 		NetworkMain.g_script.ReqeustData(NetworkMain.NetState.Audition_Joining, joinRequestData, NetworkMain.PopupVisible.All, string.Empty);
 		s_nState = NetState.WaitAuditionJoin;
