@@ -36,8 +36,8 @@ public class CashShopMain : MonoBehaviour {
     {
         Main.AutoSetBloomEffect();
 
-		AssetBundle	loadedAssetBundle2	= BaseAssetBundleManager.m_wwwLoaders[(int)EnumList.LoaderKind.Event].assetBundle;
-		GameObject	fbxRoom	= (GameObject)loadedAssetBundle2.Load( "obj_Room_FloorCashShop", typeof(GameObject) );
+		AssetBundle	loadedAssetBundle	= BaseAssetBundleManager.m_wwwLoaders[(int)EnumList.LoaderKind.Event].assetBundle;
+		GameObject	fbxRoom	= (GameObject)loadedAssetBundle.Load( "obj_Room_FloorCashShop", typeof(GameObject) );
 		Object.Instantiate( fbxRoom );
 
         for (int i = 0; i < m_ScrollPos.Length; ++i)
