@@ -106,7 +106,7 @@ public partial class ViewDressRoom : MonoBehaviour
 		EnumList.ItemGroup.Shoes,
 		EnumList.ItemGroup.Accessory};
 	
-	private int[] bSelectedIndexs = new int[ITEMGROUP_MAX];
+	private int[] nSelectedIndexs = new int[ITEMGROUP_MAX];
 
     public static int g_ShopGrade = 0;
 
@@ -551,7 +551,7 @@ public partial class ViewDressRoom : MonoBehaviour
     		EnumList.ItemGroup nGroup = EnumList.ItemGroup.NULL;
 			for(int GroupCount = 0; GroupCount < ITEMGROUP_MAX; ++GroupCount)
 			{
-				if(0 < bSelectedIndexs[GroupCount])
+				if(0 < nSelectedIndexs[GroupCount])
 				{
 					if(EnumList.ItemGroup.NULL != nGroup)
 					{
@@ -839,7 +839,7 @@ public partial class ViewDressRoom : MonoBehaviour
                            		);
             objSelectImage.transform.Translate(new Vector3(0, 0, INVISIBLE_POS));
 
-            bSelectedIndexs[(int)data.Group] = data.ID;
+            nSelectedIndexs[(int)data.Group] = data.ID;
             
             if(StatusBarPanel.g_CurMenuScene == EnumList.MenuDepth.ShopSub)
             {
@@ -1095,7 +1095,7 @@ public partial class ViewDressRoom : MonoBehaviour
 
                     for(int nIndex = 0; nIndex < ITEMGROUP_MAX; ++nIndex)
                     {
-                        bSelectedIndexs[nIndex] = Main.g_MyCharacter.GetItemIndex((EnumList.ItemGroup)nIndex);
+                        nSelectedIndexs[nIndex] = Main.g_MyCharacter.GetItemIndex((EnumList.ItemGroup)nIndex);
                     }
                 }
             }
@@ -1182,7 +1182,7 @@ public partial class ViewDressRoom : MonoBehaviour
 	{
 		for(int nIndex = 0; nIndex < ITEMGROUP_MAX; ++nIndex)
 		{
-			bSelectedIndexs[nIndex] = -1;
+			nSelectedIndexs[nIndex] = -1;
 		}
 	}
 
