@@ -733,7 +733,7 @@ public class Main : MonoBehaviour
     public static void DeleteExtractFile(string fileName)
     {
         string strFilePath = fileName.Substring(4);
-        strFilePath = EnumList.GetFilePath() + "/tmp/temp/" + strFilePath + ".xml";
+        strFilePath = EnumList.GetFilePath() + MyUtil.EXTRACT_XML_FOLDER + strFilePath + ".xml";
 
         if (System.IO.File.Exists(strFilePath))
         {
