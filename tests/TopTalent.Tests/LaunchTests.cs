@@ -101,7 +101,8 @@ public class LaunchTests
 		Start();
 		Title();
 		// the plug-ins' start callbacks all came: modules, news banner, sign-in (none yet: the phone's own save), agreement
-		Assert.Equal(1 | 2 | 4 | 8, LauncherMain.g_LaunchState);
+		Assert.Equal((int)(LauncherMain.LaunchState.INIT_BASE_MODULES | LauncherMain.LaunchState.INIT_NEWS
+			| LauncherMain.LaunchState.LOGIN_HUB | LauncherMain.LaunchState.ACTIVEUSER_DONE), LauncherMain.g_LaunchState);
 		Assert.NotNull(Main.g_StringDataTable.GetStringData(999));
 		Assert.Contains("error: no active object", GameTry.Run("show objPanelRight/Back_Welcome(Clone)"));
 		SignIn(true);
