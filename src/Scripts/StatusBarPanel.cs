@@ -737,16 +737,16 @@ public class StatusBarPanel : MonoBehaviour {
 				UIRadioBtn _RadioBtn2 = (UIRadioBtn)GameObject.FindWithTag("QuickMenu_SHOP").GetComponent("UIRadioBtn");
 				_RadioBtn2.Value = true;
 				
-				GameObject objShop2 = GameObject.Find("UI_ShopList Panel");
+				GameObject objShopList = GameObject.Find("UI_ShopList Panel");
 				
-				if(!objShop2)
+				if(!objShopList)
 				{
 					return false;
 				}
 
-				ChangeScene4Panel(objShop2, true);
+				ChangeScene4Panel(objShopList, true);
 				
-				objShop2.GetComponent<ViewShopList>().enabled = true;
+				objShopList.GetComponent<ViewShopList>().enabled = true;
 				
 				return true;		
 			
