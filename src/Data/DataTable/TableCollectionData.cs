@@ -110,15 +110,15 @@ public class CollectionDataTable
 
 	public bool IsCollectionRewardItem(uint index)
 	{
-		bool bTrue = false;
+		bool bFound = false;
 		foreach( CollectionData data in Main.g_CollectionDataTable.GetValues() )
 		{
 			if(index == data.m_nRewardValue)
 			{
-				bTrue = true;
+				bFound = true;
 				break;
 			}
 		}
-		return bTrue;
+		return bFound;
 	}
 }
