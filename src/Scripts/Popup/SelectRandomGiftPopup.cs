@@ -135,16 +135,16 @@ public class SelectRandomGiftPopup : MonoBehaviour
 		}
 		ShowGiftIcon(index, randomGiftLists.m_Datas[nRandomGiftIndex].m_Type);
 		arrayList.RemoveAt(nRandomGiftIndex);		
-		int j2 = 0;
+		int nNextIndex = 0;
 		while(0 < arrayList.Count)
 		{
-			if (j2 == index)
-				j2++;
+			if (nNextIndex == index)
+				nNextIndex++;
 			
 			int randRemain = UnityEngine.Random.Range(0, arrayList.Count);
-			ShowGiftIcon(j2, randomGiftLists.m_Datas[(int)arrayList[randRemain]].m_Type);
+			ShowGiftIcon(nNextIndex, randomGiftLists.m_Datas[(int)arrayList[randRemain]].m_Type);
 			arrayList.RemoveAt(randRemain);
-			j2++;
+			nNextIndex++;
 		}
 
 		switch (randomGiftLists.m_Datas[nRandomGiftIndex].m_Type)
