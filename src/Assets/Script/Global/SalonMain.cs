@@ -479,7 +479,7 @@ public class SalonMain : CharacterView
 		string strEventNameKey = null;
 		string strEventCountKey = null;
 		string strEventCountValue = null;
-		string strEventCountValue2 = null;
+		string strItemName = null;
 		
 
 		switch (nType)
@@ -526,15 +526,15 @@ public class SalonMain : CharacterView
 		}
 
 		if (nType == BodySelectGroup.HairColor)
-			strEventCountValue2 = Main.g_StringDataTable.GetStringData(nItemID);	// 머리색은 다른 형식으로 불러와서..
+			strItemName = Main.g_StringDataTable.GetStringData(nItemID);	// 머리색은 다른 형식으로 불러와서..
 		else
-			strEventCountValue2 = Main.g_StringDataTable.GetItemName(nItemID);
+			strItemName = Main.g_StringDataTable.GetItemName(nItemID);
 
 
 
 
 
-		ModulePlugin.g_flurry.logEvent(strEventType, strEventState,		strEventCountValue2);
+		ModulePlugin.g_flurry.logEvent(strEventType, strEventState,		strItemName);
 
 		ModulePlugin.g_flurry.logEvent(strEventType, strEventState+"_ID",	nItemID.ToString());
 	}
