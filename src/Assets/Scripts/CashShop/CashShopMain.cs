@@ -733,7 +733,7 @@ public class CashShopMain : MonoBehaviour {
         m_bRecreateScrollListReservedOnEvent = true;
 	}
 
-    static void AddGSMLog(CashItemData data)
+    static void AddGMSLog(CashItemData data)
     {
         MyUtil.LogAction action = MyUtil.LogAction.NULL;
 
@@ -821,7 +821,7 @@ public class CashShopMain : MonoBehaviour {
         }
 
         SendFlurryEvent_OnBuy(data);
-        AddGSMLog(data);
+        AddGMSLog(data);
 
         uint totalBoughtEnergy = data.Value + data.BonusValue;
         if (data.m_nType == EnumList.CashItemType.CASH)
